@@ -1,0 +1,38 @@
+using SQLite;
+namespace DataAccess
+{
+    public class UnderwritingExclusion
+    {
+        public UnderwritingExclusion()
+        {
+
+        }
+
+        public UnderwritingExclusion(long memberNumber, int dependantNo, int fromDate, int toDate, string notes)
+        {
+            
+            MemberNumber = memberNumber;
+            DependantNo = dependantNo;
+            Notes = notes;
+            FromDate = fromDate;
+            ToDate = toDate;
+
+
+        }
+
+        [PrimaryKey, AutoIncrement]
+        public int Id { get; set; }
+
+        [MaxLength(12)]
+        public long MemberNumber { get; set; }
+        [MaxLength(2)]
+        public int DependantNo { set; get; }
+        [MaxLength(500)]
+        public string Notes { get; set; }
+        [MaxLength(8)]
+        public int FromDate { get; set; }
+        [MaxLength(8)]
+        public int ToDate { get; set; }
+
+    }
+}

@@ -1,0 +1,70 @@
+using SQLite;
+
+namespace Database.SQLite.Mobile.DataAccess
+{
+    public class FeedItem
+    {
+        public FeedItem()
+        { }
+
+        public FeedItem(string entity, string entityType, string  itemType, string itemName, string itemDescription , long createDateTime, string fileName, string fileLocation)
+        {
+            Entity = entity;
+            EntityType = entityType;
+            ItemType = itemType;
+            ItemName = itemName;
+            ItemDescription = itemDescription;
+            CreateDateTime = createDateTime;
+            FileName = fileName;
+            FileLocation = fileLocation;
+        }
+
+        [PrimaryKey, MaxLength(12)]
+        public long ItemId { get; set; }
+
+        [Indexed("ixFeedItemEntity", 1, Unique = false), MaxLength(20)]
+        public string Entity { get; set; }
+
+        [Indexed("ixFeedItemEntity", 2, Unique = false), MaxLength(1)]
+        public string EntityType { get; set; }
+
+        [MaxLength(20)]
+        public string ItemType { get; set; }
+
+        [MaxLength(40)]
+        public string ItemName { get; set; }
+
+        [MaxLength(40)]
+        public string ItemDescription { get; set; }
+
+        [MaxLength(12)]
+        public long DocumentNumber { get; set; }
+
+        [MaxLength(250)]
+        public string DocumentMimeType { get; set; }
+
+        [MaxLength(12)]
+        public string ItemKeyValue { get; set; }
+
+        [MaxLength(14)]
+        public long CreateDateTime { get; set; }
+
+        [MaxLength(10)]
+        public string Level { get; set; }
+
+        [MaxLength(15)]
+        public string DismissAction { get; set; }
+
+        [MaxLength(200)]
+        public string FileName { get; set; }
+
+        [MaxLength(30)]
+        public string FileLocation { get; set; }
+
+        [MaxLength(12)]
+        public long LinkedValue { get; set; }
+
+        [Indexed("ixFeedItemRead", 1, Unique = false), MaxLength(1)]
+        public string Read { get; set; }
+    }
+}

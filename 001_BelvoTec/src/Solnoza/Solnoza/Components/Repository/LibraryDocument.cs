@@ -1,0 +1,12 @@
+using SQLite;
+
+namespace DataAccess
+{
+    public class LibraryDocument
+    {
+        public LibraryDocument()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace DataAccess
+{
+    public class NewBusinessStep
+    {
+        public NewBusinessStep()
+        {
+            
+        }
+
+        public NewBusinessStep(string description, int count)
+        {
+            Description = description;
+            Count = count;
+        }
+        public string Description { get; set; }
+        public int Count { get; set; }
+
+    }
+}

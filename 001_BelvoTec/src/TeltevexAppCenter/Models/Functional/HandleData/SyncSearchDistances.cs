@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.Xml;
+
+using Database.SQLite.Mobile.DataAccess;
+using Database.SQLite.Mobile.SystemAccess;
+
+namespace Web.Service.Mobile.WebSync
+{
+    public class SyncSearchDistances
+    {
+        public SyncSearchDistances()
+        {
+        }
+
+        public static void LoadSearchDistances(XmlReader xmlReader, string closingTag, 
+            IList<SearchDistance> searchDistances)
+        {
+            bool endReached = true;
+            SearchDistance searchDistance = null;
+
+            while (endReached && xmlReader.Read())
+            {
+                if (xmlReader.Name == "Distance")
+                {
+                    if (xmlReader.IsStartElement())
+                    {
+                        searchDistance = new SearchDistance();
+
+                        LoadSearchDistance(xmlReader, "Distance", searchDistance);
+
+                        searchDistances.Add(searchDistance);
+                    }
+                }
+                else if (xmlReader.Name == closingTag)
+                    endReached = false;
+            }
+        }
+
+        public static void LoadSearchDistance(XmlReader xmlReader, string closingTag, SearchDistance searchDistance)
+        {
+            bool endReached = true;
+            while (endReached && xmlReader.Read())
+            {
+                switch (xmlReader.Name)
+                {
+                    case "Description":
+                        xmlReader.Read();
+                        searchDistance.Description = xmlReader.Value;
+
+                        xmlReader.Read();
+                        break;
+                    case "Value":
+                        xmlReader.Read();
+                        searchDistance.Value = xmlReader.Value;
+
+                        xmlReader.Read();
+                        break;
+                    default:
+                        if (xmlReader.Name == closingTag)
+                            endReached = false;
+                        break;
+                }
+            }
+        }
+    }
+}

@@ -51,7 +51,7 @@ namespace BelvoTec
                 entityType = Intent.GetStringExtra("EntityType");
                 reqEntity = Intent.GetStringExtra("ReqEntity");
                 reqEntityType = Intent.GetStringExtra("ReqEntityType");
-                selectedDep = Intent.GetLongExtra("SelectedDep", 0);
+                selectedDep = Intent.GetIntExtra("SelectedDep", 0);
                 AssessmentType = Intent.GetStringExtra("AssessmentType");
                 AssessmentName = Intent.GetStringExtra("AssessmentName");
                 OpenWellnessAssessmentNo = Intent.GetLongExtra("OpenWellnessAssessmentNo", 0);
@@ -221,7 +221,7 @@ namespace BelvoTec
                             intent.PutExtra("EntityType", "D");
                             intent.PutExtra("ReqEntity", entity);
                             intent.PutExtra("ReqEntityType", "D");
-                            intent.PutExtra("SelectedDep", selectedDep);
+                            intent.PutExtra("SelectedDep", (int)selectedDep);
                             intent.PutExtra("AssessmentType", AssessmentType);
                             intent.PutExtra("AssessmentName", AssessmentName);
                             intent.PutExtra("OpenWellnessAssessmentNo", OpenWellnessAssessmentNo);

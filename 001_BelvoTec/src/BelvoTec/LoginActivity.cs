@@ -180,7 +180,7 @@ namespace BelvoTec
 
                 if (!String.IsNullOrEmpty(receivedMemberNumber))
                 {
-                    Entity member = SolnozaRepository.GetMember(receivedMemberNumber);
+                    Member member = SolnozaRepository.GetMember(receivedMemberNumber);
 
                     if (member == null)
                     {

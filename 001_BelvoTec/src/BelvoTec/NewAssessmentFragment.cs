@@ -8,7 +8,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.ViewPager.Widget;
 using Web.Service.Mobile.WebSync;
-using Web.Service.Mobile.WebSync.HipService;
+using static Web.Service.Mobile.WebSync.HipService;
 using Database.SQLite.Mobile.DataAccess;
 using Android.Graphics.Drawables;
 using Android.Graphics.Drawables.Shapes;

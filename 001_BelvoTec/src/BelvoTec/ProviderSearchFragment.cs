@@ -21,7 +21,7 @@ using Web.Service.Mobile.WebSync;
 using Java.Lang;
 using System.Timers;
 using static Android.Views.View;
-using Web.Service.Mobile.WebSync.HipService;
+using static Web.Service.Mobile.WebSync.HipService;
 using Android.Telephony;
 
 namespace BelvoTec

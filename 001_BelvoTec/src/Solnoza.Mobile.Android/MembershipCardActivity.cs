@@ -34,7 +34,7 @@ namespace BelvoTec
 				{
 					// create date variable
 					DateFormat df = new SimpleDateFormat ("yyyyMMddHHmmss");
-					Calendar dt = Calendar.GetInstance(TimeZone.Default);
+					Calendar dt = Calendar.GetInstance(Java.Util.TimeZone.Default);
 
 					// check database before write
 					Log.Debug ("Membership Card Activiy", "Count Before: " + SolnozaRepository.GetFeed ().Count);

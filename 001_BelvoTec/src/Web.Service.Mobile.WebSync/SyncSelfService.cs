@@ -6,8 +6,6 @@ using System.IO;
 using Android.Content;
 using System.Collections.Generic;
 using BelvoTec;
-using BelvoTec.DataAccess;
-using Presentation;
 using Newtonsoft.Json;
 using Web.Service.Mobile.RequestModels;
 using Database.SQLite.Mobile.DataAccess;

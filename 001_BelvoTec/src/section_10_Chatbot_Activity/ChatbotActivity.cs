@@ -6,7 +6,7 @@ using Android.Webkit;
 namespace BelvoTec
 {
     [Activity(Label = "ChatbotActivity", Theme = "@style/Theme.Splash", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class ChatbotActivity : Activity
+    public class ChatBotActivity : Activity
     {
         WebView web_view;
 

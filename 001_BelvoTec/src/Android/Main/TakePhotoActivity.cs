@@ -30,10 +30,8 @@ using Android.Gms.Maps.Model;
 
 using Java.Text;
 
-using BelvoTec.Database;
 using Database.SQLite.Mobile.DataAccess;
 using Web.Service.Mobile.WebSync;
-using Web.Service.Mobile.WebSync.DataObjects;
 using View = Android.Views.View;
 using Android.Text.Style;
 using Path = System.IO.Path;

@@ -10,12 +10,9 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using Database.SQLite.Mobile.DataAccess;
-using BelvoTec.Database;
 using System;
 using System.Globalization;
 using Web.Service.Mobile.WebSync;
-using Web.Service.Mobile.WebSync.DataObjects;
-using Web.Service.Mobile.WebSync.Domain;
 using AlertDialog = Android.App.AlertDialog;
 
 namespace BelvoTec

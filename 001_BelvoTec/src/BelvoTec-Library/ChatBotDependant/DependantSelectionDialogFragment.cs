@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Content;
 using Android.Widget;
 using Web.Service.Mobile.WebSync;
-using Web.Service.Mobile.DataAccess.SQL;
 using Database.SQLite.Mobile.DataAccess;
 using System.Linq;
 using Android.Views;

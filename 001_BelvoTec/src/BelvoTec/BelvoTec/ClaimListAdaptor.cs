@@ -8,15 +8,10 @@ using Android.App;
 using Android.Widget;
 using Xamarin.Essentials;
 using Android.Views;
-using Xamarin.SQLite.Mobile;
-using SQLite.Mobile;
 using Android.Content;
 using Android.Locations;
-using Web.Service.Mobile.Helpers;
 using Android.Animation;
 using Android.Views.Animations;
-using Web.Service.NetworkProvider.Mobile;
-using Web.Service.Mobile.JSON;
 using Database.SQLite.Mobile.DataAccess;
 
 namespace BelvoTec

@@ -17,7 +17,7 @@ using Database.SQLite.Mobile.DataAccess;
 using Newtonsoft.Json;
 using Microsoft.AppCenter.Analytics;
 using Web.Service.Mobile.WebSync;
-using Web.Service.Mobile.WebSync.HipService;
+using static Web.Service.Mobile.WebSync.HipService;
 
 using Android.Util;
 using Com.Google.Android.Gms.Maps.Model;
@@ -393,6 +393,7 @@ namespace BelvoTec
             //  Perform the Documents download
             if (libraryItems.Count > 0)
             {
+                DocumentEncryption.urlList.Clear();
                 foreach (LibraryItem library in libraryItems)
                 {
                     SyncDocumentEncryption.DocumentURLRequest(app.MemberNumber, "D", library.CoverDocumentNumber.ToString(), new ShowProgress(ShowProgress), app.UserName, app.Password); 
@@ -458,6 +459,7 @@ namespace BelvoTec
                     }
                     else
                     {
+                        DocumentEncryption.urlList.Add("");
                         RunOnUiThread(() =>
                         {
                             Toast.MakeText(this, message, ToastLength.Long).Show();

@@ -9,7 +9,7 @@ using System.Xml;
 using System.IO;
 using Android.OS;
 
-namespace WebSync
+namespace Web.Service.Mobile.WebSync
 {
     public class HipService
     {
@@ -221,6 +221,45 @@ namespace WebSync
         public delegate void ShowProgress(string status, string message, object returnedObject);
 
         public delegate object ParseXml(XmlReader xmlReader);
+
+        public static string CallService(String soapRequestStr, string xmlRequestName, ShowProgress progress, string username, string password)
+        {
+            try
+            {
+                return CallService(soapRequestStr, progress, username, password);
+            }
+            catch (Exception ex)
+            {
+                AppCenterManager.TrackError(ex, Errors.ErrorCallService, xmlRequestName);
+                throw;
+            }
+        }
+
+        public static string CallService(String soapRequestStr, string xmlRequestName, ShowProgress progress, ParseXml parseXml, string username, string password)
+        {
+            try
+            {
+                return CallService(soapRequestStr, progress, parseXml, username, password);
+            }
+            catch (Exception ex)
+            {
+                AppCenterManager.TrackError(ex, Errors.ErrorCallService2, xmlRequestName);
+                throw;
+            }
+        }
+
+        public static Object CallService(String soapRequestStr, string xmlRequestName, ParseXml parseXml, string username, string password)
+        {
+            try
+            {
+                return CallService(soapRequestStr, parseXml, username, password);
+            }
+            catch (Exception ex)
+            {
+                AppCenterManager.TrackError(ex, Errors.ErrorCallService3, xmlRequestName);
+                throw;
+            }
+        }
 
         public static string CallService(String soapRequestStr, ShowProgress progress, ParseXml parseXml, string username, string password)
         {
@@ -668,7 +707,7 @@ namespace WebSync
 
                     if (numberStr != null && type != null && numberStr.Length > 0 && typeStr.Length > 0)
                     {
-                        Entity user = new Entity(Convert.ToInt64(numberStr), typeStr);
+                        Entity user = new Entity(numberStr, typeStr);
                         progress("SUCCESS", "Successfully authenticated. Loading data.", user);
                     }
                     else {
@@ -1065,7 +1104,7 @@ namespace WebSync
 						{
 							if (string.IsNullOrEmpty(entityStatus) || entityStatus.Equals("null") || entityStatus.ToLower().Equals("active"))
 							{
-								Entity user = new Entity(Convert.ToInt64(entityNumber), entityType, retrievedInsurerNumberLong);
+								Entity user = new Entity(entityNumber, entityType, retrievedInsurerNumberLong);
 								progress("SUCCESS", "Successfully authenticated. Loading data.", user);
 							}
 							else {
@@ -1351,6 +1390,11 @@ namespace WebSync
 
         public static Hashtable CallRegistrationService(string memberNumber, string username, string password, string email, string cellPhone)
         {
+            return CallRegistrationService(memberNumber, null, username, password, email, cellPhone);
+        }
+
+        public static Hashtable CallRegistrationService(string memberNumber, string dependantNumber, string username, string password, string email, string cellPhone)
+        {
             string result = "";
             string resultMessage = "";
 
@@ -1364,6 +1408,11 @@ namespace WebSync
                 StringContent memberContent = new StringContent(memberNumber.ToString(), Encoding.UTF8, "text/plain");
 
                 multipartContent.Add(memberContent, "member");
+
+                if (dependantNumber != null)
+                {
+                    multipartContent.Add(new StringContent(dependantNumber, Encoding.UTF8, "text/plain"), "dependant");
+                }
 
                 StringContent usernameContent = new StringContent(username, Encoding.UTF8, "text/plain");
 
@@ -1981,6 +2030,11 @@ namespace WebSync
         public static Hashtable CallPostXMLService(string url, string content, int timeout)
         {
             return CallPostXMLService(url, content, timeout, false, null, null);
+        }
+
+        public static Hashtable CallPostXMLService(string url, string content, int timeout, bool authenticationRequired, string username, string password, bool passwordChange)
+        {
+            return CallPostXMLService(url, content, timeout, authenticationRequired, username, password);
         }
 
         public static Hashtable CallPostXMLService(string url, string content, int timeout, bool authenticationRequired, string username, string password)

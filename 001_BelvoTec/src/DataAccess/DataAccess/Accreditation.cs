@@ -1,5 +1,5 @@
 using SQLite;
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Accreditation
     {
@@ -12,7 +12,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [Indexed("ixAccreditation",1), MaxLength(12)]
-        public long IntermediaryNumber { get; set; }
+        public string IntermediaryNumber { get; set; }
         [Indexed("ixAccreditation", 2), MaxLength(3)]
         public string AccreditationType { get; set; }  
         [Indexed("ixAccreditation", 3), MaxLength(8)]

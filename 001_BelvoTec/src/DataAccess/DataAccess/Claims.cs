@@ -1,6 +1,6 @@
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Claims
     {
@@ -9,7 +9,7 @@ namespace DataAccess
             
         }
 
-        public Claims(long memberNumber, long claimNumber, int dependantNumber,string invoiceRef, string providerName, long treatmentStart,long claimedAmt, long paidAmt, long benefitAmt, long savingsAmt, string status, long statementDocumentNumber, string statementDocumentMimeType)
+        public Claims(string memberNumber, long claimNumber, int dependantNumber,string invoiceRef, string providerName, long treatmentStart,long claimedAmt, long paidAmt, long benefitAmt, long savingsAmt, string status, long statementDocumentNumber, string statementDocumentMimeType)
         {
             MemberNumber = memberNumber;
             ClaimNumber = claimNumber;
@@ -29,7 +29,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [MaxLength(12)]
-        public long MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(12)]
         public long ClaimNumber { get; set; }
         [MaxLength(12)]
@@ -56,5 +56,8 @@ namespace DataAccess
         public long StatementDocumentNumber { get; set; }
         [MaxLength(30)]
         public string StatementDocumentMimeType { get; set; }
+        public string ThirdPartyDescription { get; set; }
+        public long RecoveryAmount { get; set; }
+        public long ThirdPartyAmount { get; set; }
     }
 }

@@ -1,5 +1,5 @@
 using SQLite;
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class ContactDetail
     {
@@ -11,9 +11,9 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]  
         public int Id { get; set; }
         [MaxLength(12)]
-        public long MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(12)]
-        public long EntityNumber { get; set; }
+        public string EntityNumber { get; set; }
         [MaxLength(1)]
         public string EntityType { get; set; }
         [MaxLength(50)]

@@ -1,7 +1,7 @@
 using System;
 
 using SQLite;
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class ContactMethod
     {
@@ -12,7 +12,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [MaxLength(12)]
-        public long ContactDetailEntityNumber { get; set; }
+        public string ContactDetailEntityNumber { get; set; }
         [MaxLength(20)]
         public string Type { get; set; }   
         [MaxLength(1)]

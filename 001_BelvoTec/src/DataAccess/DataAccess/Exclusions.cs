@@ -1,5 +1,5 @@
 using SQLite;
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class UnderwritingExclusion
     {
@@ -8,7 +8,7 @@ namespace DataAccess
 
         }
 
-        public UnderwritingExclusion(long memberNumber, int dependantNo, int fromDate, int toDate, string notes)
+        public UnderwritingExclusion(string memberNumber, int dependantNo, int fromDate, int toDate, string notes)
         {
             
             MemberNumber = memberNumber;
@@ -24,7 +24,7 @@ namespace DataAccess
         public int Id { get; set; }
 
         [MaxLength(12)]
-        public long MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(2)]
         public int DependantNo { set; get; }
         [MaxLength(500)]

@@ -1,5 +1,5 @@
 using SQLite;
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class NotifItem
     {

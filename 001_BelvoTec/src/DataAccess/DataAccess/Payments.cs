@@ -1,6 +1,6 @@
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Payments
     {
@@ -29,5 +29,6 @@ namespace DataAccess
         public long PaymentAmount { get; set; }
         [MaxLength(12)]
         public long ClaimNumber { get; set; }
+        public string PaymentType { get; set; }
     }
 }

@@ -8,7 +8,6 @@ using Android.Widget;
 using SQLite;
 using Android.Util;
 using Android.Net;
-using Com.Refractored.Fab;
 using Database.SQLite.Mobile.DataAccess;
 using Web.Service.Mobile.WebSync;
 using Microsoft.AppCenter;

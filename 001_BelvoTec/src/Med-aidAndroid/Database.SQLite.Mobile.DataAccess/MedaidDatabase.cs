@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Database.SQLite.Mobile.DataAccess
 {
-    public partial class MedaidDatabase : SQLiteConnection
+    public partial class SolnozaDatabase : SQLiteConnection
     {
         public IList<WellnessAssessment> GetWellnessAssessments()
         {

@@ -11,7 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Security;
 using Web.Service.Mobile.WebSync;
-using Web.Service.Mobile.WebSync.HipService;
+using static Web.Service.Mobile.WebSync.HipService;
 
 namespace BelvoTec
 {

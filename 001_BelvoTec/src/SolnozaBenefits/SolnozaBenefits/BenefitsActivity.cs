@@ -7,7 +7,6 @@ using Android.Views;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AppCenter.Analytics;
-using BelvoTec.Models;
 
 using Web.Service.Mobile.WebSync;
 using Environment = System.Environment;

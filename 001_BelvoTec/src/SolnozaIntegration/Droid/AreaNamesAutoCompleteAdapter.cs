@@ -10,7 +10,6 @@ using System.Collections;
 using Android.Util;
 using Android.App;
 using Web.Service.Mobile.WebSync;
-using Database.Mobile.Entities;
 using Database.SQLite.Mobile.DataAccess;
 
 namespace BelvoTec

@@ -12,7 +12,6 @@ using Android.Widget;
 using Android.Net;
 using Android.Util;
 
-using Database.Mobile.Entities;
 using Web.Service.Mobile.WebSync;
 using System.Threading;
 using Database.SQLite.Mobile.DataAccess;

@@ -1,4 +1,3 @@
-using SolnozaDatabaseConnection.Tables;
 using SQLite;
 using System;
 using System.Collections.Generic;
@@ -103,7 +102,7 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                return Delete(new Claims());
+                return DeleteAll<Claims>();
             }
 
 

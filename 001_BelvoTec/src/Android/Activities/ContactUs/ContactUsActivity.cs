@@ -18,11 +18,7 @@ using Android.Widget;
 using Android.Provider;
 using Database.SQLite.Mobile.DataAccess;
 using Newtonsoft.Json;
-using Web.Service.Mobile.Domain;
-using Web.Service.Mobile.WebServices;
 using Web.Service.Mobile.WebSync;
-using Web.Service.Mobile.Helpers;
-using BelvoTec.Helpers;
 using static Android.Icu.Text.CaseMap;
 
 namespace BelvoTec

@@ -29,8 +29,8 @@ namespace BelvoTec
                 if (Arguments != null)
                 {
                     entity = Arguments.GetString("MemberNumber");
-                    reqEntity = Arguments.GetString("reqEntity");
-                    reqEntityType = Arguments.GetString("reqEntityType");
+                    reqEntity = Arguments.GetString("ReqEntity");
+                    reqEntityType = Arguments.GetString("ReqEntityType");
                 }
                 if (Web.Service.Mobile.WebSync.WebProperties.InsurerValue == "150")
                 {

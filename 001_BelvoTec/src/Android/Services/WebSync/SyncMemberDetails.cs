@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using Database.SQLite.Mobile.DataAccess;
-using Mobile.Android.Util;
 
 namespace Web.Service.Mobile.WebSync
 {

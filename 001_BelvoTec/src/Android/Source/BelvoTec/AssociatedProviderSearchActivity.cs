@@ -11,7 +11,6 @@ using Database.SQLite.Mobile.DataAccess;
 using System.Threading;
 using Android.Util;
 using Android.Views;
-using BelvoTec.utils;
 using System.Globalization;
 using Web.Service.Mobile.WebSync;
 

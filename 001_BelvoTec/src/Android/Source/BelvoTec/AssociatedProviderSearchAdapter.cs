@@ -10,7 +10,6 @@ using Android.Views;
 
 using Database.SQLite.Mobile.DataAccess;
 using Android.Util;
-using BelvoTec.utils;
 using Web.Service.Mobile.WebSync;
 
 namespace BelvoTec

@@ -1,7 +1,7 @@
 using System;
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Member
     {
@@ -11,7 +11,7 @@ namespace DataAccess
 
         public Member
         (
-            int memberNumber,
+            string memberNumber,
             String forename,
             String surname,
             String idNumber,
@@ -47,7 +47,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [Indexed, MaxLength(12)]
-        public long MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [Indexed, MaxLength(12)]
         public long PayerNumber { get; set; }
         [MaxLength(1)]
@@ -150,6 +150,11 @@ namespace DataAccess
         public String ClaimsRefundBankDetailsInvalid { get; set; }
         [MaxLength(500)]
         public String BenefitsBrochureURL { get; set; }
+        public String ProductNameOnly { get; set; }
+        public String ProductDescription { get; set; }
+        public String Title { get; set; }
+        public String PhysicalAddressLine4 { get; set; }
+        public String PostalAddressLine4 { get; set; }
 
     }
 
@@ -162,7 +167,7 @@ namespace DataAccess
         public OutstandingRequirement
         (
             Int64 requirementNumber,
-            Int64 memberNumber,
+            string memberNumber,
             String description,
             String isCompleted
         )
@@ -177,7 +182,7 @@ namespace DataAccess
         public Int64 RequirementNumber { get; set; }
         [Indexed(Name = "ixOutstandingRequirement")]
         [MaxLength(12)]
-        public Int64 MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(500)]
         public String Description { get; set; }
         [MaxLength(1)]
@@ -308,6 +313,8 @@ namespace DataAccess
         public String Latitude { get; set; }
         [MaxLength(50)]
         public String Longitude { get; set; }
+        public String DisiplineDescription { get; set; }
+        public String SearchType { get; set; }
     }
 
     public class SavingRequest
@@ -353,7 +360,7 @@ namespace DataAccess
         [MaxLength(7)]
         public Int64 ClaimLineNumber { get; set; }
         [MaxLength(12)]
-        public Int64 MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(14)]
         public String TreatmentDate { get; set; }
         [MaxLength(12)]
@@ -384,7 +391,7 @@ namespace DataAccess
 
         [PrimaryKey]
         [MaxLength(12)]
-        public Int64 MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(12)]
         public Int64 CurrentSavings { get; set; }
         [MaxLength(12)]
@@ -510,7 +517,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [MaxLength(12)]
-        public Int64 MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(12)]
         public Int64 DependantNo { get; set; }
         [MaxLength(30)]
@@ -529,6 +536,7 @@ namespace DataAccess
         public Int64 OpenWellnessAssessmentNo { get; set; }
         [MaxLength(30)]
         public String DisciplineCode { get; set; }
+        public String AssessmentComplete { get; set; }
     }
 
     public class WellnessAssessmentReview
@@ -540,7 +548,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [MaxLength(12)]
-        public Int64 MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(12)]
         public Int64 DependantNo { get; set; }
         [MaxLength(12)]
@@ -587,7 +595,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [MaxLength(12)]
-        public Int64 MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(12)]
         public Int64 DependantNo { get; set; }
         [MaxLength(12)]
@@ -610,6 +618,7 @@ namespace DataAccess
         public String Answer { get; set; }
         [MaxLength(200)]
         public String Notes { get; set; }
+        public String QuestionType { get; set; }
     }
 
     public class WellnessAssessment
@@ -621,7 +630,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [MaxLength(12)]
-        public Int64 MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(12)]
         public Int64 DependantNo { get; set; }
         [MaxLength(12)]
@@ -654,7 +663,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [MaxLength(12)]
-        public Int64 MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
         [MaxLength(12)]
         public Int64 DependantNo { get; set; }
         [MaxLength(12)]
@@ -677,7 +686,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [Indexed, MaxLength(12)]
-        public Int64 PayerNumber { get; set; }
+        public string PayerNumber { get; set; }
         [MaxLength(120)]
         public String Name { get; set; }
         [MaxLength(30)]

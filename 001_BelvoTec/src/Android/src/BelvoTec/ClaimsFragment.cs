@@ -11,7 +11,7 @@ using Android.Widget;
 using BelvoTec;
 using Android.Util;
 using Web.Service.Mobile.WebSync;
-using Web.Service.Mobile.WebSync.HipService;
+using static Web.Service.Mobile.WebSync.HipService;
 using AndroidX.SwipeRefreshLayout.Widget;
 using static Android.Widget.ListView;
 using Xamarin.Essentials;

@@ -13,7 +13,6 @@ using Web.Service.Mobile.WebSync;
 using static Android.Views.View;
 using static Database.SQLite.Mobile.DataAccess.MedaidRepository;
 using static Web.Service.Mobile.WebSync.HipService;
-using static Web.Service.Mobile.WebSync.SyncClients;
 
 namespace BelvoTec
 {

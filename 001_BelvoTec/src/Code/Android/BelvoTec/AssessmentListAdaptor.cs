@@ -33,7 +33,7 @@ namespace BelvoTec {
             NotifyDataSetChanged();
         }
         public override Java.Lang.Object GetChild(int groupPosition, int childPosition) {
-            return assessments[groupPosition].DisciplineCode;
+            return assessments[groupPosition].DisciplineCode.Split(',')[childPosition];
         }
 
         public override long GetChildId(int groupPosition, int childPosition) {

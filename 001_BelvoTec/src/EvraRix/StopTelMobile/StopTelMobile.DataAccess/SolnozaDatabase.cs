@@ -14,20 +14,20 @@ namespace Database.SQLite.Mobile.DataAccess
 		{
 			lock (locker)
 			{
-				return  (from i in Table<FeedItem>() where ( i.Entity == entity && i.EntityType == entityType ) select i).ToList().Select(i => i.ItemId).Min();
+				return  (from i in Table<FeedItem>() where ( i.Entity == entity && i.EntityType == entityType ) select i).ToList().Select(i => i.ItemId).DefaultIfEmpty().Min();
 			}
 		}
 		public long GetMaxFeedItemId(string entity, string entityType)
 		{
 			lock (locker)
 			{
-				return CreateCommand("select max(ItemId)" +
+				var cmd = CreateCommand("select max(ItemId)" +
 									"  from FeedItem" +
 									" where Entity = @entity" +
-									"   and EntityType = @entity_type").
-									Bind("@entity", entity).
-									Bind("@entity_type", entityType).
-									ExecuteScalar<long>();
+									"   and EntityType = @entity_type");
+				cmd.Bind("@entity", entity);
+				cmd.Bind("@entity_type", entityType);
+				return cmd.ExecuteScalar<long>();
 			}
 		}
 		public int InsertFeedItem(FeedItem feedItem)
@@ -264,12 +264,12 @@ namespace Database.SQLite.Mobile.DataAccess
 		{
 			lock (locker)
 			{
-				return CreateCommand("select min(CommencementDate)" +
+				var cmd = CreateCommand("select min(CommencementDate)" +
 									"  from Member" +
 									" where PayerNumber = @payer" +
-									"   and Status = 'Y'")
-									.Bind("@payer", payerNumber)
-									.ExecuteScalar<int>();
+									"   and Status = 'Y'");
+				cmd.Bind("@payer", payerNumber);
+				return cmd.ExecuteScalar<int>();
 
 			}
 		}
@@ -277,12 +277,12 @@ namespace Database.SQLite.Mobile.DataAccess
 		{
 			lock (locker)
 			{
-				return CreateCommand("select count(*)" +
+				var cmd = CreateCommand("select count(*)" +
 									"  from Member" +
 									" where PayerNumber = @payer" +
-									"   and Status = 'Y'")
-									.Bind("@payer", payerNumber)
-									.ExecuteScalar<int>();
+									"   and Status = 'Y'");
+				cmd.Bind("@payer", payerNumber);
+				return cmd.ExecuteScalar<int>();
 
 			}
 		}

@@ -4,20 +4,17 @@ using System.Collections.Generic;
 
 # region Using Directives
 using System.Linq;
-using Medaid;
-using MedicalAid;
-using Device;
 # endregion
 
 /**
  * @(#) MedaidRepository.cs
  */
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
 	public class MedaidRepository
 	{
 
-        private MedaidDatabase db;
+        internal SolnozaDatabase db;
 
         protected static MedaidRepository me;
         static MedaidRepository()
@@ -28,7 +25,7 @@ namespace DataAccess
         protected MedaidRepository()
         {
             // Load the database
-            db = new MedaidDatabase(MedaidDatabase.DatabaseFilePath);
+            db = new SolnozaDatabase(SolnozaDatabase.DatabaseFilePath);
         }
 //------------------------------------------------------------PAYMENTS-----//
         public static void Logout()
@@ -42,7 +39,17 @@ namespace DataAccess
 
         public static IList<Payments> GetPayments()
         {
-            return me.db.GetPayments();
+            return me.db.GetAllPayments();
+        }
+
+        public static IList<Payments> GetAllPayments()
+        {
+            return me.db.GetAllPayments();
+        }
+
+        public static IList<Payments> GetThirdPartyPayments(long claimNumber)
+        {
+            return me.db.GetThirdPartyPayments(claimNumber);
         }
 
         public static int SavePayment(Payments payments)
@@ -117,7 +124,7 @@ namespace DataAccess
         }
         #endregion
 
-        public static void DeleteClaims(long memberNumber)
+        public static void DeleteClaims(string memberNumber)
         {
             me.db.DeleteClaims(memberNumber);
         }
@@ -126,7 +133,7 @@ namespace DataAccess
             me.db.DeleteClaims();
         }
 
-        public static void DeleteAllClaims(long memberNumber)
+        public static void DeleteAllClaims(string memberNumber)
         {
             me.db.DeleteAllClaims(memberNumber);
         }
@@ -136,72 +143,72 @@ namespace DataAccess
             me.db.DeleteAllClaims();
         }
 
-        public static IList<Claims> GetClaims(long memberNumber, int dependantNo)
+        public static IList<Claims> GetClaims(string memberNumber, int dependantNo)
         {
             return me.db.GetClaims(memberNumber, dependantNo);
         }
 
-        public static IList<Claims> GetClaims(long memberNumber)
+        public static IList<Claims> GetClaims(string memberNumber)
         {
             return me.db.GetClaims(memberNumber);
         }
 
-        public static Claims GetClaim(long memberNumber, int dependantNo, int claimNumber)
+        public static Claims GetClaim(string memberNumber, int dependantNo, int claimNumber)
         {
             return me.db.GetClaim(memberNumber, dependantNo, claimNumber);
         }
 
-        public static Claims GetClaim(long memberNumber, int claimNumber)
+        public static Claims GetClaim(string memberNumber, int claimNumber)
         {
             return me.db.GetClaim(memberNumber, claimNumber);
         }
 
-        public static int GetClaimCount(long memberNumber)
+        public static int GetClaimCount(string memberNumber)
         {
             return me.db.GetClaimCount(memberNumber);
         }
 
-        public static int GetClaimCountForDependant(long memberNumber, long DependantNumber)
+        public static int GetClaimCountForDependant(string memberNumber, long DependantNumber)
         {
             return me.db.GetClaimCountForDependant(memberNumber, DependantNumber);
         }
 
-        public static Int64 GetMaxClaimTreatmentStart(long memberNumber)
+        public static Int64 GetMaxClaimTreatmentStart(string memberNumber)
         {
             return me.db.GetMaxClaimTreatmentStart(memberNumber);
         }
 
-        public static Int64 GetMaxClaimNumberWithTreatmentStart(long memberNumber, long treatmentStart)
+        public static Int64 GetMaxClaimNumberWithTreatmentStart(string memberNumber, long treatmentStart)
         {
             return me.db.GetMaxClaimNumberWithTreatmentStart(memberNumber, treatmentStart);
         }
 
-        public static Int64 GetMaxClaimTreatmentStartForDependant(long memberNumber, long DependantNumber)
+        public static Int64 GetMaxClaimTreatmentStartForDependant(string memberNumber, long DependantNumber)
         {
             return me.db.GetMaxClaimTreatmentStartForDependant(memberNumber, DependantNumber);
         }
 
-        public static Int64 GetMaxClaimNumberWithTreatmentStartForDependant(long memberNumber, long DependantNumber, long treatmentStart)
+        public static Int64 GetMaxClaimNumberWithTreatmentStartForDependant(string memberNumber, long DependantNumber, long treatmentStart)
         {
             return me.db.GetMaxClaimNumberWithTreatmentStartForDependant(memberNumber, DependantNumber, treatmentStart);
         }
 
-        public static Int64 GetMinClaimTreatmentStart(long memberNumber)
+        public static Int64 GetMinClaimTreatmentStart(string memberNumber)
         {
             return me.db.GetMinClaimTreatmentStart(memberNumber);
         }
 
-        public static Int64 GetMinClaimNumberWithTreatmentStart(long memberNumber, long treatmentStart)
+        public static Int64 GetMinClaimNumberWithTreatmentStart(string memberNumber, long treatmentStart)
         {
             return me.db.GetMinClaimNumberWithTreatmentStart(memberNumber, treatmentStart);
         }
 
-        public static Int64 GetMinClaimTreatmentStartForDependant(long memberNumber, long DependantNumber)
+        public static Int64 GetMinClaimTreatmentStartForDependant(string memberNumber, long DependantNumber)
         {
             return me.db.GetMinClaimTreatmentStartForDependant(memberNumber, DependantNumber);
         }
 
-        public static Int64 GetMinClaimNumberWithTreatmentStartForDependant(long memberNumber, long DependantNumber, long treatmentStart)
+        public static Int64 GetMinClaimNumberWithTreatmentStartForDependant(string memberNumber, long DependantNumber, long treatmentStart)
         {
             return me.db.GetMinClaimNumberWithTreatmentStartForDependant(memberNumber, DependantNumber, treatmentStart);
         }
@@ -239,7 +246,7 @@ namespace DataAccess
         }
         //-----------------------------------CONTACT METHOD-----//
 
-        public static IList<ContactMethod> GetContactMethods(long cdEntityNumber)
+        public static IList<ContactMethod> GetContactMethods(string cdEntityNumber)
         {
             return me.db.GetContactMethods(cdEntityNumber);
         }
@@ -253,7 +260,7 @@ namespace DataAccess
             return me.db.GetContactCardMethods();
         }
 
-        public static IList<ContactMethod> GetContactCardMethods(long entity)
+        public static IList<ContactMethod> GetContactCardMethods(string entity)
         {
             return me.db.GetContactCardMethods(entity);
         }
@@ -268,7 +275,7 @@ namespace DataAccess
             return me.db.SaveContactMethods(contactMethods);
         }
 
-        public static void DeleteContactMethods(long cdEntityNumber)
+        public static void DeleteContactMethods(string cdEntityNumber)
         {
             me.db.DeleteContactMethods(cdEntityNumber);
         }
@@ -282,7 +289,7 @@ namespace DataAccess
         }
 //----------------------CONTACT METHOD----//
 
-        public static ContactMethod GetContactMethod(long cdEntityNumber)
+        public static ContactMethod GetContactMethod(string cdEntityNumber)
         {
             return me.db.GetContactMethod(cdEntityNumber);
         }
@@ -297,32 +304,32 @@ namespace DataAccess
             return me.db.GetFeed();
         }
 
-        public static IList<FeedItem> GetFeed(long entity, string entityType)
+        public static IList<FeedItem> GetFeed(string entity, string entityType)
         {
             return me.db.GetFeed(entity, entityType);
         }
 
-        public static int GetFeedCount(long entity, string entityType)
+        public static int GetFeedCount(string entity, string entityType)
         {
             return me.db.GetFeedCount(entity, entityType);
         }
 
-        public static int GetFeedUnReadCount(long entity, string entityType)
+        public static int GetFeedUnReadCount(string entity, string entityType)
         {
             return me.db.GetFeedUnReadCount(entity, entityType);
         }
 
-        public static bool IsFeedItems(long entity, string entityType)
+        public static bool IsFeedItems(string entity, string entityType)
         {
             return me.db.IsFeedItems(entity, entityType);
         }
 
-        public static long GetMinFeedItemId(long entity, string entityType)
+        public static long GetMinFeedItemId(string entity, string entityType)
         {
             return me.db.GetMinFeedItemId(entity, entityType);
         }
         
-        public static long GetMaxFeedItemId(long entity, string entityType)
+        public static long GetMaxFeedItemId(string entity, string entityType)
         {
             return me.db.GetMaxFeedItemId(entity, entityType);
         }
@@ -337,7 +344,7 @@ namespace DataAccess
             return me.db.InsertFeedItems(feedItems);
         }
 
-        public static void DeleteFeedItems(long entityNumber, string entityType)
+        public static void DeleteFeedItems(string entityNumber, string entityType)
         {
             me.db.DeleteFeedItems(entityNumber, entityType);
         }
@@ -352,7 +359,7 @@ namespace DataAccess
             return me.db.DeleteFeedItems();
         }
         
-        public static void DeleteFeedItemsWithDismissAction(long entity, string entityType, string dismissAction)
+        public static void DeleteFeedItemsWithDismissAction(string entity, string entityType, string dismissAction)
         {
             me.db.DeleteFeedItemsWithDismissAction(entity, entityType, dismissAction);
         }
@@ -418,7 +425,7 @@ namespace DataAccess
             return me.db.DeleteLogQueryState(logQueryState);
         }
         //-----------------------------------MEMBERS-----//
-        public static Member GetMember(long memberNumber)
+        public static Member GetMember(string memberNumber)
         {
             return me.db.GetMember(memberNumber);
         }
@@ -525,7 +532,7 @@ namespace DataAccess
             return me.db.SaveMember(member);
         }
 
-        public static int DeleteMember(long memberNumber)
+        public static int DeleteMember(string memberNumber)
         {
             return me.db.DeleteMember(memberNumber);
         }
@@ -541,22 +548,22 @@ namespace DataAccess
         }
 
         //-----------------------------------DEPENDANTS-----//
-        public static Dependant GetDependant(long memberNumber, long dependantNo)
+        public static Dependant GetDependant(string memberNumber, long dependantNo)
         {
             return me.db.GetDependant(memberNumber, dependantNo);
         }
 
-        public static Dependant GetHolderDependant(long memberNumber)
+        public static Dependant GetHolderDependant(string memberNumber)
         {
             return me.db.GetHolderDependant(memberNumber);
         }
 
-        public static int GetTotalAdults(long memberNumber)
+        public static int GetTotalAdults(string memberNumber)
         {
             return me.db.GetTotalAdults(memberNumber);
         }
 
-        public static int GetTotalChildren(long memberNumber)
+        public static int GetTotalChildren(string memberNumber)
         {
             return me.db.GetTotalChildren(memberNumber);
         }
@@ -571,12 +578,12 @@ namespace DataAccess
             return me.db.GetNonTerminatedDependants();
         }
 
-        public static IList<Dependant> GetNonTerminatedDependants(long memberNumber)
+        public static IList<Dependant> GetNonTerminatedDependants(string memberNumber)
         {
             return me.db.GetNonTerminatedDependants(memberNumber);
         }
 
-        public static IList<Dependant> GetDependants(long memberNumber)
+        public static IList<Dependant> GetDependants(string memberNumber)
         {
             return me.db.GetDependantList(memberNumber);
         }
@@ -591,7 +598,7 @@ namespace DataAccess
             return me.db.SaveDependant(dependant);
         }
 
-        public static void DeleteDependants(long memberNumber)
+        public static void DeleteDependants(string memberNumber)
         {
             me.db.DeleteDependants(memberNumber);
         }
@@ -599,6 +606,11 @@ namespace DataAccess
         public static int DeleteDependant(Dependant dependant)
         {
             return me.db.DeleteDependant(dependant);
+        }
+
+        public static void UpdateDependant(Dependant dependant)
+        {
+            me.db.UpdateDependant(dependant);
         }
 
         public static int DeleteDependants()
@@ -612,17 +624,17 @@ namespace DataAccess
             return me.db.GetBenefits();
         }
 
-        public static IList<Benefit> GetBenefits(long memberNumber)
+        public static IList<Benefit> GetBenefits(string memberNumber)
         {
             return me.db.GetBenefits(memberNumber);
         }
 
-        public static IList<Benefit> GetBenefits(long memberNumber, int dependantNo)
+        public static IList<Benefit> GetBenefits(string memberNumber, int dependantNo)
         {
             return me.db.GetBenefits(memberNumber, dependantNo);
         }
 
-        public static int DeleteBenefits(long memberNumber)
+        public static int DeleteBenefits(string memberNumber)
         {
             return me.db.DeleteBenefits(memberNumber);
         }
@@ -653,12 +665,12 @@ namespace DataAccess
             return me.db.GetSavingsBalances();
         }
 
-        public static SavingsBalances GetSavingsBalances(long memberNumber)
+        public static SavingsBalances GetSavingsBalances(string memberNumber)
         {
             return me.db.GetSavingsBalances(memberNumber);
         }
 
-        public static int DeleteSavingsBalances(long memberNumber)
+        public static int DeleteSavingsBalances(string memberNumber)
         {
             return me.db.DeleteSavingsBalances(memberNumber);
         }
@@ -689,17 +701,17 @@ namespace DataAccess
             return me.db.GetUnderwritingExclusions();
         }
 
-        public static IList<UnderwritingExclusion> GetUnderwritingExclusions(long memberNumber)
+        public static IList<UnderwritingExclusion> GetUnderwritingExclusions(string memberNumber)
         {
             return me.db.GetUnderwritingExclusions(memberNumber);
         }
 
-        public static IList<UnderwritingExclusion> GetUnderwritingExclusions(long memberNumber, int dependantNo)
+        public static IList<UnderwritingExclusion> GetUnderwritingExclusions(string memberNumber, int dependantNo)
         {
             return me.db.GetUnderwritingExclusions(memberNumber, dependantNo);
         }
 
-        public static void DeleteUnderwritingExclusions(long memberNumber)
+        public static void DeleteUnderwritingExclusions(string memberNumber)
         {
             me.db.DeleteUnderwritingExclusions(memberNumber);
         }
@@ -725,12 +737,12 @@ namespace DataAccess
             return me.db.GetAuthorisations();
         }
 
-        public IList<Authorisation> GetAuthorisations(long memberNumber)
+        public static IList<Authorisation> GetAuthorisations(string memberNumber)
         {
             return me.db.GetAuthorisations(memberNumber);
         }
 
-        public static IList<Authorisation> GetAuthorisations(long memberNumber, int dependantNo)
+        public static IList<Authorisation> GetAuthorisations(string memberNumber, int dependantNo)
         {
             return me.db.GetAuthorisations(memberNumber, dependantNo);
         }
@@ -745,7 +757,7 @@ namespace DataAccess
             return me.db.SaveAuthorisation(authorisation);
         }
 
-        public static int DeleteAuthorisations(long memberNumber)
+        public static int DeleteAuthorisations(string memberNumber)
         {
             return me.db.DeleteAuthorisations(memberNumber);
         }
@@ -771,7 +783,7 @@ namespace DataAccess
             return me.db.GetAuthorisationDiagnoses(authNumber);
         }
 
-        public static Hashtable GetDependantAuthorisationDiagnoses(long memberNumber, int dependantNo)
+        public static Hashtable GetDependantAuthorisationDiagnoses(string memberNumber, int dependantNo)
         {
             return me.db.GetDependantAuthorisationDiagnoses(memberNumber, dependantNo);
         }
@@ -792,7 +804,7 @@ namespace DataAccess
             me.db.DeleteAuthorisationDiagnoses(authorisationNumber);
         }
 
-        public static int DeleteAuthorisationDiagnosesForMember(long memberNumber)
+        public static int DeleteAuthorisationDiagnosesForMember(string memberNumber)
         {
             return me.db.DeleteAuthorisationDiagnosesForMember(memberNumber);
         }
@@ -823,7 +835,7 @@ namespace DataAccess
             return me.db.GetAuthorisationProcedures(authNumber);
         }
 
-        public static Hashtable GetDependantAuthorisationProcedures(long memberNumber, int dependantNo)
+        public static Hashtable GetDependantAuthorisationProcedures(string memberNumber, int dependantNo)
         {
             return me.db.GetDependantAuthorisationProcedures(memberNumber, dependantNo);
         }
@@ -844,7 +856,7 @@ namespace DataAccess
             me.db.DeleteAuthorisationProcedures(authorisationNumber);
         }
 
-        public static int DeleteAuthorisationProceduresForMember(long memberNumber)
+        public static int DeleteAuthorisationProceduresForMember(string memberNumber)
         {
             return me.db.DeleteAuthorisationProceduresForMember(memberNumber);
         }
@@ -870,7 +882,7 @@ namespace DataAccess
             return me.db.GetEnquiries();
         }
 
-        public static IList<Enquiry> GetEnquiries(long entity, string entityType)
+        public static IList<Enquiry> GetEnquiries(string entity, string entityType)
         {
             return me.db.GetEnquiries(entity, entityType);
         }
@@ -1238,6 +1250,11 @@ namespace DataAccess
             return me.db.GetDisciplineGroup(chosenGroup);
         }
 
+        public static Discipline GetDisciplineFromDisplayCode(string displayCode)
+        {
+            return me.db.GetDisciplineFromDisplayCode(displayCode);
+        }
+
         #region FUNCTION: MedaidRepository :: SaveDiscipline
         /**
          * Save Disciplines to the Database
@@ -1284,12 +1301,12 @@ namespace DataAccess
             return me.db.GetSavingRequests();
         }
 
-        public static IList<SavingRequest> GetSavingRequests(long entity)
+        public static IList<SavingRequest> GetSavingRequests(string entity)
         {
             return me.db.GetSavingRequests(entity);
         }
 
-        public static SavingRequest GetSavingRequest(long entity, long claimLineNumber)
+        public static SavingRequest GetSavingRequest(string entity, long claimLineNumber)
         {
             return me.db.GetSavingRequest(entity, claimLineNumber);
         }
@@ -1309,23 +1326,23 @@ namespace DataAccess
             return me.db.DeleteSavingRequest(savingRequest);
         }
 
-        public static void DeleteAllSavingRequests(long entity)
+        public static void DeleteAllSavingRequests(string entity)
         {
             me.db.DeleteAllSavingRequests(entity);
         }
 
 
-        public static int GetSavingRequestCount(long entity)
+        public static int GetSavingRequestCount(string entity)
         {
             return me.db.GetSavingRequestCount(entity);
         }
         #region increment for offline claim lines
-        public static long GetMaxClaimLineNumber(long entity)
+        public static long GetMaxClaimLineNumber(string entity)
         {
            return me.db.GetMaxClaimLineNumber(entity);
         }
 
-        public static long GetMinClaimLineNumber(long entity)
+        public static long GetMinClaimLineNumber(string entity)
         {
             return me.db.GetMinClaimLineNumber(entity);
         }
@@ -1350,6 +1367,16 @@ namespace DataAccess
         public static IList<ProviderGeoLocation> GetProviderGeoLocations()
         {
             return me.db.GetProviderGeoLocations();
+        }
+
+        public static IList<ProviderGeoLocation> GetProviderGeoLocations(string searchType)
+        {
+            return me.db.GetProviderGeoLocations(searchType);
+        }
+
+        public static int SaveProviderSpecialSkills(IList<SpecialSkills> specialSkills)
+        {
+            return me.db.SaveProviderSpecialSkills(specialSkills);
         }
 
         public static ProviderGeoLocation GetProviderGeoLocation(long providerNumber)
@@ -1484,12 +1511,12 @@ namespace DataAccess
             return me.db.GetEntityAlerts();
         }
 
-        public static IList<EntityAlert> GetEntityAlerts(long entity, string entityType)
+        public static IList<EntityAlert> GetEntityAlerts(string entity, string entityType)
         {
             return me.db.GetEntityAlerts(entity, entityType);
         }
 
-        public IList<EntityAlert> GetEntityAlerts(long entity, string entityType, string alertType)
+        public static IList<EntityAlert> GetEntityAlerts(string entity, string entityType, string alertType)
         {
             return me.db.GetEntityAlerts(entity, entityType, alertType);
         }
@@ -1514,12 +1541,12 @@ namespace DataAccess
             return me.db.DeleteEntityAlert(entityAlert);
         }
 
-        public static void DeleteEntityAlerts(long entity, string entityType)
+        public static void DeleteEntityAlerts(string entity, string entityType)
         {
             me.db.DeleteEntityAlerts(entity, entityType);
         }
 
-        public static void DeleteEntityAlerts(long entity, string entityType, string alertType)
+        public static void DeleteEntityAlerts(string entity, string entityType, string alertType)
         {
             me.db.DeleteEntityAlerts(entity, entityType, alertType);
         }
@@ -1544,7 +1571,7 @@ namespace DataAccess
             return me.db.GetOutstandingRequirements();
         }
 
-        public static IList<OutstandingRequirement> GetOutstandingRequirements(long memberNumber)
+        public static IList<OutstandingRequirement> GetOutstandingRequirements(string memberNumber)
         {
             return me.db.GetOutstandingRequirements(memberNumber);
         }
@@ -1559,7 +1586,7 @@ namespace DataAccess
             return me.db.SaveOutstandingRequirements(outstandingRequirements);
         }
 
-        public static void DeleteOutstandingRequirements(long memberNumber)
+        public static void DeleteOutstandingRequirements(string memberNumber)
         {
             me.db.DeleteOutstandingRequirements(memberNumber);
         }
@@ -1585,7 +1612,7 @@ namespace DataAccess
         /**
          * Return a single object of the Broker class
          */
-        public static Broker GetBroker(long intermediaryNumber)
+        public static Broker GetBroker(string intermediaryNumber)
         {
             return me.db.GetBroker(intermediaryNumber);
         }
@@ -1675,7 +1702,7 @@ namespace DataAccess
             return me.db.DeleteBroker(broker);
         }
 
-        public static int DeleteBroker(long intermediaryNumer)
+        public static int DeleteBroker(string intermediaryNumer)
         {
             return me.db.DeleteBroker(intermediaryNumer);
         }
@@ -1688,7 +1715,7 @@ namespace DataAccess
 
         //---------------------------------------PAYER----//
 
-        public static Payer GetPayer(long payerNumber)
+        public static Payer GetPayer(string payerNumber)
         {
             return me.db.GetPayer(payerNumber);
         }
@@ -1799,7 +1826,7 @@ namespace DataAccess
             return me.db.GetAccreditations();
         }
 
-        public static IList<Accreditation> GetAccreditations(long intermediaryNumber)
+        public static IList<Accreditation> GetAccreditations(string intermediaryNumber)
         {
             return me.db.GetAccreditations(intermediaryNumber);
         }
@@ -1844,6 +1871,47 @@ namespace DataAccess
         public static int DeleteUsageTracks()
         {
             return me.db.DeleteUsageTracks();
+        }
+
+        //-----------------------------------SEARCH DISTANCE-----//
+
+        public static int SaveSearchDistances(IList<SearchDistance> searchDistances)
+        {
+            return me.db.SaveSearchDistances(searchDistances);
+        }
+
+        public static int DeleteSearchDistances()
+        {
+            return me.db.DeleteSearchDistances();
+        }
+
+        //-----------------------------------PREMIUM BALANCES-----//
+
+        public static int SavePremiumBalance(PremiumBalances premiumBalances)
+        {
+            return me.db.SavePremiumBalance(premiumBalances);
+        }
+
+        public static int DeletePremiumBalances()
+        {
+            return me.db.DeletePremiumBalances();
+        }
+
+        //-----------------------------------LIBRARY ITEM-----//
+
+        public static int SaveLibraryItems(IList<LibraryItem> libraryItems)
+        {
+            return me.db.SaveLibraryItems(libraryItems);
+        }
+
+        public static void UpdateLibraryItem(LibraryItem libraryItem)
+        {
+            me.db.UpdateLibraryItem(libraryItem);
+        }
+
+        public static int DeleteLibraryItems()
+        {
+            return me.db.DeleteLibraryItems();
         }
 
     }

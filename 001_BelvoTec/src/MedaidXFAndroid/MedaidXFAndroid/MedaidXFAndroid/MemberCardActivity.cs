@@ -36,8 +36,8 @@ namespace BelvoTec
                 entity = Intent.GetStringExtra("MemberNumber");
 
 
-                 reqEntity = Intent.GetStringExtra("reqEntity");
-                 reqEntityType = Intent.GetStringExtra("reqEntityType");
+                 reqEntity = Intent.GetStringExtra("ReqEntity");
+                 reqEntityType = Intent.GetStringExtra("ReqEntityType");
 
                 Bundle b = new Bundle();
                 b.PutString("MemberNumber", entity);

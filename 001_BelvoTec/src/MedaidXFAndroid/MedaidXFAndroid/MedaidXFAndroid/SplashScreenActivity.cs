@@ -9,7 +9,6 @@ using Android.Widget;
 using Android.OS;
 using Web.Service.Mobile.WebSync;
 using System.Threading;
-using Web.Service.Mobile.Domain;
 using Database.SQLite.Mobile.DataAccess;
 using System.IO;
 

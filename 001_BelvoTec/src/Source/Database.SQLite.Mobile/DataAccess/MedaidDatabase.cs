@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Database.SQLite.Mobile.DataAccess
 {
-    public partial class MedaidDatabase : SQLiteConnection
+    public partial class SolnozaDatabase : SQLiteConnection
     {
 		#region Entity Alerts
 

@@ -54,6 +54,8 @@ namespace HIPMemberAndroidShare
                 // Build Notification
                 NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(this);
                 constructNotificationBuilder(notificationBuilder);
+                Notif notif = SolnozaRepository.GetNotifForType(application.UserName, "FEED") ?? new Notif("FEED", application.UserName);
+                SolnozaRepository.SaveNotif(notif);
                 if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     NotificationChannel channel = new NotificationChannel(AppProperties.PreferencesName, "feed item", NotificationImportance.High);
@@ -63,12 +65,12 @@ namespace HIPMemberAndroidShare
                     NotificationManager notificationManager = (NotificationManager)GetSystemService(Context.NotificationService);
                     notificationManager.CreateNotificationChannel(channel);
                     notificationBuilder.SetChannelId(AppProperties.PreferencesName);
-                    notificationManager.Notify(int.Parse(WebProperties.InsurerValue), notificationBuilder.Build());
+                    notificationManager.Notify(notif.NotifNumber, notificationBuilder.Build());
                 }
                 else
                 {
                     NotificationManager notificationManager = (NotificationManager)NotificationManager.FromContext(this);
-                    notificationManager.Notify(0, notificationBuilder.Build());
+                    notificationManager.Notify(notif.NotifNumber, notificationBuilder.Build());
                 }
             }
         }
@@ -86,7 +88,7 @@ namespace HIPMemberAndroidShare
             }
             else
             {
-                intent = new Intent();
+                intent = new Intent(this, typeof(LoginActivity));
             }
             foreach (string key in data.Keys)
             {

@@ -1,7 +1,7 @@
 using System;
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Authorisation
     {
@@ -9,7 +9,7 @@ namespace DataAccess
         {
         }
 
-        public Authorisation(long memberNumber, int dependantNo, string authType, string authTypeDescription, int fromDate, int toDate)
+        public Authorisation(string memberNumber, int dependantNo, string authType, string authTypeDescription, int fromDate, int toDate)
         {
             MemberNumber = memberNumber;
             DependantNo = dependantNo;
@@ -24,7 +24,7 @@ namespace DataAccess
         public long AuthNumber { get; set; }
 
         [MaxLength(12)]
-        public long MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
 
         [MaxLength(2)]
         public int DependantNo { get; set; }

@@ -1,7 +1,7 @@
 using System;
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class AuthorisationDiagnosis
     {

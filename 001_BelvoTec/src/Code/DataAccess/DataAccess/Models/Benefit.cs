@@ -1,14 +1,14 @@
 using System;
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Benefit
     {
         public Benefit()
         { }
 
-        public Benefit(long memberNumber, Int32 dependantNo, int benefitOrder, string benefitName, string benefitDescription)
+        public Benefit(string memberNumber, Int32 dependantNo, int benefitOrder, string benefitName, string benefitDescription)
 
         {
             MemberNumber = memberNumber;
@@ -23,7 +23,7 @@ namespace DataAccess
 
         [Indexed(Name = "ixBenefit", Unique = false, Order = 1)]
         [MaxLength(12)]
-        public long MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
 
         [Indexed(Name = "ixBenefit", Unique = false, Order = 2)]
         [MaxLength(2)]

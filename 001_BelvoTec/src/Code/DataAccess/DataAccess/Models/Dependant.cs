@@ -1,7 +1,7 @@
 using System;
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Dependant
     {
@@ -14,7 +14,7 @@ namespace DataAccess
             return (Dependant)this.MemberwiseClone();
         }
 
-        public Dependant(long memberNumber, string forename, string surname, string idType,
+        public Dependant(string memberNumber, string forename, string surname, string idType,
                                string idNumber, int birthDate, int commencementDate, String optionName, int waitingPeriod, string gender, string dependantType, string relationship,
                                string holderName, string homeTelephone, string cellPhone, string email, Int32 dependantNo, int dependantOrder)
         {
@@ -43,7 +43,7 @@ namespace DataAccess
 
         [Indexed(Name = "ixDependantUnique" ,Unique = true,Order = 1)]
         [MaxLength(12)]
-        public long MemberNumber { get; set; }
+        public string MemberNumber { get; set; }
       
 
         [Indexed(Name = "ixDependantUnique", Unique = true,Order = 2)]
@@ -158,6 +158,29 @@ namespace DataAccess
 
         [MaxLength(12)]
         public int Premium { get; set; }
+        public String DependantNumber { get; set; }
+        public String Title { get; set; }
+        public String ContactTelephone { get; set; }
+        public String ContactTelephoneInvalid { get; set; }
+        public String CellPhoneInvalid { get; set; }
+        public String EmailInvalid { get; set; }
+        public String PhysicalAddressInvalid { get; set; }
+        public String PostalAddressInvalid { get; set; }
+        public String NOKName { get; set; }
+        public String NOKRelationship { get; set; }
+        public String NOKEmail { get; set; }
+        public String NOKContactTelephone { get; set; }
+        public String PhysicalAddressLine1 { get; set; }
+        public String PhysicalAddressLine2 { get; set; }
+        public String PhysicalAddressLine3 { get; set; }
+        public String PhysicalAddressLine4 { get; set; }
+        public String PhysicalAddressCode { get; set; }
+        public String PostalAddressLine4 { get; set; }
+        public int BenefitStartDate { get; set; }
+        public int ProfilePictureDocumentNumber { get; set; }
+        public String ProfilePictureFileExtension { get; set; }
+        public String ProfilePictureFilePath { get; set; }
+        public String ProfilePictureMimeType { get; set; }
 
 
     }

@@ -1,6 +1,6 @@
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Discipline
     {

@@ -230,11 +230,11 @@ namespace BelvoTec
             }
             if (WebProperties.includeTariffCalc)
             {
-                SelfServiceOptions.Add(new SelfServiceOption("Tariff calculator", "appbar_calculator.svg", "Ask your doctor for a list of codes for your procedure.  Then use our tariff calculator to determine your applicable option rate."));
+                SelfServiceOptions.Add(new SelfServiceOption("Tariff Calculator", "appbar_calculator.svg", "Ask your doctor for a list of codes for your procedure.  Then use our tariff calculator to determine your applicable option rate."));
             }
             if (WebProperties.includeSavingsRefund)
             {
-                SelfServiceOptions.Add(new SelfServiceOption("Savings refunds", "appbar_money.svg", "Refund claim co-payments and shortfalls from your positive savings balance."));
+                SelfServiceOptions.Add(new SelfServiceOption("Savings Refunds", "appbar_money.svg", "Refund claim co-payments and shortfalls from your positive savings balance."));
             }
             if (WebProperties.includeMediscor)
             {

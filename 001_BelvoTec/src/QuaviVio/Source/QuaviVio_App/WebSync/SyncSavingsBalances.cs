@@ -6,10 +6,8 @@ using Android.Graphics;
 using System.Xml;
 using Database.SQLite.Mobile.DataAccess;
 using Android.Runtime;
-using QuaviVio_App;
 using Android;
 using Java.Net;
-using Database.SQLite.Mobile.Utilities;
 using System.Globalization;
 
 namespace Web.Service.Mobile.WebSync

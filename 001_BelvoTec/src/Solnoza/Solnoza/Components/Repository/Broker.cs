@@ -1,6 +1,6 @@
 using SQLite;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Broker
     {
@@ -8,7 +8,7 @@ namespace DataAccess
         {
         }
 
-        public Broker(int intermediaryNumber, string intermediaryType, string name, string idNumber)
+        public Broker(string intermediaryNumber, string intermediaryType, string name, string idNumber)
         {
             IntermediaryNumber = intermediaryNumber;
             IntermediaryType = intermediaryType;
@@ -24,7 +24,7 @@ namespace DataAccess
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
         [MaxLength(12)]
-        public long IntermediaryNumber { get; set; }
+        public string IntermediaryNumber { get; set; }
         [MaxLength(12)]
         public long OwningIntermediaryNumber { get; set; }
         [MaxLength(3)]

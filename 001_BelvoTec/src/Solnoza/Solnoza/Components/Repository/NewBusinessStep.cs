@@ -1,4 +1,4 @@
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class NewBusinessStep
     {

@@ -197,7 +197,6 @@ namespace Web.Service.Mobile.WebSync
         public static string MediscorURL_LIVE = "";
         public static string MediscorURL()
         {
-            ((BelvoTec.HipApplication)Android.App.Application.Context.ApplicationContext).UserName = "demo_user";
             if (Environment == "QA") return MediscorURL_QA;
             if (Environment == "LIVE")
             {
@@ -250,6 +249,7 @@ namespace Web.Service.Mobile.WebSync
 
         public static string NotificationKey { get; set; }
         public static bool AppCenterErrorTracking { get { return true; } }
+        public static bool hockeyAppEventTracking { get { return false; } }
 
         public static string Environment = "LIVE";
         public static string QAUsername = "demo_user";

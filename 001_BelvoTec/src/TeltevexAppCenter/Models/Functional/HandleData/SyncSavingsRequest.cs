@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Xml;
 
 using Database.SQLite.Mobile.DataAccess;
-using Database.SQLite.Mobile.SystemAccess;
 
 namespace Web.Service.Mobile.WebSync
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml;
 
 using Database.SQLite.Mobile.DataAccess;
-using Database.SQLite.Mobile.SystemAccess;
 
 namespace Web.Service.Mobile.WebSync
 {

@@ -1126,6 +1126,8 @@ namespace Web.Service.Mobile.WebSync
         public static string ErrorTakePhotoViewControllerDidRotate = "#TFVCERR0006";
 
         public static string ErrorTakePhotoViewControllerViewWillAppear = "#TFVCERR0007";
+
+        public static string ErrorTempoViewControllerViewDidLoad = "#TMVCERR0001";
         #endregion
 
         #region HealthSaverViewController

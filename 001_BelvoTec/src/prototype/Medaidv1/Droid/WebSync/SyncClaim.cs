@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Xml;
-using MedaidReactNative.Droid.DataAccess;
 using Database.SQLite.Mobile.DataAccess;
 using System.Threading;
 

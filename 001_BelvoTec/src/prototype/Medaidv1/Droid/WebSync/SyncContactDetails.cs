@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Collections.Generic;
 using System.Xml;
 using Database.SQLite.Mobile.DataAccess;
-using MedaidReactNative.Droid.DataAccess;
 using System.Xml.Serialization;
 
 namespace Web.Service.Mobile.WebSync

@@ -113,7 +113,7 @@ namespace BelvoTec
                 }
                 CallButton.Click += delegate
                 {
-                    AppUtilities.OpenDialerApp(this, Intent.GetStringExtra("ContactNo"));
+                    AppUtilities.OpenTelephoneApp(this, Intent.GetStringExtra("ContactNo"));
                 };
 
                 SearchButton = FindViewById<ImageButton>(Resource.Id.searchButton);

@@ -128,9 +128,9 @@ namespace BelvoTec
                 sykedButton.Click += delegate
                 {
                     HipApplication hipApplication = (HipApplication)Android.App.Application.Context.ApplicationContext;
-                    if (hipApplication.DependantNo != -1)
+                    if (WebProperties.DependantNo != -1)
                     {
-                        SyncEmotionalWellbeing.SykedUrlRequest(memberNumber, hipApplication.DependantNo, "M", memberNumber, "M", ShowProgress, hipApplication.UserName, hipApplication.Password);
+                        SyncEmotionalWellbeing.SykedUrlRequest(memberNumber, WebProperties.DependantNo, "M", memberNumber, "M", ShowProgress, hipApplication.UserName, hipApplication.Password);
                     }
                     else
                     {

@@ -1,14 +1,10 @@
-using MedaidShared;
 using System.Collections.Generic;
 using System.Linq;
 using SQLite;
-using Android.Content;
-using Database.SQLite.Mobile.DataAccess.Entities;
-using MedaidShared.Entities;
 
 namespace Database.SQLite.Mobile.DataAccess
 {
-    public partial class MedaidDatabase : SQLiteConnection
+    public partial class SolnozaDatabase : SQLiteConnection
     {
 
         public long GetMaxClaimLineNumber(string entity)
@@ -24,7 +20,7 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                return Table<SavingRequest>().Where(p => p.MemberNumber == entity).Select(i => i.ClaimLineNumber).Min();
+                return Table<SavingRequest>().Where(p => p.MemberNumber == entity).Select(i => i.ClaimLineNumber).DefaultIfEmpty().Min();
             }
         }
 

@@ -1,0 +1,65 @@
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+
+namespace BelvoTec
+{
+    // Shows the fragment named by the "Destination" extra; the extras are handed to it as its Arguments
+    [Activity(Label = "", Icon = "@drawable/action_bar_logo", ScreenOrientation = ScreenOrientation.Portrait)]
+    public class FragmentContainerActivity : HipActivity
+    {
+        Fragment fragment;
+
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+
+            SetContentView(Resource.Layout.FragmentContainerView);
+            Title = Intent.GetStringExtra("Title");
+
+            fragment = GetFragment(Intent.GetStringExtra("Destination"));
+            fragment.Arguments = Intent.Extras;
+
+            FragmentTransaction transaction = FragmentManager.BeginTransaction();
+            transaction.Replace(Resource.Id.fragmentContainer, fragment);
+            transaction.Commit();
+        }
+
+        Fragment GetFragment(string destination)
+        {
+            switch (destination)
+            {
+                case "Feed":
+                    return new FeedFragment();
+                case "Profile":
+                    return new ProfileFragment();
+                case "HealthSaver":
+                    return new HealthSaverFragment(MetroTileActivity.healthSaverObj);
+                case "Benefits":
+                    return new BenefitsMenuFragment();
+                case "SelfService":
+                    return new SelfServiceFragment();
+                case "ProviderSearch":
+                    return new ProviderSearchFragment();
+                case "TariffCalculator":
+                    return new TariffCalculatorFragment();
+                case "Assessment":
+                    return new NewAssessmentFragment();
+                case "AssessmentHistory":
+                    return new AssessmentHistoryFragment();
+                case "Claims":
+                    return new ClaimsFragment(Intent.GetStringExtra("Entity"), Intent.GetStringExtra("EntityType"), Intent.GetStringExtra("ReqEntity"), Intent.GetStringExtra("ReqEntityType"));
+                case "Wellness":
+                    return new WellnessFragment();
+                default:
+                    return null;
+            }
+        }
+
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+            fragment.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        }
+    }
+}

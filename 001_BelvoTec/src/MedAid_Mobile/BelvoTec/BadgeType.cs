@@ -1,0 +1,9 @@
+namespace BelvoTec
+{
+    public enum BadgeType
+    {
+        None,
+        New,
+        Feed
+    }
+}

@@ -1,0 +1,240 @@
+// Stand-in for Android.Views.LayoutInflater (Mono.Android): builds views from Resources/layout/NAME.xml by element name.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Android.Content;
+using Android.Widget;
+
+namespace Android.Views
+{
+    public class LayoutInflater : Java.Lang.Object
+    {
+        static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        static readonly string[] WidgetNamespaces = { "Android.Widget", "Android.Views", "Android.Webkit" };
+        static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
+        static Dictionary<string, string> strings;
+
+        readonly Context context;
+
+        LayoutInflater(Context context)
+        {
+            this.context = context;
+        }
+
+        public static LayoutInflater From(Context context)
+        {
+            return new LayoutInflater(context);
+        }
+
+        public View Inflate(int resource, ViewGroup root)
+        {
+            return Inflate(resource, root, root != null);
+        }
+
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot)
+        {
+            XElement element = Load(resource);
+            if (element.Name.LocalName == "merge")
+            {
+                AddChildren(element, root);
+                return root;
+            }
+            View view = Create(element);
+            if (root != null && attachToRoot)
+            {
+                root.AddView(view);
+                return root;
+            }
+            return view;
+        }
+
+        static XElement Load(int resource)
+        {
+            string name = Android.StandIn.Phone.ResourceName(resource);
+            if (name == null)
+            {
+                throw new InflateException("Resource ID #0x" + resource.ToString("x"));
+            }
+            string folder = name.Substring(0, name.IndexOf('/'));
+            string file = name.Substring(name.IndexOf('/') + 1) + ".xml";
+            string dir = Path.Combine(AppContext.BaseDirectory, "Resources", folder);
+            string path = Path.Combine(dir, file);
+            if (!File.Exists(path) && Directory.Exists(dir))
+            {
+                path = Directory.GetFiles(dir).FirstOrDefault(f => string.Equals(Path.GetFileName(f), file, StringComparison.OrdinalIgnoreCase)) ?? path;
+            }
+            if (!File.Exists(path))
+            {
+                throw new InflateException("File res/" + folder + "/" + file + " from xml type layout resource ID #0x" + resource.ToString("x"));
+            }
+            return XDocument.Load(path).Root;
+        }
+
+        void AddChildren(XElement element, ViewGroup parent)
+        {
+            foreach (XElement child in element.Elements())
+            {
+                if (child.Name.LocalName == "include")
+                {
+                    string layout = (string)child.Attribute("layout");
+                    int id = Android.StandIn.Phone.ResourceId("layout", layout.Substring(layout.IndexOf('/') + 1));
+                    View included = Inflate(id, parent, false);
+                    if (included != parent)
+                    {
+                        ApplyAttributes(included, child);
+                        parent.AddView(included);
+                    }
+                    continue;
+                }
+                parent.AddView(Create(child));
+            }
+        }
+
+        View Create(XElement element)
+        {
+            Type type = FindType(element.Name.LocalName == "view" ? (string)element.Attribute("class") : element.Name.LocalName);
+            View view;
+            if (type != null)
+            {
+                view = Construct(type);
+            }
+            else if (element.HasElements)
+            {
+                view = new LinearLayout(context);
+            }
+            else
+            {
+                view = new View(context);
+            }
+            ApplyAttributes(view, element);
+            if (view is ViewGroup group)
+            {
+                AddChildren(element, group);
+            }
+            return view;
+        }
+
+        View Construct(Type type)
+        {
+            foreach (ConstructorInfo ctor in type.GetConstructors().OrderBy(c => c.GetParameters().Length))
+            {
+                ParameterInfo[] ps = ctor.GetParameters();
+                if (ps.Length > 0 && ps[0].ParameterType.IsAssignableFrom(context.GetType()))
+                {
+                    var args = new object[ps.Length];
+                    args[0] = context;
+                    for (int i = 1; i < ps.Length; i++)
+                    {
+                        args[i] = ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
+                    }
+                    return (View)ctor.Invoke(args);
+                }
+            }
+            throw new InvalidOperationException("No (Context) constructor on " + type.FullName);
+        }
+
+        static Type FindType(string name)
+        {
+            if (name == null)
+            {
+                return null;
+            }
+            lock (typeCache)
+            {
+                if (typeCache.TryGetValue(name, out Type cached))
+                {
+                    return cached;
+                }
+                Type found = null;
+                var views = AppDomain.CurrentDomain.GetAssemblies()
+                    .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
+                    .Where(t => typeof(View).IsAssignableFrom(t) && !t.IsAbstract)
+                    .ToList();
+                if (name.IndexOf('.') < 0)
+                {
+                    found = WidgetNamespaces.Select(ns => views.FirstOrDefault(t => t.FullName == ns + "." + name)).FirstOrDefault(t => t != null);
+                }
+                else
+                {
+                    // A Java class name (androidx.foo.Bar, com.x.Bar) or a C# one: same full name ignoring case, else the same class name.
+                    string simple = name.Substring(name.LastIndexOf('.') + 1);
+                    found = views.FirstOrDefault(t => string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase))
+                        ?? views.FirstOrDefault(t => t.Name == simple);
+                }
+                typeCache[name] = found;
+                return found;
+            }
+        }
+
+        void ApplyAttributes(View view, XElement element)
+        {
+            foreach (XAttribute attribute in element.Attributes())
+            {
+                if (attribute.Name.Namespace != AndroidNs)
+                {
+                    continue;
+                }
+                string value = attribute.Value;
+                switch (attribute.Name.LocalName)
+                {
+                    case "id":
+                        view.Id = Android.StandIn.Phone.ResourceId("id", value.Substring(value.IndexOf('/') + 1));
+                        break;
+                    case "visibility":
+                        view.Visibility = value == "gone" ? ViewStates.Gone : value == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+                        break;
+                    case "enabled":
+                        view.Enabled = value != "false";
+                        break;
+                    case "text":
+                        if (view is TextView textView)
+                        {
+                            textView.Text = ResolveString(value);
+                        }
+                        break;
+                    case "hint":
+                        if (view is TextView hinted)
+                        {
+                            hinted.Hint = ResolveString(value);
+                        }
+                        break;
+                    case "checked":
+                        if (view is CompoundButton compound)
+                        {
+                            compound.Checked = value == "true";
+                        }
+                        break;
+                }
+            }
+        }
+
+        // A literal, or @string/NAME from values/strings.xml.
+        internal static string ResolveString(string value)
+        {
+            if (!value.StartsWith("@string/", StringComparison.Ordinal))
+            {
+                return value.StartsWith("\\@", StringComparison.Ordinal) ? value.Substring(1) : value;
+            }
+            lock (typeCache)
+            {
+                if (strings == null)
+                {
+                    strings = new Dictionary<string, string>();
+                    string path = Path.Combine(AppContext.BaseDirectory, "Resources", "values", "strings.xml");
+                    if (File.Exists(path))
+                    {
+                        foreach (XElement s in XDocument.Load(path).Root.Elements("string"))
+                        {
+                            strings[(string)s.Attribute("name")] = s.Value.Replace("\\n", "\n").Replace("\\'", "'").Replace("\\\"", "\"");
+                        }
+                    }
+                }
+            }
+            string text;
+            return strings.TryGetValue(value.Substring("@string/".Length), out text) ? text : value;
+        }
+    }
+}

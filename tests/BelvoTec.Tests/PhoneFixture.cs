@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using Android.StandIn;
+using Xunit;
+
+namespace BelvoTec.Tests
+{
+    // One phone and one backend stand-in for the whole run: the app's statics (settings, database) live once a process.
+    public sealed class PhoneFixture : IDisposable
+    {
+        public PhoneFixture()
+        {
+            Device.Session.Start();
+        }
+
+        public HipServer.Server Server => Device.Session.Server;
+
+        public void Dispose() => Device.Session.Server?.Dispose();
+    }
+
+    [CollectionDefinition("phone")]
+    public class PhoneCollection : ICollectionFixture<PhoneFixture> { }
+
+    // Drives the app as a person would, through the device's own commands.
+    public abstract class AppTest
+    {
+        protected readonly PhoneFixture Fixture;
+
+        protected AppTest(PhoneFixture fixture)
+        {
+            Fixture = fixture;
+            Phone.Reset();
+            Phone.StartMainLauncher();
+            Phone.WaitIdle();
+        }
+
+        protected static void Do(params string[] commands)
+        {
+            foreach (string command in commands)
+                Device.Session.Run(command);
+        }
+
+        protected static string Screen => Phone.Screen();
+
+        protected static void SignIn(string user = "member1", string password = "Passw0rd!")
+        {
+            Do("type username " + user, "type password " + password, "tap login_button");
+            Phone.WaitIdle(30000);
+        }
+    }
+}

@@ -1,7 +1,7 @@
 // Stand-in for Android.Net.Uri (Mono.Android): a URI string (web, tel:, geo:, file:, content:).
 namespace Android.Net
 {
-    public class Uri : Java.Lang.Object
+    public class Uri : Java.Lang.Object, Android.OS.IParcelable
     {
         readonly string text;
 

@@ -16,7 +16,7 @@ namespace Android.Provider
             }
 
             // "default_input_method" names the phone's on-screen keyboard; other names are unset.
-            public static string GetString(Android.Content.ContentResolver resolver, string name)
+            public static string GetString(Java.Lang.Object resolver, string name)
             {
                 return name == "default_input_method" ? "com.android.inputmethod.latin/.LatinIME" : null;
             }

@@ -159,10 +159,13 @@ namespace Android.Views
                 }
                 else
                 {
-                    // A Java class name (androidx.foo.Bar, com.x.Bar) or a C# one: same full name ignoring case, else the same class name.
+                    // A Java class name (androidx.foo.Bar, com.x.Bar) or a C# one: the class of that name whose namespace matches best.
                     string simple = name.Substring(name.LastIndexOf('.') + 1);
-                    found = views.FirstOrDefault(t => string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase))
-                        ?? views.FirstOrDefault(t => t.Name == simple);
+                    string lower = name.ToLowerInvariant();
+                    var named = views.Where(t => t.Name == simple).ToList();
+                    found = named.FirstOrDefault(t => t.FullName.ToLowerInvariant() == lower)
+                        ?? named.FirstOrDefault(t => lower.EndsWith(t.FullName.ToLowerInvariant(), StringComparison.Ordinal))
+                        ?? named.FirstOrDefault();
                 }
                 typeCache[name] = found;
                 return found;

@@ -31,6 +31,8 @@ namespace Android.Views
         public int Top { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
+        public int MeasuredWidth { get { return Width; } }
+        public int MeasuredHeight { get { return Height; } }
         public bool DrawingCacheEnabled { get; set; }
         public object Background { get; private set; }
         public Android.Content.Res.Resources Resources { get { return Context.Resources; } }

@@ -1,6 +1,5 @@
-// Stand-in for Android.Widget.AbsListView, ListView and GridView (Mono.Android): keep the adapter and footer views, raise Scroll when laid out.
+// Stand-in for Android.Widget.AbsListView, ListView and GridView (Mono.Android): keep the adapter (and a list its footer views), raise Scroll when laid out.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 
@@ -51,6 +50,7 @@ namespace Android.Widget
                     now.DataSetChanged += RequestLayout;
                 }
                 FirstVisiblePosition = 0;
+                UpdateEmptyStatus();
                 RequestLayout();
             }
         }
@@ -59,10 +59,9 @@ namespace Android.Widget
 
         public int FirstVisiblePosition { get; private set; }
 
-        public int LastVisiblePosition { get { return Math.Min(FirstVisiblePosition + ScreenRows, TotalItemCount) - 1; } }
+        public int LastVisiblePosition { get { return Math.Min(FirstVisiblePosition + ScreenRows, ItemCount) - 1; } }
 
-        internal virtual int TotalItemCount { get { return adapter == null ? 0 : adapter.Count; } }
-
+        
         public void SetSelection(int position)
         {
             ScrollTo(position);
@@ -71,13 +70,14 @@ namespace Android.Widget
         // Scrolls so that item N is the first on screen (the device's scroll).
         public void ScrollTo(int firstVisible)
         {
-            FirstVisiblePosition = Math.Max(0, Math.Min(firstVisible, Math.Max(0, TotalItemCount - 1)));
+            FirstVisiblePosition = Math.Max(0, Math.Min(firstVisible, Math.Max(0, ItemCount - 1)));
             RaiseScroll();
         }
 
         // As on a phone, a list reports its scroll state when it is laid out after its data changed.
-        void RequestLayout()
+        internal void RequestLayout()
         {
+            UpdateEmptyStatus();
             if (layoutPending)
             {
                 return;
@@ -86,9 +86,9 @@ namespace Android.Widget
             Android.StandIn.Phone.Post(() =>
             {
                 layoutPending = false;
-                if (FirstVisiblePosition >= TotalItemCount)
+                if (FirstVisiblePosition >= ItemCount)
                 {
-                    FirstVisiblePosition = Math.Max(0, TotalItemCount - 1);
+                    FirstVisiblePosition = Math.Max(0, ItemCount - 1);
                 }
                 RaiseScroll();
             }, 0);
@@ -98,7 +98,7 @@ namespace Android.Widget
         {
             if (Scroll != null)
             {
-                int total = TotalItemCount;
+                int total = ItemCount;
                 Scroll(this, new ScrollEventArgs(this, FirstVisiblePosition, Math.Min(ScreenRows, total - FirstVisiblePosition), total));
             }
         }
@@ -106,25 +106,23 @@ namespace Android.Widget
 
     public class ListView : AbsListView
     {
-        readonly List<View> footers = new List<View>();
-
         public ListView(Context context) : base(context)
         {
         }
 
-        internal override IEnumerable<View> Footers { get { return footers; } }
-
-        internal override int TotalItemCount { get { return base.TotalItemCount + footers.Count; } }
+        // Footer views are kept as the list's child views, after its items.
+        internal override int ItemCount { get { return base.ItemCount + ChildCount; } }
 
         public void AddFooterView(View v)
         {
-            footers.Add(v);
-            v.Parent = this;
+            AddView(v);
         }
 
         public bool RemoveFooterView(View v)
         {
-            return footers.Remove(v);
+            int count = ChildCount;
+            RemoveView(v);
+            return ChildCount < count;
         }
 
         public void SetFooterDividersEnabled(bool footerDividersEnabled)
@@ -134,20 +132,6 @@ namespace Android.Widget
         public void SetSelectionFromTop(int position, int y)
         {
             SetSelection(position);
-        }
-
-        internal override View FindViewTraversal(int id)
-        {
-            View found = base.FindViewTraversal(id);
-            foreach (View footer in footers)
-            {
-                if (found != null)
-                {
-                    break;
-                }
-                found = footer.FindViewTraversal(id);
-            }
-            return found;
         }
     }
 

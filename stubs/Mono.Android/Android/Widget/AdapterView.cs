@@ -45,6 +45,8 @@ namespace Android.Widget
         {
         }
 
+        View emptyView;
+
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
@@ -52,6 +54,35 @@ namespace Android.Widget
         internal abstract IAdapter RawAdapter { get; }
 
         public virtual int SelectedItemPosition { get { return -1; } }
+
+        // Items (with a list's footers) the view holds.
+        public int Count { get { return ItemCount; } }
+
+        internal virtual int ItemCount { get { return RawAdapter == null ? 0 : RawAdapter.Count; } }
+
+        internal virtual bool AdapterEmpty { get { return RawAdapter == null || RawAdapter.Count == 0; } }
+
+        // Shown in place of the list while its adapter is empty.
+        public View EmptyView
+        {
+            get { return emptyView; }
+            set
+            {
+                emptyView = value;
+                UpdateEmptyStatus();
+            }
+        }
+
+        internal void UpdateEmptyStatus()
+        {
+            if (emptyView == null)
+            {
+                return;
+            }
+            bool empty = AdapterEmpty;
+            emptyView.Visibility = empty ? ViewStates.Visible : ViewStates.Gone;
+            Visibility = empty ? ViewStates.Gone : ViewStates.Visible;
+        }
 
         public Java.Lang.Object SelectedItem
         {
@@ -119,13 +150,11 @@ namespace Android.Widget
             }
             DescribeSelf(sb, indent);
             DescribeItems(sb, indent + 1);
-            foreach (View footer in Footers)
+            for (int i = 0; i < ChildCount; i++)
             {
-                footer.Describe(sb, indent + 1);
+                GetChildAt(i).Describe(sb, indent + 1);
             }
         }
-
-        internal virtual IEnumerable<View> Footers { get { yield break; } }
 
         protected virtual void DescribeItems(StringBuilder sb, int indent)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Android.Widget.LinearLayout, RelativeLayout, FrameLayout, ScrollView and Orientation (Mono.Android): view groups.
+// Stand-in for Android.Widget.LinearLayout, RelativeLayout, FrameLayout, ScrollView, HorizontalScrollView and Orientation (Mono.Android): view groups.
 using Android.Content;
 using Android.Views;
 
@@ -51,6 +51,22 @@ namespace Android.Widget
     public class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context)
+        {
+        }
+
+        public bool FullScroll(FocusSearchDirection direction)
+        {
+            return true;
+        }
+    }
+
+    public class HorizontalScrollView : FrameLayout
+    {
+        public HorizontalScrollView(Context context) : base(context)
+        {
+        }
+
+        public HorizontalScrollView(Context context, Android.Util.IAttributeSet attrs) : base(context)
         {
         }
     }

@@ -47,6 +47,7 @@ namespace Android.Widget
         public Android.Text.InputTypes InputType { get; set; }
         public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
         public object TextColor { get; private set; }
+        public Android.Graphics.PaintFlags PaintFlags { get; set; }
 
         public void SetText(string text, BufferType type)
         {

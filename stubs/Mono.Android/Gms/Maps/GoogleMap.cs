@@ -121,7 +121,7 @@ namespace Android.Gms.Maps
 
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
-            return MapViewOf(inflater.Context);
+            return MapViewOf(Activity);
         }
 
         MapView MapViewOf(Android.Content.Context context)

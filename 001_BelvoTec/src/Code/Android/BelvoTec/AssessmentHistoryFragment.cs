@@ -154,7 +154,13 @@ namespace BelvoTec {
 
 #pragma warning disable CS0612
             HipApplication application = (HipApplication)Application.Context.ApplicationContext;
-            SyncDocument.LoadDocument(docNumber, root, "application/pdf", GetFileExtension("application/pdf"), DocumentLoadProgress, application.UserName);
+            SyncDocumentEncryption.DocumentURLRequest(entity, "D", docNumber.ToString(), (status, message, url) =>
+            {
+                if (status == "SUCCESS" && url != null)
+                    Activity.RunOnUiThread(() => SyncDocument.LoadDocument(docNumber, root, "application/pdf", GetFileExtension("application/pdf"), DocumentLoadProgress, (string)url));
+                else if (status != "START")
+                    Activity.RunOnUiThread(() => { DownloadButton.Enabled = true; Toast.MakeText(Activity, message, ToastLength.Long).Show(); });
+            }, application.UserName, application.Password);
 #pragma warning restore CS0612
         }
 

@@ -1,6 +1,6 @@
 namespace BelvoTec
 {
-    public static class StringExtensions
+    public static class CamelCaseExtensions
     {
         // Turns an upper-case name such as "DR J SMITH INC" into "Dr J Smith Inc" (ClaimListAdaptor row title).
         public static string ToCamelCase(this string text)

@@ -449,6 +449,14 @@ namespace HipServer
                 case "EditWellnessAssessmentRequest": return EditAssessment(r);
                 case "SubmitWellnessAssessRequest": return SubmitAssessment(r);
                 case "ReviewWellnessAssessRequest": return ReviewAssessment(r);
+                // broker, travel and premium services: not offered to members
+                case "BrokerRequest":
+                case "CheckBrokerAllowedRequest":
+                case "IntermediaryMemberConsentRequest":
+                case "RoleVerificationRequest":
+                case "GenerateTravelQuoteRequest":
+                case "PremiumCalculatorRequest":
+                    return Denied(r, "This service is not available to members.");
             }
             return null;
         }

@@ -6,12 +6,10 @@ namespace Android
         public static class Permission
         {
             public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
-            public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
             public const string Camera = "android.permission.CAMERA";
             public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
             public const string UseFingerprint = "android.permission.USE_FINGERPRINT";
-            public const string CallPhone = "android.permission.CALL_PHONE";
         }
     }
 }

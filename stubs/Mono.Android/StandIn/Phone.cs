@@ -534,7 +534,6 @@ namespace Android.StandIn
         {
             if (activity.LifeState == Activity.State.Stopped)
             {
-                activity.PerformRestart();
                 activity.PerformStart();
             }
             if (activity.LifeState != Activity.State.Resumed)
@@ -592,7 +591,6 @@ namespace Android.StandIn
             {
                 if (below.LifeState == Activity.State.Stopped)
                 {
-                    below.PerformRestart();
                     below.PerformStart();
                 }
                 if (activity.ResultTo == below)

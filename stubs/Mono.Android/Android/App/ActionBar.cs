@@ -1,4 +1,4 @@
-// Stand-in for Android.App.ActionBar (Mono.Android): shown or hidden.
+// Stand-in for Android.App.ActionBar (Mono.Android): the activity's title bar, which the app may hide.
 namespace Android.App
 {
     public class ActionBar : Java.Lang.Object
@@ -7,16 +7,11 @@ namespace Android.App
         {
         }
 
-        public bool IsShowing { get; private set; } = true;
+        internal bool Hidden { get; private set; }
 
         public void Hide()
         {
-            IsShowing = false;
-        }
-
-        public void Show()
-        {
-            IsShowing = true;
+            Hidden = true;
         }
     }
 }

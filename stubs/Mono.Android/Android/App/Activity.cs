@@ -78,6 +78,11 @@ namespace Android.App
             get { return window ?? (window = new Window()); }
         }
 
+        public Android.Content.Res.Resources.Theme Theme
+        {
+            get { return new Android.Content.Res.Resources.Theme(); }
+        }
+
         public FragmentManager FragmentManager
         {
             get { return fragmentManager ?? (fragmentManager = new FragmentManager(this)); }
@@ -103,7 +108,7 @@ namespace Android.App
             get { return null; }
         }
 
-        public bool IsFinishing { get; internal set; }
+        internal bool IsFinishing { get; set; }
 
         public ScreenOrientation RequestedOrientation { get; set; }
 
@@ -112,10 +117,6 @@ namespace Android.App
         }
 
         protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnRestart()
         {
         }
 
@@ -174,11 +175,6 @@ namespace Android.App
                 fragmentManager.ExecutePending();
                 fragmentManager.DispatchStart();
             }
-        }
-
-        internal void PerformRestart()
-        {
-            OnRestart();
         }
 
         internal void PerformResume()

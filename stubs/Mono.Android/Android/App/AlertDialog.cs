@@ -103,15 +103,6 @@ namespace Android.App
                 this.context = context;
             }
 
-            public Builder(Context context, int themeResId) : this(context)
-            {
-            }
-
-            public Context Context
-            {
-                get { return context; }
-            }
-
             public Builder SetTitle(string title)
             {
                 this.title = title;
@@ -127,12 +118,6 @@ namespace Android.App
             public Builder SetMessage(string message)
             {
                 this.message = message;
-                return this;
-            }
-
-            public Builder SetMessage(int messageId)
-            {
-                message = context.GetString(messageId);
                 return this;
             }
 
@@ -164,6 +149,16 @@ namespace Android.App
             {
                 buttons.Add(Tuple.Create(ButtonPositive, text, handler));
                 return this;
+            }
+
+            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler)
+            {
+                return SetPositiveButton(context.GetString(textId), handler);
+            }
+
+            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler)
+            {
+                return SetNegativeButton(context.GetString(textId), handler);
             }
 
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)

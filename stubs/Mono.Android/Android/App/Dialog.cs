@@ -26,14 +26,14 @@ namespace Android.App
 
         public bool Cancelable { get; private set; } = true;
 
-        public bool IsShowing { get; private set; }
+        internal bool IsShowing { get; private set; }
 
         // The custom content (SetContentView, or an AlertDialog's SetView).
         internal View ContentView { get; set; }
 
         public event EventHandler CancelEvent;
 
-        public event EventHandler DismissEvent;
+        internal event EventHandler DismissEvent;
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {

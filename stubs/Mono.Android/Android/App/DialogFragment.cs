@@ -25,7 +25,6 @@ namespace Android.App
                 Activity = manager.Activity;
                 Tag = tag;
                 manager.Added.Add(this);
-                OnAttach(Activity);
                 OnCreate(null);
                 Dialog = OnCreateDialog(null);
                 View view = OnCreateView(LayoutInflater.From(Activity), null, null);
@@ -62,7 +61,6 @@ namespace Android.App
                 return;
             }
             OnPause();
-            OnStop();
             OnDestroyView();
             OnDestroy();
             OnDetach();

@@ -78,10 +78,6 @@ namespace Android.App
             get { return IsAdded && !Detached && View != null && View.Visibility == ViewStates.Visible; }
         }
 
-        public virtual void OnAttach(Activity activity)
-        {
-        }
-
         public virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -104,10 +100,6 @@ namespace Android.App
         }
 
         public virtual void OnPause()
-        {
-        }
-
-        public virtual void OnStop()
         {
         }
 

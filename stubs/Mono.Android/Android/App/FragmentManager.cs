@@ -58,6 +58,11 @@ namespace Android.App
             return null;
         }
 
+        public T FindFragmentById<T>(int id) where T : Fragment
+        {
+            return (T)FindFragmentById(id);
+        }
+
         void ExecutePendingIfReady()
         {
             if (Android.StandIn.Phone.IsUiThread && activity.LifeState >= Activity.State.Started)
@@ -129,7 +134,6 @@ namespace Android.App
             }
             fragment.Detached = false;
             added.Add(fragment);
-            fragment.OnAttach(activity);
             fragment.LifeState = Fragment.State.Created;
             fragment.OnCreate(null);
             MoveTo(fragment, Target);
@@ -210,7 +214,6 @@ namespace Android.App
             }
             if (fragment.LifeState == Fragment.State.Started)
             {
-                fragment.OnStop();
                 fragment.LifeState = Fragment.State.ViewCreated;
             }
             if (fragment.LifeState == Fragment.State.ViewCreated)
@@ -264,7 +267,6 @@ namespace Android.App
             {
                 if (fragment.LifeState == Fragment.State.Started)
                 {
-                    fragment.OnStop();
                     fragment.LifeState = Fragment.State.ViewCreated;
                 }
             }

@@ -43,6 +43,16 @@ namespace Android.Content
             get { return Android.StandIn.Phone.PackageName; }
         }
 
+        public ContentResolver ContentResolver
+        {
+            get { return ContentResolver.Instance; }
+        }
+
+        public AssetManager Assets
+        {
+            get { return AssetManager.Instance; }
+        }
+
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
         {
             return SharedPreferences.Open(name);
@@ -56,11 +66,6 @@ namespace Android.Content
         public virtual Java.IO.File FilesDir
         {
             get { return new Java.IO.File(Android.StandIn.Phone.Folder("files")); }
-        }
-
-        public virtual Java.IO.File CacheDir
-        {
-            get { return new Java.IO.File(Android.StandIn.Phone.Folder("cache")); }
         }
 
         public virtual Java.IO.File GetExternalFilesDir(string type)

@@ -15,10 +15,6 @@ namespace Android.Content
 
         long GetLong(string key, long defValue);
 
-        bool GetBoolean(string key, bool defValue);
-
-        bool Contains(string key);
-
         ISharedPreferencesEditor Edit();
     }
 
@@ -30,15 +26,7 @@ namespace Android.Content
 
         ISharedPreferencesEditor PutLong(string key, long value);
 
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-
-        ISharedPreferencesEditor Remove(string key);
-
-        ISharedPreferencesEditor Clear();
-
         bool Commit();
-
-        void Apply();
     }
 
     sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
@@ -123,19 +111,6 @@ namespace Android.Content
             return Get(key, defValue);
         }
 
-        public bool GetBoolean(string key, bool defValue)
-        {
-            return Get(key, defValue);
-        }
-
-        public bool Contains(string key)
-        {
-            lock (values)
-            {
-                return values.ContainsKey(key);
-            }
-        }
-
         public ISharedPreferencesEditor Edit()
         {
             return new Editor(this);
@@ -215,32 +190,10 @@ namespace Android.Content
                 return Put(key, value);
             }
 
-            public ISharedPreferencesEditor PutBoolean(string key, bool value)
-            {
-                return Put(key, value);
-            }
-
-            public ISharedPreferencesEditor Remove(string key)
-            {
-                removed.Add(key);
-                return this;
-            }
-
-            public ISharedPreferencesEditor Clear()
-            {
-                clear = true;
-                return this;
-            }
-
             public bool Commit()
             {
                 prefs.Save(changes, removed, clear);
                 return true;
-            }
-
-            public void Apply()
-            {
-                Commit();
             }
         }
     }

@@ -19,11 +19,6 @@ namespace Android.OS
             {
                 get { return BuildVersionCodes.Tiramisu; }
             }
-
-            public static string Release
-            {
-                get { return "13"; }
-            }
         }
     }
 

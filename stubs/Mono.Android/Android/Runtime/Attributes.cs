@@ -1,4 +1,4 @@
-// Stand-in for Android.Runtime.GeneratedEnumAttribute and RegisterAttribute (Mono.Android): markers only.
+// Stand-in for Android.Runtime.GeneratedEnumAttribute (Mono.Android): a marker only.
 using System;
 
 namespace Android.Runtime
@@ -6,16 +6,5 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
     }
 }

@@ -46,10 +46,5 @@ namespace Android.Util
         {
             return Write("E", tag, string.Format(format, args));
         }
-
-        public static int Verbose(string tag, string msg)
-        {
-            return Write("V", tag, msg);
-        }
     }
 }

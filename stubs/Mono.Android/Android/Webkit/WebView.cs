@@ -1,4 +1,4 @@
-// Stand-in for Android.Webkit.WebView (Mono.Android): records the URL it loads and shows it on the screen; loads nothing.
+// Stand-in for Android.Webkit.WebView (Mono.Android): records the URLs it loads (with back history) and shows the current one on the screen; fetches nothing.
 using System.Collections.Generic;
 
 namespace Android.Webkit
@@ -15,7 +15,7 @@ namespace Android.Webkit
 
         public WebChromeClient WebChromeClient { get; private set; }
 
-        // The URL last loaded, and every URL loaded in order.
+        // The URL shown, and the URLs loaded in order (the back history).
         public string Url { get; private set; }
 
         public IList<string> LoadedUrls { get; } = new List<string>();
@@ -34,6 +34,20 @@ namespace Android.Webkit
         {
             Url = url;
             LoadedUrls.Add(url);
+        }
+
+        public bool CanGoBack()
+        {
+            return LoadedUrls.Count > 1;
+        }
+
+        public void GoBack()
+        {
+            if (CanGoBack())
+            {
+                LoadedUrls.RemoveAt(LoadedUrls.Count - 1);
+                Url = LoadedUrls[LoadedUrls.Count - 1];
+            }
         }
 
         public override string DescribeText

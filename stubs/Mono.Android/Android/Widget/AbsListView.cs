@@ -50,7 +50,6 @@ namespace Android.Widget
                     now.DataSetChanged += RequestLayout;
                 }
                 FirstVisiblePosition = 0;
-                UpdateEmptyStatus();
                 RequestLayout();
             }
         }

@@ -44,8 +44,15 @@ namespace Android.Widget
         {
         }
 
+        // Raised by NotifyDataSetChanged so that the view showing this adapter can follow.
+        internal event System.Action DataSetChanged;
+
         public virtual void NotifyDataSetChanged()
         {
+            if (DataSetChanged != null)
+            {
+                DataSetChanged();
+            }
         }
     }
 
@@ -125,8 +132,40 @@ namespace Android.Widget
 
         public void SetAdapter(IExpandableListAdapter adapter)
         {
+            if (expandableAdapter is BaseExpandableListAdapter old)
+            {
+                old.DataSetChanged -= RequestLayout;
+            }
             expandableAdapter = adapter;
+            if (adapter is BaseExpandableListAdapter now)
+            {
+                now.DataSetChanged += RequestLayout;
+            }
             expanded.Clear();
+            RequestLayout();
+        }
+
+        // Group and expanded child rows, with the footers.
+        internal override int ItemCount
+        {
+            get
+            {
+                if (expandableAdapter == null)
+                {
+                    return base.ItemCount;
+                }
+                int rows = ChildCount;
+                for (int g = 0; g < expandableAdapter.GroupCount; g++)
+                {
+                    rows += 1 + (IsGroupExpanded(g) ? expandableAdapter.GetChildrenCount(g) : 0);
+                }
+                return rows;
+            }
+        }
+
+        internal override bool AdapterEmpty
+        {
+            get { return expandableAdapter == null ? base.AdapterEmpty : expandableAdapter.GroupCount == 0; }
         }
 
         public void SetGroupIndicator(Android.Graphics.Drawables.Drawable groupIndicator)

@@ -19,40 +19,72 @@ namespace AndroidX.ViewPager.Widget
 
     public class ViewPager : Android.Views.ViewGroup
     {
+        public class PageSelectedEventArgs : System.EventArgs
+        {
+            public PageSelectedEventArgs(int position)
+            {
+                Position = position;
+            }
+
+            public int Position { get; }
+        }
+
         PagerAdapter adapter;
         int currentItem;
+        Java.Lang.Object currentPage;
 
         public ViewPager(Android.Content.Context context) : base(context)
         {
         }
+
+        public event System.EventHandler<PageSelectedEventArgs> PageSelected;
 
         public PagerAdapter Adapter
         {
             get { return adapter; }
             set
             {
+                RemovePage();
                 adapter = value;
                 currentItem = 0;
-                ShowPage();
+                AddPage();
             }
         }
 
+        // The page shown; setting it swaps the page view and raises PageSelected.
         public int CurrentItem
         {
             get { return currentItem; }
             set
             {
+                if (value == currentItem || adapter == null || value < 0 || value >= adapter.Count)
+                {
+                    return;
+                }
+                RemovePage();
                 currentItem = value;
-                ShowPage();
+                AddPage();
+                if (PageSelected != null)
+                {
+                    PageSelected(this, new PageSelectedEventArgs(value));
+                }
             }
         }
 
-        void ShowPage()
+        void RemovePage()
         {
-            RemoveAllViews();
+            if (adapter != null && currentPage != null)
+            {
+                adapter.DestroyItem(this, currentItem, currentPage);
+            }
+            currentPage = null;
+        }
+
+        void AddPage()
+        {
             if (adapter != null && currentItem < adapter.Count)
             {
-                adapter.InstantiateItem(this, currentItem);
+                currentPage = adapter.InstantiateItem(this, currentItem);
             }
         }
     }

@@ -5,8 +5,6 @@ namespace Java.Lang
     {
         int Length();
 
-        char CharAt(int index);
-
         string ToString();
     }
 }

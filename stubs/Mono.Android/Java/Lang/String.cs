@@ -12,11 +12,6 @@ namespace Java.Lang
             return ((string)Value).Length;
         }
 
-        public char CharAt(int index)
-        {
-            return ((string)Value)[index];
-        }
-
         public override bool Equals(object obj)
         {
             return obj is String other && (string)other.Value == (string)Value;

@@ -20,8 +20,6 @@ namespace Android.Content.Res
 
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
 
-        public Configuration Configuration { get; } = new Configuration();
-
         // The <string>, <color>, <string-array> ... element of values/*.xml named by a resource id.
         XElement Value(int id, string type)
         {
@@ -69,8 +67,15 @@ namespace Android.Content.Res
             return text.Replace("\\n", "\n").Replace("\\'", "'").Replace("\\\"", "\"");
         }
 
+        // A string; a color resource reads as its "#aarrggbb" text, as on Android.
         public string GetString(int id)
         {
+            string name = Android.StandIn.Phone.ResourceName(id);
+            if (name != null && name.StartsWith("color/", StringComparison.Ordinal))
+            {
+                Android.Graphics.Color color = GetColor(id);
+                return "#" + color.ToArgb().ToString("x8");
+            }
             return Resolve(Value(id, "string").Value);
         }
 
@@ -106,6 +111,16 @@ namespace Android.Content.Res
                 return 0;
             }
             return Android.StandIn.Phone.ResourceId(defType, name);
+        }
+
+        // The activity's theme: the stand-in has no theme attributes.
+        public class Theme : Java.Lang.Object
+        {
+            public bool ResolveAttribute(int resid, Android.Util.TypedValue outValue, bool resolveRefs)
+            {
+                outValue.ResourceId = 0;
+                return false;
+            }
         }
 
         public class NotFoundException : Java.Lang.RuntimeException

@@ -10,7 +10,6 @@ using Web.Service.Mobile.WebSync;
 using static Web.Service.Mobile.WebSync.WebProperties;
 using static Web.Service.Mobile.WebSync.Errors;
 using Database.SQLite.Mobile.DataAccess;
-using System.Diagnostics;
 using Android.Telephony;
 using static Database.SQLite.Mobile.DataAccess.SolnozaRepository;
 

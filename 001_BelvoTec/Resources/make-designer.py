@@ -27,9 +27,6 @@ def main():
         names.setdefault(stem.lower(), stem)
         os.makedirs(os.path.join(res, folder), exist_ok=True)
         shutil.copy(path, os.path.join(res, folder, base.lower()))
-        if path.endswith(".xml"):
-            for m in re.finditer(r'(?:@\+id/|name=")(\w+)', open(path, encoding="utf-8").read()):
-                names.setdefault(m.group(1).lower(), m.group(1))
     gen = os.path.join(tmp, "gen")
     os.makedirs(gen)
     subprocess.run(["aapt", "package", "-f", "-m", "-J", gen, "-M", os.path.join(APP, "Properties", "AndroidManifest.xml"),
@@ -40,10 +37,11 @@ def main():
     for kind, body in re.findall(r"public static final class (\w+) \{(.*?)\n    \}", java, re.S):
         if kind == "styleable":
             continue
+        files = kind in ("anim", "animator", "drawable", "layout", "menu", "mipmap", "xml")
         out.append("        public partial class %s" % KINDS.get(kind, kind.capitalize()))
         out.append("        {")
         for name, value in re.findall(r"public static final int (\w+)=(0x[0-9a-f]+);", body):
-            out.append("            public const int %s = %s;" % (names.get(name.lower(), name), value))
+            out.append("            public const int %s = %s;" % (names.get(name.lower(), name) if files else name, value))
         out.append("        }")
     out += ["    }", "}", ""]
     open(os.path.join(HERE, "Resource.designer.cs"), "w").write("\n".join(out))

@@ -39,7 +39,7 @@ namespace Web.Service.Mobile.WebSync
 
                 Uri uri = new Uri(WebProperties.HipServiceURL);
 
-                NetworkCredential myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+                NetworkCredential myNetworkCredential = new NetworkCredential();
                 myNetworkCredential.UserName = username;
                 myNetworkCredential.Password = password;
                 request.Credentials = myNetworkCredential;
@@ -282,7 +282,7 @@ namespace Web.Service.Mobile.WebSync
 
                 Uri uri = new Uri(WebProperties.HipServiceURL);
 
-                NetworkCredential myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+                NetworkCredential myNetworkCredential = new NetworkCredential();
                 myNetworkCredential.UserName = username;
                 myNetworkCredential.Password = password;
                 request.Credentials = myNetworkCredential;
@@ -515,7 +515,7 @@ namespace Web.Service.Mobile.WebSync
 
                 Uri uri = new Uri(WebProperties.HipServiceURL);
 
-                NetworkCredential myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+                NetworkCredential myNetworkCredential = new NetworkCredential();
                 myNetworkCredential.UserName = username;
                 myNetworkCredential.Password = password;
                 request.Credentials = myNetworkCredential;
@@ -682,7 +682,7 @@ namespace Web.Service.Mobile.WebSync
 
                 Uri uri = new Uri(WebProperties.HipLogServiceURL);
 
-                NetworkCredential myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+                NetworkCredential myNetworkCredential = new NetworkCredential();
                 myNetworkCredential.UserName = username;
                 myNetworkCredential.Password = password;
                 handler.Credentials = myNetworkCredential;
@@ -1061,7 +1061,7 @@ namespace Web.Service.Mobile.WebSync
 
 				handler.PreAuthenticate = true;
 
-                NetworkCredential myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+                NetworkCredential myNetworkCredential = new NetworkCredential();
 				myNetworkCredential.UserName = username;
 				myNetworkCredential.Password = password;
 				handler.Credentials = myNetworkCredential;

@@ -1,4 +1,4 @@
-// Stand-in for the Android.App component attributes (Mono.Android): [Activity], [Application], [Service], [IntentFilter], [MetaData]; the phone reads MainLauncher and NoHistory.
+// Stand-in for the Android.App component attributes (Mono.Android): [Activity], [Application], [Service], [IntentFilter]; the phone reads MainLauncher and NoHistory.
 using System;
 using Android.Content.PM;
 
@@ -18,9 +18,6 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -95,6 +95,10 @@ namespace Android.Views
 
         View Create(XElement element)
         {
+            if (element.Name.LocalName == "fragment")
+            {
+                return CreateFragment(element);
+            }
             Type type = FindType(element.Name.LocalName == "view" ? (string)element.Attribute("class") : element.Name.LocalName);
             View view;
             if (type != null)
@@ -115,6 +119,27 @@ namespace Android.Views
                 AddChildren(element, group);
             }
             return view;
+        }
+
+        // <fragment android:name="CLASS" android:id="@+id/x">: the fragment joins the activity at once, its view goes in a
+        // frame that takes the element's id once the activity starts.
+        View CreateFragment(XElement element)
+        {
+            var frame = new FrameLayout(context);
+            ApplyAttributes(frame, element);
+            string name = (string)element.Attribute(AndroidNs + "name") ?? (string)element.Attribute("class");
+            var activity = context as Android.App.Activity;
+            Type type = FindClass(name, typeof(Android.App.Fragment));
+            if (activity != null && type != null)
+            {
+                var fragment = (Android.App.Fragment)Activator.CreateInstance(type);
+                fragment.Activity = activity;
+                fragment.ContainerId = frame.Id;
+                activity.FragmentManager.Added.Add(fragment);
+                fragment.LifeState = Android.App.Fragment.State.Created;
+                fragment.OnCreate(null);
+            }
+            return frame;
         }
 
         View Construct(Type type)
@@ -138,20 +163,26 @@ namespace Android.Views
 
         static Type FindType(string name)
         {
+            return FindClass(name, typeof(View));
+        }
+
+        static Type FindClass(string name, Type baseType)
+        {
             if (name == null)
             {
                 return null;
             }
             lock (typeCache)
             {
-                if (typeCache.TryGetValue(name, out Type cached))
+                string key = baseType.Name + ":" + name;
+                if (typeCache.TryGetValue(key, out Type cached))
                 {
                     return cached;
                 }
                 Type found = null;
                 var views = AppDomain.CurrentDomain.GetAssemblies()
                     .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
-                    .Where(t => typeof(View).IsAssignableFrom(t) && !t.IsAbstract)
+                    .Where(t => baseType.IsAssignableFrom(t) && !t.IsAbstract)
                     .ToList();
                 if (name.IndexOf('.') < 0)
                 {
@@ -167,7 +198,7 @@ namespace Android.Views
                         ?? named.FirstOrDefault(t => lower.EndsWith(t.FullName.ToLowerInvariant(), StringComparison.Ordinal))
                         ?? named.FirstOrDefault();
                 }
-                typeCache[name] = found;
+                typeCache[key] = found;
                 return found;
             }
         }
@@ -202,6 +233,24 @@ namespace Android.Views
                         if (view is TextView hinted)
                         {
                             hinted.Hint = ResolveString(value);
+                        }
+                        break;
+                    case "inputType":
+                        if (view is TextView typed)
+                        {
+                            typed.Password = value.Contains("Password") && !value.Contains("visiblePassword");
+                        }
+                        break;
+                    case "maxLength":
+                        if (view is TextView limited)
+                        {
+                            limited.MaxLength = int.Parse(value);
+                        }
+                        break;
+                    case "completionThreshold":
+                        if (view is AutoCompleteTextView completing)
+                        {
+                            completing.Threshold = int.Parse(value);
                         }
                         break;
                     case "checked":

@@ -31,6 +31,10 @@ namespace Android.Widget
             {
                 string before = text;
                 text = value ?? "";
+                if (MaxLength > 0 && text.Length > MaxLength)
+                {
+                    text = text.Substring(0, MaxLength);
+                }
                 OnTextChanged(before);
             }
         }
@@ -48,6 +52,10 @@ namespace Android.Widget
         public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
         public object TextColor { get; private set; }
         public Android.Graphics.PaintFlags PaintFlags { get; set; }
+
+        // From the layout: android:inputType="textPassword" (shown masked) and android:maxLength.
+        internal bool Password { get; set; }
+        internal int MaxLength { get; set; }
 
         public void SetText(string text, BufferType type)
         {
@@ -83,7 +91,7 @@ namespace Android.Widget
             }
         }
 
-        public override string DescribeText { get { return text; } }
+        public override string DescribeText { get { return Password ? new string('*', text.Length) : text; } }
 
         protected override void DescribeState(List<string> state)
         {

@@ -28,6 +28,11 @@ namespace Database.SQLite.Mobile.DataAccess
             return me.db.GetSearchDistanceFromDescription(description);
         }
 
+        public static int DeleteProviderGeoLocations(string searchType)
+        {
+            return me.db.DeleteProviderGeoLocations(searchType);
+        }
+
         public static IList<LibraryItem> GetLibraryItems()
         {
             return me.db.GetLibraryItems();

@@ -230,7 +230,7 @@ namespace Web.Service.Mobile.WebSync
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
                 request.PreAuthenticate = true;
                 Uri uri = new Uri(WebProperties.HipServiceURL);
-                NetworkCredential netCred = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+                NetworkCredential netCred = new NetworkCredential();
                 netCred.UserName = username;
                 netCred.Password = password;
                 request.Credentials = netCred;
@@ -351,7 +351,7 @@ namespace Web.Service.Mobile.WebSync
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
                 request.PreAuthenticate = true;
                 Uri uri = new Uri(WebProperties.HipServiceURL);
-                NetworkCredential netCred = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+                NetworkCredential netCred = new NetworkCredential();
                 netCred.UserName = username;
                 netCred.Password = password;
                 request.Credentials = netCred;

@@ -120,7 +120,7 @@ namespace Web.Service.Mobile.WebSync
 				HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
 				webRequest.PreAuthenticate = true;
 				Uri uri = new Uri(WebProperties.HipServiceURL);
-				var credentialCache = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+				var credentialCache = new NetworkCredential();
 				credentialCache.UserName = username;
 				credentialCache.Password = password;
 				webRequest.Credentials = credentialCache;
@@ -188,7 +188,7 @@ namespace Web.Service.Mobile.WebSync
 				HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
 				webRequest.PreAuthenticate = true;
 				Uri uri = new Uri(WebProperties.HipServiceURL);
-				var credentialCache = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+				var credentialCache = new NetworkCredential();
 				credentialCache.UserName = username;
 				credentialCache.Password = password;
 				webRequest.Credentials = credentialCache;
@@ -462,7 +462,7 @@ namespace Web.Service.Mobile.WebSync
 				HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
 				webRequest.PreAuthenticate = true;
 				Uri uri = new Uri(WebProperties.HipServiceURL);
-				var credentialCache = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+				var credentialCache = new NetworkCredential();
 				credentialCache.UserName = username;
 				credentialCache.Password = password;
 				webRequest.Credentials = credentialCache;

@@ -58,7 +58,7 @@ namespace Web.Service.Mobile.WebSync
                 httpWebRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
                 httpWebRequest.PreAuthenticate = true;
                 Uri uri = new Uri(WebProperties.HipServiceURL);
-                NetworkCredential networkCredential = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic");
+                NetworkCredential networkCredential = new NetworkCredential();
                 networkCredential.UserName = username;
                 networkCredential.Password = password;
                 httpWebRequest.Credentials = networkCredential;

@@ -80,6 +80,9 @@ namespace Android.StandIn
 
             Phone.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "standin-phone-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Phone.dataDir);
+            // On Android, Environment.SpecialFolder.Personal is the app's files folder; here .NET takes it from HOME.
+            System.Environment.SetEnvironmentVariable("HOME", Folder("files"));
+            Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile) + "/Documents");
             AppAssembly = applicationType.Assembly;
 
             string manifestPath = Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
@@ -397,6 +400,27 @@ namespace Android.StandIn
         {
             return AppAssembly.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract
                 && (t.FullName == className || t.Name == className));
+        }
+
+        // Closes every screen and forgets dialogs, toasts, outside intents and notifications (a fresh start of the app).
+        public static void Reset()
+        {
+            WaitIdle();
+            Ui(() =>
+            {
+                foreach (Activity old in Stack.Reverse())
+                {
+                    FinishNow(old, false);
+                }
+            });
+            lock (records)
+            {
+                dialogs.Clear();
+                toasts.Clear();
+                outsideIntents.Clear();
+                notifications.Clear();
+                crashes.Clear();
+            }
         }
 
         public static void StartMainLauncher()

@@ -52,6 +52,12 @@ namespace Android.Views
             child.Parent = this;
         }
 
+        internal void InsertView(View child, int index)
+        {
+            children.Insert(index, child);
+            child.Parent = this;
+        }
+
         public void RemoveView(View view)
         {
             if (children.Remove(view))

@@ -1,5 +1,6 @@
 // Stand-in for Android.Widget.AbsListView, ListView and GridView (Mono.Android): keep the adapter (and a list its footer views), raise Scroll when laid out.
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 
@@ -85,6 +86,7 @@ namespace Android.Widget
             Android.StandIn.Phone.Post(() =>
             {
                 layoutPending = false;
+                LayoutItems();
                 if (FirstVisiblePosition >= ItemCount)
                 {
                     FirstVisiblePosition = Math.Max(0, ItemCount - 1);
@@ -105,23 +107,29 @@ namespace Android.Widget
 
     public class ListView : AbsListView
     {
+        readonly List<View> footers = new List<View>();
+
         public ListView(Context context) : base(context)
         {
         }
 
-        // Footer views are kept as the list's child views, after its items.
-        internal override int ItemCount { get { return base.ItemCount + ChildCount; } }
+        // Footer views are child views after the items.
+        internal override int ItemCount { get { return base.ItemCount + footers.Count; } }
 
         public void AddFooterView(View v)
         {
+            footers.Add(v);
             AddView(v);
         }
 
         public bool RemoveFooterView(View v)
         {
-            int count = ChildCount;
+            if (!footers.Remove(v))
+            {
+                return false;
+            }
             RemoveView(v);
-            return ChildCount < count;
+            return true;
         }
 
         public void SetFooterDividersEnabled(bool footerDividersEnabled)

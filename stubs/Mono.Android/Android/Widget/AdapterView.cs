@@ -1,4 +1,4 @@
-// Stand-in for Android.Widget.AdapterView (Mono.Android): a view showing an adapter's items, raising ItemClick and ItemSelected.
+// Stand-in for Android.Widget.AdapterView (Mono.Android): shows an adapter's items as child views (made again at each layout), raises ItemClick and ItemSelected.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -41,11 +41,20 @@ namespace Android.Widget
             public long Id { get; }
         }
 
+        // An item view on screen and how the screen names it ("3", or "1.2" for a child of an expandable list).
+        internal sealed class ItemRow
+        {
+            public View View;
+            public string Label;
+            public int Depth;
+        }
+
+        readonly List<ItemRow> rows = new List<ItemRow>();
+        View emptyView;
+
         protected AdapterView(Context context) : base(context)
         {
         }
-
-        View emptyView;
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
@@ -94,6 +103,41 @@ namespace Android.Widget
             }
         }
 
+        // The item views, made from the adapter; a list shows them all.
+        internal virtual IEnumerable<ItemRow> MakeRows()
+        {
+            IAdapter adapter = RawAdapter;
+            int count = adapter == null ? 0 : adapter.Count;
+            for (int i = 0; i < count; i++)
+            {
+                yield return new ItemRow { View = adapter.GetView(i, null, this), Label = i.ToString() };
+            }
+        }
+
+        // Makes the item views again, as the children before any footer views.
+        internal void LayoutItems()
+        {
+            foreach (ItemRow row in rows)
+            {
+                RemoveView(row.View);
+            }
+            rows.Clear();
+            foreach (ItemRow row in MakeRows())
+            {
+                if (row.View != null)
+                {
+                    InsertView(row.View, rows.Count);
+                    rows.Add(row);
+                }
+            }
+        }
+
+        internal View ItemView(string label)
+        {
+            ItemRow row = rows.Find(r => r.Label == label);
+            return row == null ? null : row.View;
+        }
+
         public bool PerformItemClick(View view, int position, long id)
         {
             if (ItemClick == null)
@@ -108,7 +152,7 @@ namespace Android.Widget
         public virtual bool PerformItemClick(int position)
         {
             IAdapter adapter = RawAdapter;
-            View view = adapter.GetView(position, null, this);
+            View view = ItemView(position.ToString()) ?? adapter.GetView(position, null, this);
             return PerformItemClick(view, position, adapter.GetItemId(position));
         }
 
@@ -124,17 +168,21 @@ namespace Android.Widget
         }
 
         // The texts of an item view, on one line.
+        internal static string ItemLine(View view)
+        {
+            var texts = new List<string>();
+            if (view != null)
+            {
+                view.CollectTexts(texts);
+            }
+            return string.Join(" | ", texts);
+        }
+
         internal static string ItemLine(Func<View> makeView)
         {
             try
             {
-                View view = makeView();
-                var texts = new List<string>();
-                if (view != null)
-                {
-                    view.CollectTexts(texts);
-                }
-                return string.Join(" | ", texts);
+                return ItemLine(makeView());
             }
             catch (Exception e)
             {
@@ -142,6 +190,7 @@ namespace Android.Widget
             }
         }
 
+        // The view's line, a line per item with its texts, then the footer views.
         public override void Describe(StringBuilder sb, int indent)
         {
             if (Visibility != ViewStates.Visible)
@@ -149,25 +198,24 @@ namespace Android.Widget
                 return;
             }
             DescribeSelf(sb, indent);
-            DescribeItems(sb, indent + 1);
-            for (int i = 0; i < ChildCount; i++)
+            try
+            {
+                LayoutItems();
+            }
+            catch (Exception e)
+            {
+                sb.Append(' ', (indent + 1) * 2).AppendLine("(item views failed: " + e.Message + ")");
+            }
+            foreach (ItemRow row in rows)
+            {
+                if (row.View.Visibility == ViewStates.Visible)
+                {
+                    sb.Append(' ', (indent + 1 + row.Depth) * 2).Append('[').Append(row.Label).Append("] ").AppendLine(ItemLine(row.View));
+                }
+            }
+            for (int i = rows.Count; i < ChildCount; i++)
             {
                 GetChildAt(i).Describe(sb, indent + 1);
-            }
-        }
-
-        protected virtual void DescribeItems(StringBuilder sb, int indent)
-        {
-            IAdapter adapter = RawAdapter;
-            if (adapter == null)
-            {
-                return;
-            }
-            int count = adapter.Count;
-            for (int i = 0; i < count; i++)
-            {
-                int position = i;
-                sb.Append(' ', indent * 2).Append('[').Append(i).Append("] ").AppendLine(ItemLine(() => adapter.GetView(position, null, this)));
             }
         }
     }

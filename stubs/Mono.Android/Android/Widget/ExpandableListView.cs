@@ -179,6 +179,7 @@ namespace Android.Widget
                 return false;
             }
             expandableAdapter.OnGroupExpanded(groupPosition);
+            RequestLayout();
             if (GroupExpand != null)
             {
                 GroupExpand(this, new GroupExpandEventArgs(groupPosition));
@@ -193,6 +194,7 @@ namespace Android.Widget
                 return false;
             }
             expandableAdapter.OnGroupCollapsed(groupPosition);
+            RequestLayout();
             if (GroupCollapse != null)
             {
                 GroupCollapse(this, new GroupCollapseEventArgs(groupPosition));
@@ -210,7 +212,7 @@ namespace Android.Widget
         {
             if (GroupClick != null)
             {
-                View view = expandableAdapter.GetGroupView(groupPosition, IsGroupExpanded(groupPosition), null, this);
+                View view = ItemView(groupPosition.ToString()) ?? expandableAdapter.GetGroupView(groupPosition, IsGroupExpanded(groupPosition), null, this);
                 var args = new GroupClickEventArgs(true, this, view, groupPosition, expandableAdapter.GetGroupId(groupPosition));
                 GroupClick(this, args);
                 if (args.Handled)
@@ -237,25 +239,28 @@ namespace Android.Widget
                 return false;
             }
             bool isLast = childPosition == expandableAdapter.GetChildrenCount(groupPosition) - 1;
-            View view = expandableAdapter.GetChildView(groupPosition, childPosition, isLast, null, this);
+            View view = ItemView(groupPosition + "." + childPosition) ?? expandableAdapter.GetChildView(groupPosition, childPosition, isLast, null, this);
             var args = new ChildClickEventArgs(true, this, view, groupPosition, childPosition, expandableAdapter.GetChildId(groupPosition, childPosition));
             ChildClick(this, args);
             return args.Handled;
         }
 
-        protected override void DescribeItems(StringBuilder sb, int indent)
+        // Group views, each expanded group followed by its child views.
+        internal override IEnumerable<ItemRow> MakeRows()
         {
             IExpandableListAdapter adapter = expandableAdapter;
             if (adapter == null)
             {
-                base.DescribeItems(sb, indent);
-                return;
+                foreach (ItemRow row in base.MakeRows())
+                {
+                    yield return row;
+                }
+                yield break;
             }
             for (int g = 0; g < adapter.GroupCount; g++)
             {
-                int group = g;
                 bool isExpanded = IsGroupExpanded(g);
-                sb.Append(' ', indent * 2).Append('[').Append(g).Append("] ").AppendLine(ItemLine(() => adapter.GetGroupView(group, isExpanded, null, this)));
+                yield return new ItemRow { View = adapter.GetGroupView(g, isExpanded, null, this), Label = g.ToString() };
                 if (!isExpanded)
                 {
                     continue;
@@ -263,9 +268,7 @@ namespace Android.Widget
                 int count = adapter.GetChildrenCount(g);
                 for (int c = 0; c < count; c++)
                 {
-                    int child = c;
-                    sb.Append(' ', (indent + 1) * 2).Append('[').Append(g).Append('.').Append(c).Append("] ")
-                        .AppendLine(ItemLine(() => adapter.GetChildView(group, child, child == count - 1, null, this)));
+                    yield return new ItemRow { View = adapter.GetChildView(g, c, c == count - 1, null, this), Label = g + "." + c, Depth = 1 };
                 }
             }
         }

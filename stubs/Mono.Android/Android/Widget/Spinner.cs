@@ -106,9 +106,16 @@ namespace Android.Widget
             }
         }
 
-        protected override void DescribeItems(StringBuilder sb, int indent)
+        // A spinner shows only its selected item; its choices open on a tap.
+        internal override IEnumerable<ItemRow> MakeRows()
         {
-            if (adapter == null || adapter.Count == 0)
+            yield break;
+        }
+
+        public override void Describe(StringBuilder sb, int indent)
+        {
+            base.Describe(sb, indent);
+            if (Visibility != ViewStates.Visible || adapter == null || adapter.Count == 0)
             {
                 return;
             }
@@ -118,7 +125,7 @@ namespace Android.Widget
                 int position = i;
                 choices.Add(i + ":" + ItemLine(() => adapter.GetView(position, null, this)));
             }
-            sb.Append(' ', indent * 2).Append("choices ").AppendLine(string.Join(" ; ", choices));
+            sb.Append(' ', (indent + 1) * 2).Append("choices ").AppendLine(string.Join(" ; ", choices));
         }
     }
 }

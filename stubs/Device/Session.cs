@@ -48,6 +48,7 @@ namespace Device
                 case "type": Phone.Type(w[1], rest(2)); break;
                 case "tap": Phone.Tap(w[1]); break;
                 case "item": Phone.Item(w[1], int.Parse(w[2])); break;
+                case "scroll": Phone.Scroll(w[1], int.Parse(w[2])); break;
                 case "child": Phone.Child(w[1], int.Parse(w[2]), int.Parse(w[3])); break;
                 case "longitem": Phone.LongItem(w[1], int.Parse(w[2])); break;
                 case "dialog": Phone.Dialog(rest(1)); break;
@@ -57,7 +58,7 @@ namespace Device
                 case "location": Phone.Location(double.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "push": Phone.Push(Pairs(w.Skip(1))); break;
                 case "start": Phone.Start(w[1], Pairs(w.Skip(2))); break;
-                default: Console.WriteLine("? commands: screen, type ID TEXT, tap ID, item ID N, child ID G C, longitem ID N, dialog WORD|N, back, menu ID, pick FILE, location LAT LON, push KEY=VALUE..., start CLASS [KEY=VALUE...], wait, quit"); return true;
+                default: Console.WriteLine("? commands: screen, type ID TEXT, tap ID, item ID N, scroll ID N, child ID G C, longitem ID N, dialog WORD|N, back, menu ID, pick FILE, location LAT LON, push KEY=VALUE..., start CLASS [KEY=VALUE...], wait, quit"); return true;
             }
             return true;
         }

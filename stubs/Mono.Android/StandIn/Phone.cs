@@ -344,7 +344,7 @@ namespace Android.StandIn
                 bool progress;
                 lock (records)
                 {
-                    progress = dialogs.Any(d => d is ProgressDialog);
+                    progress = dialogs.Any(d => d is ProgressDialog) || Android.Widget.Filter.Running > 0;
                 }
                 lock (gate)
                 {
@@ -1009,6 +1009,13 @@ namespace Android.StandIn
                     throw new ArgumentException(idName + " is a " + view.GetType().Name + ", which has no items");
                 }
             });
+        }
+
+        // Scrolls a list so that row firstVisible is at the top (raises its Scroll event: "load more" lists page on).
+        public static void Scroll(string idName, int firstVisible)
+        {
+            var view = Need<AbsListView>(idName);
+            Act(() => view.ScrollTo(firstVisible));
         }
 
         public static void Child(string idName, int group, int child)

@@ -51,6 +51,7 @@ namespace Device
                 case "scroll": Phone.Scroll(w[1], int.Parse(w[2])); break;
                 case "child": Phone.Child(w[1], int.Parse(w[2]), int.Parse(w[3])); break;
                 case "longitem": Phone.LongItem(w[1], int.Parse(w[2])); break;
+                case "fling": Phone.Fling(w[1]); break;
                 case "dialog": Phone.Dialog(rest(1)); break;
                 case "back": Phone.Back(); break;
                 case "menu": Phone.Menu(w[1]); break;
@@ -58,7 +59,7 @@ namespace Device
                 case "location": Phone.Location(double.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "push": Phone.Push(Pairs(w.Skip(1))); break;
                 case "start": Phone.Start(w[1], Pairs(w.Skip(2))); break;
-                default: Console.WriteLine("? commands: screen, type ID TEXT, tap ID, item ID N, scroll ID N, child ID G C, longitem ID N, dialog WORD|N, back, menu ID, pick FILE, location LAT LON, push KEY=VALUE..., start CLASS [KEY=VALUE...], wait, quit"); return true;
+                default: Console.WriteLine("? commands: screen, type ID TEXT, tap ID, item ID N, scroll ID N, child ID G C, longitem ID N, fling ID, dialog WORD|N, back, menu ID, pick FILE, location LAT LON, push KEY=VALUE..., start CLASS [KEY=VALUE...], wait, quit"); return true;
             }
             return true;
         }

@@ -1035,6 +1035,18 @@ namespace Android.StandIn
             Act(() => method.Invoke(view, new object[] { position }));
         }
 
+        // A horizontal swipe that starts on the view: stand-in views take no touches, so, as on Android, the unhandled
+        // touches go to the activity's OnTouchEvent (down, then up further left).
+        public static void Fling(string idName)
+        {
+            Need<View>(idName);
+            Act(() =>
+            {
+                Current.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 400, 200, 0));
+                Current.OnTouchEvent(MotionEvent.Obtain(0, 100, MotionEventActions.Up, 100, 210, 0));
+            });
+        }
+
         // Presses the open dialog's button (by its text) or item (by its index), or a button in its own view by text.
         public static void Dialog(string wordOrIndex)
         {

@@ -8,9 +8,6 @@ using Android.Database.Sqlite;
 using Android.Locations;
 using Android.App;
 using Android.Graphics;
-using Android.Support.V4.View;
-using Android.Support.V4.Widget;
-using DataAccess;
 
 
 namespace BelvoTec
@@ -63,9 +60,9 @@ namespace BelvoTec
         public string getContact()
         {
             var mApp = (HipApplication)Android.App.Application.Context.ApplicationContext;
-            if (mApp.MemberNumber > 0)
+            if (!string.IsNullOrEmpty(mApp.MemberNumber))
             {
-                var repository = DataAccess.SolnozaRepository.GetMember(mApp.MemberNumber);
+                var repository = Database.SQLite.Mobile.DataAccess.SolnozaRepository.GetMember(mApp.MemberNumber);
                 return repository.Email;
             }
             return "login Screen";
@@ -76,7 +73,7 @@ namespace BelvoTec
         public string getDescription()
         {
             var mApp = (HipApplication)Android.App.Application.Context.ApplicationContext;
-            if (mApp.MemberNumber > 0 && !string.IsNullOrEmpty(mApp.UserName))
+            if (!string.IsNullOrEmpty(mApp.MemberNumber) && !string.IsNullOrEmpty(mApp.UserName))
             {
                 return "Username:\t" + mApp.UserName +
                                    "\nMember Number:\t" + mApp.MemberNumber;

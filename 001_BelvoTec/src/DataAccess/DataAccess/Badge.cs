@@ -1,6 +1,7 @@
 using System;
+using BelvoTec;
 
-namespace DataAccess
+namespace Database.SQLite.Mobile.DataAccess
 {
     public class Badge
     {
@@ -9,7 +10,7 @@ namespace DataAccess
             
         }
 
-        public static int GetBadgeCount(BadgeType badgeType,long entityNumber,String entityType)
+        public static int GetBadgeCount(BadgeType badgeType,string entityNumber,String entityType)
         {
             int count = 0;
             if( badgeType == BadgeType.Feed  )

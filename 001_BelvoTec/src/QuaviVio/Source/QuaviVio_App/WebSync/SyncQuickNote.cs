@@ -9,14 +9,9 @@ using System.Xml;
 using System.Collections;
 using Database.SQLite.Mobile.DataAccess;
 using Android.Runtime;
-using QuaviVio_App;
 using Android;
 using Java.Net;
-using Database.SQLite.Mobile.Utilities;
-using HipServices;
-using HipServices.ModelsBLL;
 using System.Collections.Generic;
-using Web.Service.Mobile.HipServices;
 
 namespace Web.Service.Mobile.WebSync
 {
@@ -32,7 +27,7 @@ namespace Web.Service.Mobile.WebSync
                     "<soapenv:Header/>" +
                     "<soapenv:Body>" +
                     "<ClaimsRequest xmlns=\"http://branedex.co.za/hip/app\">" +
-                    X.HIP.Mobile.WS.WebUtilities.GetRequestHeader() +
+                    WebUtilities.GetRequestHeader() +
                     "<MemberNumber>" + memberNumber.ToString() + "</MemberNumber>";
             if (dependantNumber != -1)
                 request = request + "<DependantNo>" + dependantNumber.ToString() + "</DependantNo>";

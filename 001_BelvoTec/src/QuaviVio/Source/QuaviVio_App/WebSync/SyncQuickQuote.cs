@@ -7,13 +7,8 @@ using System.Threading;
 using System.Xml;
 using Database.SQLite.Mobile.DataAccess;
 using Android.Runtime;
-using QuaviVio_App;
 using Android;
 using Java.Net;
-using Database.SQLite.Mobile.Utilities;
-using HipServices;
-using HipServices.ModelsBLL;
-using Web.Service.Mobile.HipServices;
 
 namespace Web.Service.Mobile.WebSync
 {
@@ -24,15 +19,15 @@ namespace Web.Service.Mobile.WebSync
         public static void QuickQuoteRequest(string premiumDate, int totalAdditionalAdultDependants, int totalChildDependants, string salary,
             HipService.ShowProgress progress, string username, string password)
         {
-            string appInsurer = X.HIP.Mobile.WS.WebProperties.InsurerValue;
+            string appInsurer = WebProperties.InsurerValue;
 
             string request = "" +
                     "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\">" +
 
                     "<soapenv:Header/>" +
                     "<soapenv:Body>" +
-                    "<PremiumCalculatorRequest xmlns=\"http://branedex.co.za/hip/app\" Version=\"" + X.HIP.Mobile.WS.WebProperties.WsdlVersion + "\">" +
-                    X.HIP.Mobile.WS.WebUtilities.GetRequestHeader() +
+                    "<PremiumCalculatorRequest xmlns=\"http://branedex.co.za/hip/app\" Version=\"" + WebProperties.WsdlVersion + "\">" +
+                    WebUtilities.GetRequestHeader() +
                     "<Insurer>" + appInsurer + "</Insurer>" +
                     "<PremiumDate>" + premiumDate + "</PremiumDate>" +
                     "<TotalAdditionalAdultDependants>" + totalAdditionalAdultDependants.ToString() + "</TotalAdditionalAdultDependants>" +

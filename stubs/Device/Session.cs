@@ -46,9 +46,10 @@ namespace Device
                 case "screen": break;
                 case "wait": Phone.WaitIdle(); break;
                 case "type": Phone.Type(w[1], rest(2)); break;
-                case "tap": Phone.Tap(w[1]); break;
+                case "tap": Phone.Tap(rest(1)); break;
                 case "item": Phone.Item(w[1], int.Parse(w[2])); break;
                 case "scroll": Phone.Scroll(w[1], int.Parse(w[2])); break;
+                case "pull": Phone.Pull(w[1]); break;
                 case "child": Phone.Child(w[1], int.Parse(w[2]), int.Parse(w[3])); break;
                 case "longitem": Phone.LongItem(w[1], int.Parse(w[2])); break;
                 case "fling": Phone.Fling(w[1]); break;
@@ -58,8 +59,9 @@ namespace Device
                 case "pick": Phone.Pick(rest(1)); break;
                 case "location": Phone.Location(double.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "push": Phone.Push(Pairs(w.Skip(1))); break;
+                case "notification": Phone.TapNotification(int.Parse(w[1])); break;
                 case "start": Phone.Start(w[1], Pairs(w.Skip(2))); break;
-                default: Console.WriteLine("? commands: screen, type ID TEXT, tap ID, item ID N, scroll ID N, child ID G C, longitem ID N, fling ID, dialog WORD|N, back, menu ID, pick FILE, location LAT LON, push KEY=VALUE..., start CLASS [KEY=VALUE...], wait, quit"); return true;
+                default: Console.WriteLine("? commands: screen, type ID TEXT, tap ID|TEXT, item ID N, scroll ID N, pull ID, child ID G C, longitem ID N, fling ID, dialog WORD|N, back, menu ID, pick FILE, location LAT LON, push KEY=VALUE..., notification N, start CLASS [KEY=VALUE...], wait, quit"); return true;
             }
             return true;
         }

@@ -143,6 +143,7 @@ namespace HipServer
                     Cellphone = f("cellphone")
                 });
                 ok = true;
+                state.IssuePin(username, f("email") != "" ? f("email") : f("cellphone"));
                 message = "Registration successful. A verification key has been sent to " + (f("email") != "" ? f("email") : f("cellphone")) + ".";
             }
             var x = new Xml().Open("RegistrationResult").El("Successful", ok ? "true" : "false").El("Message", message).Close("RegistrationResult");
@@ -154,6 +155,7 @@ namespace HipServer
             XmlDocument doc = ReadXml(call);
             User user = state.FindUser(Text(doc, "Username"));
             bool ok = false;
+            bool expired = false;
             string description;
             if (user == null)
             {
@@ -163,22 +165,33 @@ namespace HipServer
             {
                 description = "The account is already verified.";
             }
-            else if (Text(doc, "Key") != state.OneTimePassword)
+            else if (PinExpired(user))
+            {
+                expired = true;
+                description = "The verification key has expired. Please register again.";
+            }
+            else if (Text(doc, "Key") != state.Pins[user.Username].Code)
             {
                 description = "The verification key is not valid.";
             }
             else
             {
+                state.Pins.Remove(user.Username);
                 user.Status = "active";
                 ok = true;
                 description = "Your account has been verified. You can now log in.";
             }
             var x = new Xml().Open("VerificationResult").El("Successful", ok ? "true" : "false").El("Description", description)
-                .El("Expired", "false").Close("VerificationResult");
+                .El("Expired", expired ? "true" : "false").Close("VerificationResult");
             return Reply.XmlText(x.ToString());
         }
 
-        private readonly HashSet<string> forgotPasswordPending = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>True when the user has no PIN or it was issued longer ago than the PIN's life.</summary>
+        private bool PinExpired(User user)
+        {
+            IssuedPin pin;
+            return !state.Pins.TryGetValue(user.Username, out pin) || DateTime.Now - pin.Issued > TimeSpan.FromMinutes(state.OneTimePasswordMinutes);
+        }
 
         private Reply ForgotPassword(Call call)
         {
@@ -198,7 +211,7 @@ namespace HipServer
             }
             else
             {
-                forgotPasswordPending.Add(user.Username);
+                state.IssuePin(user.Username, email != "" ? email : cell);
                 ok = true;
                 message = "A one time password has been sent to " + (email != "" ? email : cell) + ".";
             }
@@ -217,12 +230,12 @@ namespace HipServer
             {
                 message = "The username was not found.";
             }
-            else if (!forgotPasswordPending.Contains(user.Username))
+            else if (PinExpired(user))
             {
                 expired = true;
                 message = "The one time password has expired. Please request a new one.";
             }
-            else if (Text(doc, "OneTimePassword") != state.OneTimePassword)
+            else if (Text(doc, "OneTimePassword") != state.Pins[user.Username].Code)
             {
                 message = "The one time password is not valid.";
             }
@@ -233,7 +246,7 @@ namespace HipServer
             else
             {
                 user.Password = Text(doc, "NewPassword");
-                forgotPasswordPending.Remove(user.Username);
+                state.Pins.Remove(user.Username);
                 ok = true;
                 message = "Your password has been changed.";
             }

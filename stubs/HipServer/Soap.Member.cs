@@ -235,6 +235,11 @@ namespace HipServer
                 }
                 x.El("DocumentMimeType", string.IsNullOrEmpty(f.DocumentMimeType) && f.DocumentNumber > 0
                     ? (state.FindDocument(f.DocumentNumber)?.MimeType ?? "application/pdf") : f.DocumentMimeType);
+                x.El("DismissAction", f.DismissAction).El("Level", f.Level);
+                if (f.LinkedValue > 0)
+                {
+                    x.El("LinkedValue", f.LinkedValue);
+                }
                 x.Close("FeedItem");
             }
             x.Close("FeedItems");

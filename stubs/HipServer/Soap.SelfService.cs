@@ -133,10 +133,12 @@ namespace HipServer
             {
                 return Denied(r, "Unknown ICD-10 code " + unknown + ".");
             }
-            Keep(r);
-            state.AddFeedItem(m.MemberNumber, "enquiry", "Chronic registration received",
+            Submission s = Keep(r);
+            string reference = "CHR" + (1000 + state.Submissions.Count(x => x.Request == r.Name));
+            s.Fields["Reference"] = reference;
+            state.AddFeedItem(m.MemberNumber, "enquiry", "Chronic registration received: " + reference,
                 "We have received the chronic registration for " + d.FirstName + " (" + string.Join(", ", codes) + "). A case manager will contact you.");
-            return Success(r, "Your chronic registration request has been submitted.");
+            return Success(r, "Your chronic registration request has been submitted. Reference " + reference + ".");
         }
 
         // ---------------------------------------------------------------- savings refunds

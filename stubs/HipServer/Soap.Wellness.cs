@@ -341,6 +341,11 @@ namespace HipServer
             a.Submitted = true;
             a.AssessmentDate = Today();
             a.RiskRating = risks == 0 ? "1" : risks == 1 ? "2" : "3";
+            if (!string.IsNullOrEmpty(t.ReportFile))
+            {
+                a.DocumentNumber = state.NextDocumentNumber();
+                state.Documents.Add(new DocumentData { DocumentNumber = a.DocumentNumber, File = t.ReportFile, MimeType = "application/pdf", MemberNumber = m.MemberNumber });
+            }
             AddBmiResult(a, questions);
             state.AddFeedItem(m.MemberNumber, "app", t.AssessmentName + " submitted",
                 "Thank you, " + d.FirstName + ". Your " + t.AssessmentName.ToLowerInvariant() + " has been submitted.");

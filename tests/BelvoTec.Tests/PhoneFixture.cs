@@ -45,7 +45,14 @@ namespace BelvoTec.Tests
         protected static void SignIn(string user = "member1", string password = "Passw0rd!")
         {
             Do("type username " + user, "type password " + password, "tap login_button");
-            Phone.WaitIdle(30000);
+            // The splash screen loads the member on a thread of its own, which the phone cannot see.
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while ((!Phone.WaitIdle(30000) || Phone.Current is SplashScreenActivity) && watch.ElapsedMilliseconds < 30000)
+                System.Threading.Thread.Sleep(100);
+            // The splash loads the member off the UI thread: wait until it has moved on.
+            for (int i = 0; i < 300 && Phone.Current is SplashScreenActivity; i++)
+                System.Threading.Thread.Sleep(100);
+            Phone.WaitIdle();
         }
     }
 }

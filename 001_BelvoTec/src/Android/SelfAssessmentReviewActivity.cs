@@ -51,7 +51,7 @@ namespace BelvoTec
                 entityType = Intent.GetStringExtra("EntityType");
                 reqEntity = Intent.GetStringExtra("ReqEntity");
                 reqEntityType = Intent.GetStringExtra("ReqEntityType");
-                selectedDep = Intent.GetIntExtra("SelectedDep", 0);
+                selectedDep = Intent.GetLongExtra("SelectedDep", 0);
                 AssessmentType = Intent.GetStringExtra("AssessmentType");
                 AssessmentName = Intent.GetStringExtra("AssessmentName");
                 OpenWellnessAssessmentNo = Intent.GetLongExtra("OpenWellnessAssessmentNo", 0);

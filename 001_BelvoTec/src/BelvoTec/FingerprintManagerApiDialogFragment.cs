@@ -56,15 +56,17 @@ namespace BelvoTec
         void OnScanSucceeded()
         {
             cancellationSignal = null;
+            LoginActivity loginActivity = (LoginActivity)Activity;
             Dismiss();
-            ((LoginActivity)Activity).AuthenticationSuccessful(useBiometrics);
+            loginActivity.AuthenticationSuccessful(useBiometrics);
         }
 
         void OnScanError(string message)
         {
             cancellationSignal = null;
+            LoginActivity loginActivity = (LoginActivity)Activity;
             Dismiss();
-            ((LoginActivity)Activity).showError(message);
+            loginActivity.showError(message);
         }
 
         class AuthenticationCallback : FingerprintManagerCompat.AuthenticationCallback

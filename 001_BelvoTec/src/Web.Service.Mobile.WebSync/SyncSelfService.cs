@@ -583,7 +583,7 @@ namespace Web.Service.Mobile.WebSync
                 _httpWebRequest.PreAuthenticate = true;
                 
                 Uri _uri = new Uri(WebProperties.HipServiceURL);
-                NetworkCredential _networkCredential = CredentialCache.DefaultCredentials.GetCredential(_uri, "Basic");
+                NetworkCredential _networkCredential = new NetworkCredential();
                 _networkCredential.UserName = username;
                 _networkCredential.Password = password;
                 _httpWebRequest.Credentials = _networkCredential;
@@ -695,7 +695,7 @@ namespace Web.Service.Mobile.WebSync
                 _httpWebRequest.PreAuthenticate = true;
                 
                 Uri _uri = new Uri(WebProperties.HipServiceURL);
-                NetworkCredential _networkCredential = CredentialCache.DefaultCredentials.GetCredential(_uri, "Basic");
+                NetworkCredential _networkCredential = new NetworkCredential();
                 _networkCredential.UserName = username;
                 _networkCredential.Password = password;
                 _httpWebRequest.Credentials = _networkCredential;
@@ -820,7 +820,7 @@ namespace Web.Service.Mobile.WebSync
                 _httpWebRequest.PreAuthenticate = true;
                 
                 Uri _uri = new Uri(WebProperties.HipServiceURL);
-                NetworkCredential _networkCredential = CredentialCache.DefaultCredentials.GetCredential(_uri, "Basic");
+                NetworkCredential _networkCredential = new NetworkCredential();
                 _networkCredential.UserName = username;
                 _networkCredential.Password = password;
                 _httpWebRequest.Credentials = _networkCredential;

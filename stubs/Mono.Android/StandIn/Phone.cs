@@ -101,6 +101,8 @@ namespace Android.StandIn
                 Application.SetCurrent(app);
                 app.OnCreate();
             });
+            // as on a first install, the app's instance-id service learns the push token (on Firebase's thread)
+            Firebase.Iid.FirebaseInstanceIdService.Refresh();
         }
 
         // A folder under the data folder (files, cache, external, databases, shared_prefs), made when missing.
@@ -448,6 +450,12 @@ namespace Android.StandIn
             {
                 foreach (KeyValuePair<string, string> pair in extras)
                 {
+                    // KEY:bool=true puts a boolean extra (am start --ez), any other KEY a string
+                    if (pair.Key.EndsWith(":bool", StringComparison.Ordinal))
+                    {
+                        intent.PutExtra(pair.Key.Substring(0, pair.Key.Length - 5), bool.Parse(pair.Value));
+                        continue;
+                    }
                     intent.PutExtra(pair.Key, pair.Value);
                 }
             }
@@ -460,7 +468,12 @@ namespace Android.StandIn
             Activity caller = from as Activity;
             if (intent.ComponentType != null && typeof(Activity).IsAssignableFrom(intent.ComponentType))
             {
-                Post(() => Launch(caller, intent, requestCode, fragment), 0);
+                Interlocked.Increment(ref pendingLaunches);
+                Post(() =>
+                {
+                    Interlocked.Decrement(ref pendingLaunches);
+                    Launch(caller, intent, requestCode, fragment);
+                }, 0);
                 return;
             }
             Console.Error.WriteLine("I/Phone: outside intent " + Describe(intent));
@@ -473,6 +486,10 @@ namespace Android.StandIn
                 pendingResult = new PendingResult { Activity = caller, Fragment = fragment, RequestCode = requestCode, Intent = intent };
             }
         }
+
+        // Activities asked for and not yet started: an activity finishing meanwhile leaves the one below it stopped, as
+        // Android does with finish() followed by startActivity() (the new one covers it).
+        static int pendingLaunches;
 
         static void Launch(Activity caller, Intent intent, int requestCode, Fragment fragment)
         {
@@ -543,7 +560,7 @@ namespace Android.StandIn
             {
                 activity.PerformResume();
             }
-            if (previous != null && !activity.IsFinishing && Stack.Contains(previous))
+            if (previous != null && !activity.IsFinishing && Stack.Contains(previous) && previous.LifeState != Activity.State.Stopped)
             {
                 previous.PerformStop();
                 if (previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
@@ -613,7 +630,7 @@ namespace Android.StandIn
             Activity below = Current;
             if (wasTop && resumeBelow && below != null)
             {
-                if (below.LifeState == Activity.State.Stopped)
+                if (below.LifeState == Activity.State.Stopped && pendingLaunches == 0)
                 {
                     below.PerformStart();
                 }
@@ -621,7 +638,7 @@ namespace Android.StandIn
                 {
                     Deliver(below, activity.ResultFragment, activity.RequestCode, activity.ResultCode, activity.ResultData);
                 }
-                if (below.LifeState != Activity.State.Resumed && !below.IsFinishing)
+                if (below.LifeState != Activity.State.Resumed && !below.IsFinishing && pendingLaunches == 0)
                 {
                     below.PerformResume();
                 }
@@ -773,10 +790,7 @@ namespace Android.StandIn
         {
             get
             {
-                lock (records)
-                {
-                    return dialogs.Count == 0 ? null : dialogs[dialogs.Count - 1];
-                }
+                return OpenDialogs.LastOrDefault();
             }
         }
 
@@ -784,9 +798,11 @@ namespace Android.StandIn
         {
             get
             {
+                // A dialog stays with its activity: one started above it covers it until it comes back on top.
                 lock (records)
                 {
-                    return dialogs.ToList();
+                    Activity top = stack.Count == 0 ? null : stack[stack.Count - 1];
+                    return dialogs.Where(d => !(d.Context is Activity) || d.Context == top).ToList();
                 }
             }
         }
@@ -885,11 +901,36 @@ namespace Android.StandIn
             WaitIdle();
         }
 
+        // Taps the notification at that index (as Notifications lists them): starts its content intent, and removes it
+        // when it auto-cancels.
+        public static void TapNotification(int index)
+        {
+            Notification notification;
+            lock (records)
+            {
+                notification = notifications[index];
+                if (notification.AutoCancel)
+                {
+                    notifications.Remove(notification);
+                    notificationIds.Remove(notification);
+                }
+            }
+            if (notification.ContentIntent != null)
+            {
+                StartActivity(App, notification.ContentIntent.Intent, -1);
+            }
+            WaitIdle();
+        }
+
         // ---- Commands ----
 
         // The visible view with that resource-id name: in the open dialog first, then in the top activity.
         public static View Find(string idName)
         {
+            if (idName.StartsWith("@"))
+            {
+                return FindUnnamedInput(int.Parse(idName.Substring(1)));
+            }
             int id;
             lock (resourceGate)
             {
@@ -927,6 +968,55 @@ namespace Android.StandIn
             {
                 yield return activity.ContentView;
             }
+        }
+
+        // The N-th input made in code without a resource id, counted as the screen shows them: the activity, then its dialogs.
+        static View FindUnnamedInput(int number)
+        {
+            View found = null;
+            Ui(() =>
+            {
+                int count = 0;
+                var roots = new List<View>();
+                if (Current != null && Current.ContentView != null)
+                {
+                    roots.Add(Current.ContentView);
+                }
+                roots.AddRange(OpenDialogs.Where(d => d.ContentView != null).Select(d => d.ContentView));
+                foreach (View root in roots)
+                {
+                    found = FindUnnamedInput(root, number, ref count);
+                    if (found != null)
+                    {
+                        return;
+                    }
+                }
+            });
+            return found;
+        }
+
+        static View FindUnnamedInput(View view, int number, ref int count)
+        {
+            if (view == null || view.Visibility != ViewStates.Visible)
+            {
+                return null;
+            }
+            if (view.IsUnnamedInput && ++count == number)
+            {
+                return view;
+            }
+            if (view is ViewGroup group && !(view is Android.Widget.AdapterView))
+            {
+                for (int i = 0; i < group.ChildCount; i++)
+                {
+                    View found = FindUnnamedInput(group.GetChildAt(i), number, ref count);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return null;
         }
 
         static View FindVisible(View view, int id)
@@ -987,8 +1077,40 @@ namespace Android.StandIn
 
         public static void Tap(string idName)
         {
-            View view = Need<View>(idName);
+            View view = Find(idName) ?? WithText(idName) ?? Need<View>(idName);
             Act(() => view.PerformClick());
+        }
+
+        // The visible text view showing that text (or that first line), for views the app makes in code without a resource id.
+        static View WithText(string text)
+        {
+            View found = null;
+            Ui(() => found = Roots().Select(root => WithText(root, text)).FirstOrDefault(v => v != null));
+            return found;
+        }
+
+        static View WithText(View view, string text)
+        {
+            if (view == null || view.Visibility != ViewStates.Visible)
+            {
+                return null;
+            }
+            if (view is TextView textView && textView.Text != null && (textView.Text == text || textView.Text.Split('\n')[0] == text))
+            {
+                return view;
+            }
+            if (view is ViewGroup group)
+            {
+                for (int i = 0; i < group.ChildCount; i++)
+                {
+                    View found = WithText(group.GetChildAt(i), text);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return null;
         }
 
         public static void Item(string idName, int position)
@@ -1004,6 +1126,11 @@ namespace Android.StandIn
                 {
                     list.PerformItemClick(position);
                 }
+                else if ((view as Android.Gms.Maps.MapView ?? (view as ViewGroup)?.GetChildAt(0) as Android.Gms.Maps.MapView) is Android.Gms.Maps.MapView map)
+                {
+                    // a map (or the map fragment's container): tap marker N
+                    map.Map.TapMarker(position);
+                }
                 else
                 {
                     throw new ArgumentException(idName + " is a " + view.GetType().Name + ", which has no items");
@@ -1016,6 +1143,19 @@ namespace Android.StandIn
         {
             var view = Need<AbsListView>(idName);
             Act(() => view.ScrollTo(firstVisible));
+        }
+
+        // A person's pull-down on a SwipeRefreshLayout: raises its Refresh, then waits until its spinner is hidden again.
+        public static void Pull(string idName)
+        {
+            var view = Need<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>(idName);
+            Act(() => view.PullToRefresh());
+            var watch = Stopwatch.StartNew();
+            while (view.Refreshing && watch.ElapsedMilliseconds < 10000)
+            {
+                Thread.Sleep(20);
+            }
+            WaitIdle();
         }
 
         public static void Child(string idName, int group, int child)
@@ -1210,6 +1350,7 @@ namespace Android.StandIn
             var sb = new StringBuilder();
             Ui(() =>
             {
+                View.UnnamedInputs = 0;
                 Activity activity = Current;
                 if (activity == null)
                 {

@@ -406,6 +406,7 @@ namespace BelvoTec
                     {
                         Intent nextScreen = new Intent(Activity, typeof(EditContactDetailsActivity));
                         nextScreen.PutExtra("MemberNumber", entity);
+                        nextScreen.PutExtra("DependantNo", (int)feedItem.LinkedValue);
                         nextScreen.PutExtra("Activicty", "DependantActivity");
                         nextScreen.PutExtra("Fragment", "Feed");
                         StartActivity(nextScreen);

@@ -2054,7 +2054,7 @@ namespace Web.Service.Mobile.WebSync
 
                 if (authenticationRequired)
                 {
-                    NetworkCredential myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(new Uri(url), "Basic");
+                    NetworkCredential myNetworkCredential = new NetworkCredential();
                     myNetworkCredential.UserName = username;
                     myNetworkCredential.Password = password;
                     handler.Credentials = myNetworkCredential;

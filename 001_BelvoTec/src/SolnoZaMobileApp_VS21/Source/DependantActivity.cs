@@ -1,5 +1,6 @@
 using System;
 using Android.App;
+using Android.Content;
 using Android.OS;
 using Android.Widget;
 using Database.SQLite.Mobile.DataAccess;
@@ -7,10 +8,17 @@ using Web.Service.Mobile.WebSync;
 
 namespace BelvoTec
 {
-    // One dependant's details (extras "MemberNumber", int "DependantNo"); "Edit" shows EditDependantOptionsDialogFragment.
+    // One dependant's details (extras "MemberNumber", int "DependantNo"); "Edit" shows EditDependantOptionsDialogFragment,
+    // whose items open the banking and contact editors here for a result; a saved change is shown on return.
     [Activity(Label = "PROFILE", Icon = "@drawable/action_bar_logo")]
     public class DependantActivity : HipActivity
     {
+        const int EditBankingDetailsRequest = 1;
+        const int EditContactDetailsRequest = 2;
+
+        string memberNumber;
+        int dependantNo;
+
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
@@ -19,18 +27,9 @@ namespace BelvoTec
             {
                 SetContentView(Resource.Layout.DependantLayout);
 
-                string memberNumber = Intent.GetStringExtra("MemberNumber");
-                int dependantNo = Intent.GetIntExtra("DependantNo", 0);
-                Dependant dependant = SolnozaRepository.GetDependant(memberNumber, dependantNo);
-
-                FindViewById<TextView>(Resource.Id.dependantNameTextView).Text = dependant.Forename + " " + dependant.Surname;
-                FindViewById<TextView>(Resource.Id.dependantMemberNumberTextView).Text = memberNumber + " / " + dependant.DependantNo;
-                FindViewById<TextView>(Resource.Id.dependantIDNumberTextView).Text = dependant.IDNumber;
-                FindViewById<TextView>(Resource.Id.dependantBirthDateTextView).Text = FormatDate(dependant.BirthDate);
-                FindViewById<TextView>(Resource.Id.dependantRelationshipTextView).Text = dependant.Relationship;
-                FindViewById<TextView>(Resource.Id.dependantCellPhoneTextView).Text = dependant.CellPhone;
-                FindViewById<TextView>(Resource.Id.dependantEmailTextView).Text = dependant.Email;
-                FindViewById<TextView>(Resource.Id.dependantPostalAddressTextView).Text = JoinLines(dependant.PostalAddressLine1, dependant.PostalAddressLine2, dependant.PostalAddressLine3, dependant.PostalAddressCode);
+                memberNumber = Intent.GetStringExtra("MemberNumber");
+                dependantNo = Intent.GetIntExtra("DependantNo", 0);
+                ShowDependant();
 
                 Button editButton = FindViewById<Button>(Resource.Id.editDependantButton);
                 editButton.Click += (sender, e) =>
@@ -47,6 +46,49 @@ namespace BelvoTec
                     AppCenterManager.TrackError(e, Errors.ErrorDependantLoadView, "");
                 }
                 Finish();
+            }
+        }
+
+        void ShowDependant()
+        {
+            Dependant dependant = SolnozaRepository.GetDependant(memberNumber, dependantNo);
+
+            FindViewById<TextView>(Resource.Id.dependantNameTextView).Text = dependant.Forename + " " + dependant.Surname;
+            FindViewById<TextView>(Resource.Id.dependantMemberNumberTextView).Text = memberNumber + " / " + dependant.DependantNo;
+            FindViewById<TextView>(Resource.Id.dependantIDNumberTextView).Text = dependant.IDNumber;
+            FindViewById<TextView>(Resource.Id.dependantBirthDateTextView).Text = FormatDate(dependant.BirthDate);
+            FindViewById<TextView>(Resource.Id.dependantRelationshipTextView).Text = dependant.Relationship;
+            FindViewById<TextView>(Resource.Id.dependantCellPhoneTextView).Text = dependant.CellPhone;
+            FindViewById<TextView>(Resource.Id.dependantEmailTextView).Text = dependant.Email;
+            FindViewById<TextView>(Resource.Id.dependantPostalAddressTextView).Text = JoinLines(dependant.PostalAddressLine1, dependant.PostalAddressLine2, dependant.PostalAddressLine3, dependant.PostalAddressCode);
+        }
+
+        // Banking details are the member's (EditBankingDetailsActivity reads the holder).
+        public void EditBankingDetails()
+        {
+            Intent intent = new Intent(this, typeof(EditBankingDetailsActivity));
+            intent.PutExtra("MemberNumber", memberNumber);
+            StartActivityForResult(intent, EditBankingDetailsRequest);
+        }
+
+        // The signed-in member asks for the change, as the menu tiles do.
+        public void EditContactDetails()
+        {
+            HipApplication hipApplication = (HipApplication)Application.Context.ApplicationContext;
+            Intent intent = new Intent(this, typeof(EditContactDetailsActivity));
+            intent.PutExtra("MemberNumber", memberNumber);
+            intent.PutExtra("DependantNo", dependantNo);
+            intent.PutExtra("reqEntity", hipApplication.MemberNumber);
+            intent.PutExtra("reqEntityType", "D");
+            StartActivityForResult(intent, EditContactDetailsRequest);
+        }
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (resultCode == Result.Ok)
+            {
+                ShowDependant();
             }
         }
 

@@ -39,7 +39,9 @@ namespace BelvoTec
             {
                 options.Add(new BenefitsMenuOption(context, "View waiting periods and exclusions", "view_excl"));
             }
-            if (WebProperties.includeSavings)
+            // Savings refunds only for a member whose current savings are above 0.
+            SavingsBalances savingsBalances = SolnozaRepository.GetSavingsBalances(entity);
+            if (savingsBalances != null && savingsBalances.CurrentSavings > 0)
             {
                 options.Add(new BenefitsMenuOption(context, "Savings refunds", "savings_refunds", null, ""));
             }

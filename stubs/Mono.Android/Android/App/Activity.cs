@@ -313,9 +313,10 @@ namespace Android.App
         {
         }
 
+        // As on a phone, the menu is shown unless the activity says otherwise.
         public virtual bool OnCreateOptionsMenu(IMenu menu)
         {
-            return false;
+            return true;
         }
 
         public virtual bool OnOptionsItemSelected(IMenuItem item)

@@ -34,7 +34,8 @@ namespace Android.App
                     Dialog.SetContentView(view);
                 }
                 Dialog.SetCancelable(Cancelable);
-                Dialog.DismissEvent += (sender, e) => Remove();
+                // as on Android, the fragment goes in a later turn of the UI loop (the dismissing click handler still has it)
+                Dialog.DismissEvent += (sender, e) => Android.StandIn.Phone.Post(Remove, 0);
                 OnActivityCreated(null);
                 OnStart();
                 Dialog.Show();

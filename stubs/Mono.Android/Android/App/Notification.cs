@@ -17,6 +17,9 @@ namespace Android.App
 
         public string ChannelId { get; set; }
 
+        // Removed from the phone when tapped (NotificationCompat.Builder.SetAutoCancel).
+        internal bool AutoCancel { get; set; }
+
         public override string ToString()
         {
             return Extras.GetString(ExtraTitle) + ": " + Extras.GetString(ExtraText);

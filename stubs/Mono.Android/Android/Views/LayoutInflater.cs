@@ -253,6 +253,31 @@ namespace Android.Views
                             completing.Threshold = int.Parse(value);
                         }
                         break;
+                    case "layout_width":
+                    case "layout_height":
+                        // the size asked of the parent (match_parent, wrap_content or dp); no layout pass follows, so the view
+                        // takes it as its size: a view that fills its parent (or a weighted 0dp one) the screen's, dp at the density
+                        bool across = attribute.Name.LocalName == "layout_width";
+                        Android.Util.DisplayMetrics metrics = context.Resources.DisplayMetrics;
+                        bool weighted = element.Attribute(AndroidNs + "layout_weight") != null;
+                        string digits = new string(value.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray());
+                        int size = value == "match_parent" || value == "fill_parent" ? ViewGroup.LayoutParams.MatchParent
+                            : value == "wrap_content" ? ViewGroup.LayoutParams.WrapContent
+                            : (int)(double.Parse(digits.Length == 0 ? "0" : digits, System.Globalization.CultureInfo.InvariantCulture) * (value.EndsWith("px") ? 1 : metrics.Density));
+                        int shown = size == ViewGroup.LayoutParams.MatchParent || (size == 0 && weighted) ? (across ? metrics.WidthPixels : metrics.HeightPixels)
+                            : size == ViewGroup.LayoutParams.WrapContent ? 0 : size;
+                        view.LayoutParameters = view.LayoutParameters ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+                        if (across)
+                        {
+                            view.LayoutParameters.Width = size;
+                            view.Width = shown;
+                        }
+                        else
+                        {
+                            view.LayoutParameters.Height = size;
+                            view.Height = shown;
+                        }
+                        break;
                     case "checked":
                         if (view is CompoundButton compound)
                         {

@@ -108,9 +108,10 @@ namespace Android.Views
         {
         }
 
+        // Nothing is drawn here: the view's picture is a blank bitmap of its size.
         public Android.Graphics.Bitmap GetDrawingCache(bool autoScale)
         {
-            return null;
+            return new Android.Graphics.Bitmap(Width, Height, null);
         }
 
         // Resource-id name of this view ("" when it has none).
@@ -154,10 +155,20 @@ namespace Android.Views
             DescribeSelf(sb, indent);
         }
 
+        // Inputs made in code without a resource id are shown as @1, @2, ... in screen order (the device's `type @N`, `item @N`).
+        [ThreadStatic]
+        internal static int UnnamedInputs;
+
+        internal bool IsUnnamedInput { get { return IdName.Length == 0 && (this is Android.Widget.EditText || this is Android.Widget.Spinner); } }
+
         protected bool DescribeSelf(StringBuilder sb, int indent)
         {
             string id = IdName;
             string text = DescribeText;
+            if (IsUnnamedInput)
+            {
+                id = "@" + (++UnnamedInputs);
+            }
             if (id.Length == 0 && string.IsNullOrEmpty(text))
             {
                 return false;

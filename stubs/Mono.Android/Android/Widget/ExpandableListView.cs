@@ -154,7 +154,7 @@ namespace Android.Widget
                 {
                     return base.ItemCount;
                 }
-                int rows = ChildCount;
+                int rows = base.ItemCount;
                 for (int g = 0; g < expandableAdapter.GroupCount; g++)
                 {
                     rows += 1 + (IsGroupExpanded(g) ? expandableAdapter.GetChildrenCount(g) : 0);

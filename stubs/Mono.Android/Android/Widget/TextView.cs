@@ -1,4 +1,4 @@
-// Stand-in for Android.Widget.TextView (Mono.Android): keeps its text and hint, raises TextChanged and AfterTextChanged when the text is set.
+// Stand-in for Android.Widget.TextView (Mono.Android): keeps its text and hint, runs its input filters, raises TextChanged and AfterTextChanged when the text is set.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -31,6 +31,14 @@ namespace Android.Widget
             {
                 string before = text;
                 text = value ?? "";
+                foreach (Android.Text.IInputFilter filter in filters)
+                {
+                    Java.Lang.ICharSequence filtered = filter.FilterFormatted(new Java.Lang.String(text), 0, text.Length, new EmptySpanned(), 0, 0);
+                    if (filtered != null)
+                    {
+                        text = filtered.ToString();
+                    }
+                }
                 if (MaxLength > 0 && text.Length > MaxLength)
                 {
                     text = text.Substring(0, MaxLength);
@@ -75,8 +83,25 @@ namespace Android.Widget
         {
         }
 
+        // The input filters run on every new text, as setText runs them (the old text counts as empty).
         public void SetFilters(Android.Text.IInputFilter[] filters)
         {
+            this.filters = filters;
+        }
+
+        Android.Text.IInputFilter[] filters = new Android.Text.IInputFilter[0];
+
+        sealed class EmptySpanned : Java.Lang.Object, Android.Text.ISpanned
+        {
+            public int Length()
+            {
+                return 0;
+            }
+
+            public override string ToString()
+            {
+                return "";
+            }
         }
 
         protected virtual void OnTextChanged(string before)

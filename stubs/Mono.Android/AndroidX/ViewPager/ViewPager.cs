@@ -1,4 +1,6 @@
-// Stand-in for AndroidX.ViewPager.Widget.ViewPager and PagerAdapter (Mono.Android): pages from an adapter; the current page's view is its child.
+// Stand-in for AndroidX.ViewPager.Widget.ViewPager and PagerAdapter (Mono.Android): pages from an adapter; the current page and its neighbours are built (offscreen limit 1), only the current page's view is shown.
+using System.Collections.Generic;
+
 namespace AndroidX.ViewPager.Widget
 {
     public abstract class PagerAdapter : Java.Lang.Object
@@ -31,7 +33,7 @@ namespace AndroidX.ViewPager.Widget
 
         PagerAdapter adapter;
         int currentItem;
-        Java.Lang.Object currentPage;
+        readonly SortedDictionary<int, Java.Lang.Object> pages = new SortedDictionary<int, Java.Lang.Object>();
 
         public ViewPager(Android.Content.Context context) : base(context)
         {
@@ -44,10 +46,14 @@ namespace AndroidX.ViewPager.Widget
             get { return adapter; }
             set
             {
-                RemovePage();
+                foreach (var page in new List<KeyValuePair<int, Java.Lang.Object>>(pages))
+                {
+                    adapter.DestroyItem(this, page.Key, page.Value);
+                }
+                pages.Clear();
                 adapter = value;
                 currentItem = 0;
-                AddPage();
+                Populate();
             }
         }
 
@@ -61,9 +67,8 @@ namespace AndroidX.ViewPager.Widget
                 {
                     return;
                 }
-                RemovePage();
                 currentItem = value;
-                AddPage();
+                Populate();
                 if (PageSelected != null)
                 {
                     PageSelected(this, new PageSelectedEventArgs(value));
@@ -71,20 +76,33 @@ namespace AndroidX.ViewPager.Widget
             }
         }
 
-        void RemovePage()
+        // Builds the current page and the one on each side, drops the others; hides every page view but the current one.
+        void Populate()
         {
-            if (adapter != null && currentPage != null)
+            if (adapter == null)
             {
-                adapter.DestroyItem(this, currentItem, currentPage);
+                return;
             }
-            currentPage = null;
-        }
-
-        void AddPage()
-        {
-            if (adapter != null && currentItem < adapter.Count)
+            foreach (var page in new List<KeyValuePair<int, Java.Lang.Object>>(pages))
             {
-                currentPage = adapter.InstantiateItem(this, currentItem);
+                if (page.Key < currentItem - 1 || page.Key > currentItem + 1)
+                {
+                    adapter.DestroyItem(this, page.Key, page.Value);
+                    pages.Remove(page.Key);
+                }
+            }
+            for (int i = System.Math.Max(0, currentItem - 1); i <= currentItem + 1 && i < adapter.Count; i++)
+            {
+                if (!pages.ContainsKey(i))
+                {
+                    pages[i] = adapter.InstantiateItem(this, i);
+                }
+            }
+            for (int c = 0; c < ChildCount; c++)
+            {
+                Android.Views.View child = GetChildAt(c);
+                bool current = pages.ContainsKey(currentItem) && adapter.IsViewFromObject(child, pages[currentItem]);
+                child.Visibility = current ? Android.Views.ViewStates.Visible : Android.Views.ViewStates.Gone;
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Android.Gms.Maps (Mono.Android): GoogleMap keeps its markers and camera; MapFragment/MapView hand it to IOnMapReadyCallback and show it on the screen.
+// Stand-in for Android.Gms.Maps (Mono.Android): GoogleMap keeps its markers and camera and opens a tapped marker's info window; MapFragment/MapView hand it to IOnMapReadyCallback and show it on the screen.
 using System.Collections.Generic;
 using System.Linq;
 using Android.Gms.Maps.Model;
@@ -89,10 +89,31 @@ namespace Android.Gms.Maps
             InfoWindowAdapter = adapter;
         }
 
+        // The info window of the tapped marker, from the adapter (its own window, else its contents).
+        Android.Views.View infoWindow;
+
+        // A tap on marker N (the device's `item ID N` on a map) opens its info window.
+        internal void TapMarker(int index)
+        {
+            Marker marker = markers[index];
+            infoWindow = InfoWindowAdapter == null ? null : InfoWindowAdapter.GetInfoWindow(marker) ?? InfoWindowAdapter.GetInfoContents(marker);
+            InfoWindowText = infoWindow == null ? marker.Title : InfoWindowTexts();
+        }
+
+        internal string InfoWindowText { get; private set; }
+
+        string InfoWindowTexts()
+        {
+            var texts = new List<string>();
+            infoWindow.CollectTexts(texts);
+            return string.Join(" | ", texts);
+        }
+
         internal string Describe()
         {
             string camera = CameraTarget == null ? "no camera" : "camera " + CameraTarget + " zoom " + CameraZoom;
-            return "map: " + camera + "; " + markers.Count + " markers" + (markers.Count == 0 ? "" : ": " + string.Join(" | ", markers.Select(m => m.Title)));
+            return "map: " + camera + "; " + markers.Count + " markers" + (markers.Count == 0 ? "" : ": " + string.Join(" | ", markers.Select(m => m.Title)))
+                + (InfoWindowText == null ? "" : "; info window: " + InfoWindowText);
         }
     }
 

@@ -489,7 +489,8 @@ namespace Web.Service.Mobile.WebSync
                                 MedaidRepository.DeleteAssessments();
                                 MedaidRepository.DeleteSearchDistances();
                                 MedaidRepository.DeletePremiumBalances();
-                                MedaidRepository.DeleteFeedItems();
+                                feedFetchType = MedaidRepository.IsFeedItems(memberNumber, "D") ? "UPDATE" : "NEW";
+                                if (feedFetchType == "NEW") MedaidRepository.DeleteFeedItems();
                                 MedaidRepository.DeleteDependants();
                                 MedaidRepository.DeleteMember(memberNumber);
 

@@ -451,6 +451,7 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
+                RunOnUiThread(() => { progressDialog?.Dismiss(); viewStatementsButtonLinearLayout.Enabled = true; });
                 if (returnedObject != null)
                 {
 
@@ -528,6 +529,7 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
+                RunOnUiThread(() => { progressDialog?.Dismiss(); viewStatementsButtonLinearLayout.Enabled = true; });
                 if (returnedObject != null)
                 {
 

@@ -33,9 +33,11 @@ namespace BelvoTec
             switch (args.Which)
             {
                 case (0): // Edit Banking Details
+                    ((DependantActivity)Activity).EditBankingDetails();
                     break;
 
                 case (1):  // Edit Contact Details
+                    ((DependantActivity)Activity).EditContactDetails();
                     break;
 
                 case (2): // Edit Personal Details 

@@ -114,7 +114,7 @@ namespace Web.Service.Mobile.WebSync
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
                 webRequest.PreAuthenticate = true;
                 System.Uri myUri = new Uri(WebProperties.HipServiceURL);
-                NetworkCredential myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(myUri, "Basic");
+                NetworkCredential myNetworkCredential = new NetworkCredential();
                 myNetworkCredential.UserName = username;
                 myNetworkCredential.Password = password;
                 webRequest.Credentials = myNetworkCredential;
@@ -276,6 +276,27 @@ namespace Web.Service.Mobile.WebSync
                         {
                             xmlReader.Read();
                             feedItem.DocumentMimeType = xmlReader.Value;
+                            xmlReader.Read();
+                            break;
+                        }
+                    case "DismissAction":
+                        {
+                            xmlReader.Read();
+                            feedItem.DismissAction = xmlReader.Value;
+                            xmlReader.Read();
+                            break;
+                        }
+                    case "Level":
+                        {
+                            xmlReader.Read();
+                            feedItem.Level = xmlReader.Value;
+                            xmlReader.Read();
+                            break;
+                        }
+                    case "LinkedValue":
+                        {
+                            xmlReader.Read();
+                            feedItem.LinkedValue = Convert.ToInt64(xmlReader.Value);
                             xmlReader.Read();
                             break;
                         }

@@ -86,6 +86,7 @@ namespace AndroidX.Core.App
 
             public Builder SetAutoCancel(bool autoCancel)
             {
+                notification.AutoCancel = autoCancel;
                 return this;
             }
 

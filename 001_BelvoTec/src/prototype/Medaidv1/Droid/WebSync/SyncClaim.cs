@@ -415,6 +415,7 @@ namespace Web.Service.Mobile.WebSync
 		}
 		public static string UpdateClaimsWithMsgs(String memberNumber, Int64 dependantNumber, string username, string password)
 		{
+			MemberNumber = memberNumber;
 			Int64 claimNumberStart = 0;
 			Int64 treatmentStart = 0;
 			if (dependantNumber == -1)

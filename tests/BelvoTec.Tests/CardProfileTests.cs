@@ -1,0 +1,268 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Android.StandIn;
+using Android.Views;
+using Android.Widget;
+using Database.SQLite.Mobile.DataAccess;
+using Xunit;
+
+namespace BelvoTec.Tests
+{
+    // Member card (front, back, a dependant's options), profile, contact and banking details, membership card (issue 7).
+    [Collection("phone")]
+    public class CardProfileTests : AppTest
+    {
+        public CardProfileTests(PhoneFixture fixture) : base(fixture) { }
+
+        HipServer.State State => Fixture.Server.State;
+
+        // Signs in and waits for the tiles (the splash loads the member on a thread of its own).
+        void SignInToTiles()
+        {
+            SignIn();
+            var watch = Stopwatch.StartNew();
+            while (!(Phone.Current is MetroTileActivity) && watch.ElapsedMilliseconds < 30000)
+                Thread.Sleep(50);
+            Assert.IsType<MetroTileActivity>(Phone.Current);
+        }
+
+        void OpenCard()
+        {
+            SignInToTiles();
+            Do("item grid 1");
+            Assert.IsType<MemberCardActivity>(Phone.Current);
+        }
+
+        void OpenDependant(int position)
+        {
+            SignInToTiles();
+            Do("item grid 5", "item dependantListView " + position);
+            Assert.IsType<DependantActivity>(Phone.Current);
+        }
+
+        static string Text(string id) => ((TextView)Phone.Find(id)).Text;
+
+        [Fact]
+        public void CardFrontShowsTheMemberOptionAndDependants()
+        {
+            OpenCard();
+
+            Assert.Equal("Thabo Mokoena", Text("memberCardNameTextView"));
+            Assert.Equal("1000001", Text("memberCardNumberTextView"));
+            Assert.Equal("Ixrera Health Classic Saver", Text("memberCardOptionTextView"));
+            string screen = Screen;
+            Assert.Contains("[0] Thabo Mokoena", screen);
+            Assert.Contains("[1] Lerato Mokoena", screen);
+            Assert.Contains("[2] Kabelo Mokoena", screen);
+        }
+
+        [Fact]
+        public void AFlingTurnsToTheBackWhoseContactsGoToThePhoneAndShare()
+        {
+            OpenCard();
+            Do("fling flContainer");
+
+            string screen = Screen;
+            Assert.Contains("TextView \"Client services\"", screen);
+            Assert.Contains("TextView \"www.ixrera.example\"", screen);
+            Assert.DoesNotContain("011 555 0199", screen);    // the fax is not on the card (CardRequired "N")
+
+            Do("tap 0860 555 100", "tap service@ixrera.example", "tap www.ixrera.example", "tap 1 Jan Smuts Avenue");
+            var intents = Phone.OutsideIntents.Select(Phone.Describe).ToList();
+            Assert.Equal("view tel:0860 555 100", intents[0]);
+            Assert.StartsWith("send type=message/rfc822 email=service@ixrera.example subject=Membership no: 1000001", intents[1]);
+            Assert.Equal("view http://www.ixrera.example", intents[2]);
+            Assert.Equal("view geo:0,0?q=1+Jan+Smuts+Avenue+Braamfontein+Johannesburg+2001", intents[3]);
+
+            Do("tap memberShareButton");
+            Assert.StartsWith("chooser \"Share Image\": send type=image/*", Phone.Describe(Phone.OutsideIntents.Last()));
+            string saved = Path.Combine(Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath, "HiPDocuments", "ScreenshotBack.jpg");
+            Assert.True(File.Exists(saved));
+
+            Do("fling flContainer");
+            Assert.Equal("Thabo Mokoena", Text("memberCardNameTextView"));
+        }
+
+        [Fact]
+        public void ADependantsOptionsEachLoadAndOpenTheirScreen()
+        {
+            OpenCard();
+            Do("item memberCardDependantsListView 1");
+            Assert.Equal("Lerato Mokoena", Text("dependantNameTextView"));
+
+            Do("tap authorisationsButton");
+            Assert.IsType<AuthorisationsActivity>(Phone.Current);
+            Assert.Contains("700001 | Hospital admission", Screen);
+
+            Do("back", "tap benefitsButton");
+            Assert.IsType<BenefitsActivity>(Phone.Current);
+            Assert.Contains("GP consultations", Screen);
+
+            Do("back", "tap waitingPeriodButton");
+            Assert.IsType<UnderwritingExclusionsActivity>(Phone.Current);
+            Assert.Contains("Pre-existing condition: asthma", Screen);
+
+            Do("back", "tap recentClaimsButton");
+            Assert.IsType<ClaimsActivity>(Phone.Current);
+            Assert.Contains("dependantsSpinner Spinner \"Lerato Mokoena\"", Screen);
+
+            Do("back", "tap profileButton");
+            Assert.IsType<DependantActivity>(Phone.Current);
+            Assert.Equal("1000001 / 1", Text("dependantMemberNumberTextView"));
+        }
+
+        [Fact]
+        public void ProfileListsTheDependantsAndOpensOnesDetails()
+        {
+            SignInToTiles();
+            Do("item grid 5");
+            string screen = Screen;
+            Assert.Contains("[0] Thabo | Mokoena | Main member", screen);
+            Assert.Contains("[1] Lerato | Mokoena | Spouse (BORN 1985/07/22)", screen);
+            Assert.Contains("[2] Kabelo | Mokoena | Child (BORN 2014/11/09)", screen);
+
+            Do("item dependantListView 1");
+            Assert.IsType<DependantActivity>(Phone.Current);
+            Assert.Equal("Lerato Mokoena", Text("dependantNameTextView"));
+            Assert.Equal("lerato.mokoena@example.com", Text("dependantEmailTextView"));
+
+            Do("tap editDependantButton");
+            Assert.Equal("What would you like to edit?", Phone.OpenDialog.Title);
+        }
+
+        [Fact]
+        public void SavedContactDetailsAreShownAfterAFreshSignIn()
+        {
+            HipServer.DependantData kabelo = State.FindMember("1000001").Dependant(2);
+            var was = (kabelo.ContactTelephone, kabelo.CellPhoneNo, kabelo.Email, kabelo.PostalAddress, kabelo.PhysicalAddress);
+            int submissions = State.Submissions.Count;
+            try
+            {
+                OpenDependant(2);
+                Do("tap editDependantButton", "dialog 1");
+                Assert.IsType<EditContactDetailsActivity>(Phone.Current);
+                Do("type cellPhoneTextView 0825550177", "type emailAddressTextView kabelo@example.com",
+                    "type physicalAddressLine1TextView 3 Oxford Road", "menu save_contact_details");
+                Phone.WaitIdle();
+                Assert.Contains("Your contact details have been updated.", Phone.Toasts);
+                Assert.IsType<DependantActivity>(Phone.Current);
+                Assert.Equal("kabelo@example.com", Text("dependantEmailTextView"));
+
+                Phone.Reset();
+                Phone.StartMainLauncher();
+                Phone.WaitIdle();
+                OpenDependant(2);
+                Assert.Equal("0825550177", Text("dependantCellPhoneTextView"));
+                Assert.Equal("kabelo@example.com", Text("dependantEmailTextView"));
+                Do("tap editDependantButton", "dialog 1");
+                Assert.Equal("3 Oxford Road", Text("physicalAddressLine1TextView"));
+            }
+            finally
+            {
+                (kabelo.ContactTelephone, kabelo.CellPhoneNo, kabelo.Email, kabelo.PostalAddress, kabelo.PhysicalAddress) = was;
+                State.Submissions.RemoveRange(submissions, State.Submissions.Count - submissions);
+            }
+        }
+
+        [Fact]
+        public void ContactDetailsMarkInvalidFieldsAndShowTheServersRefusal()
+        {
+            OpenDependant(1);
+            Do("tap editDependantButton", "dialog 1");
+
+            Assert.Equal(ViewStates.Visible, FindAny("invalidEmailTitleTextView").Visibility);
+            Assert.Equal(ViewStates.Gone, FindAny("invalidCellPhoneTitleTextView").Visibility);
+
+            Do("type emailAddressTextView lerato.at.example", "menu save_contact_details");
+            Phone.WaitIdle();
+            Assert.Contains("The email address is not valid.", Phone.Toasts);
+            Assert.IsType<EditContactDetailsActivity>(Phone.Current);
+            Assert.Equal("lerato.mokoena@example.com", State.FindMember("1000001").Dependant(1).Email);
+        }
+
+        // A view by id, also when it is hidden.
+        static View FindAny(string idName)
+        {
+            int id = Phone.ResourceId("id", idName);
+            View found = null;
+            Phone.Ui(() => found = Phone.Current.FindViewById(id));
+            return found;
+        }
+
+        [Fact]
+        public void FeedNoticeOpensTheContactEditorForItsDependant()
+        {
+            HipServer.FeedItemData notice = State.AddFeedItem("1000001", "notif_warn", "Contact details", "Please check Lerato's contact details.");
+            notice.DismissAction = "home_tel_capture";
+            notice.LinkedValue = 1;
+            try
+            {
+                SignInToTiles();
+                Do("item grid 0");
+                Assert.Contains("[0] Contact details", Screen);
+                Do("item feedListView 0");
+
+                Assert.IsType<EditContactDetailsActivity>(Phone.Current);
+                Assert.Equal("lerato.mokoena@example.com", Text("emailAddressTextView"));
+            }
+            finally
+            {
+                State.FeedItems.Remove(notice);
+                foreach (FeedItem local in SolnozaRepository.GetFeed().Where(f => f.ItemId == notice.ItemId).ToList())
+                    MedaidRepository.DeleteFeedItem(local);
+            }
+        }
+
+        // Feed items written on the phone all keep ItemId 0 (SaveFeedItem inserts them as they are), so only one can be
+        // stored at a time: each test that writes one takes it away again.
+        static void WithoutLocalFeedItems(Action body)
+        {
+            Action clear = () =>
+            {
+                foreach (FeedItem local in SolnozaRepository.GetFeed().Where(f => f.ItemId == 0).ToList())
+                    MedaidRepository.DeleteFeedItem(local);
+            };
+            clear();
+            try
+            {
+                body();
+            }
+            finally
+            {
+                clear();
+            }
+        }
+
+        [Fact]
+        public void BankingDetailsAreSavedLocallyWithAFeedItem() => WithoutLocalFeedItems(() =>
+        {
+            OpenDependant(0);
+            Do("tap editDependantButton", "dialog 0");
+            Assert.IsType<EditBankingDetailsActivity>(Phone.Current);
+
+            Do("item contributionsBankSpinner 2", "type contributionsAccountTextView 62000000999",
+                "type contributionsBranchTextView 250655", "menu save_banking_details");
+
+            Assert.Contains("Please submit proof of bank details in order to finalise.", Phone.Toasts);
+            Assert.IsType<DependantActivity>(Phone.Current);
+            Dependant holder = MedaidRepository.GetHolderDependant("1000001");
+            Assert.Equal("FNB", holder.ContributionBank);
+            Assert.Equal("62000000999", holder.ContributionAccount);
+            Assert.Contains(SolnozaRepository.GetFeed(), f => f.ItemName == "Banking Details Change");
+        });
+
+        [Fact]
+        public void MembershipCardRequestWritesAFeedItem() => WithoutLocalFeedItems(() =>
+        {
+            SignInToTiles();
+            Do("start MembershipCardActivity FirstName=Thabo", "tap btnRequestMembershipCard");
+
+            Assert.Contains("Request for new membership card sent.", Phone.Toasts);
+            Assert.IsType<MetroTileActivity>(Phone.Current);
+            Assert.Contains(SolnozaRepository.GetFeed(), f => f.ItemName == "Membership Card Requested" && f.ItemDescription == "New membership card requested for Thabo.");
+        });
+    }
+}

@@ -262,7 +262,7 @@ namespace BelvoTec
                     this.Activity.RunOnUiThread(() =>
                     {
                         //show progress dialog
-                        progressDialog = new ProgressDialog(this.Activity);
+                        if (progressDialog == null) progressDialog = new ProgressDialog(this.Activity);
                         progressDialog.SetTitle("Processing");
                         progressDialog.SetMessage("Processing");
                         progressDialog.SetProgressStyle(ProgressDialogStyle.Spinner);

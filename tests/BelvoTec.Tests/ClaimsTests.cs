@@ -86,16 +86,13 @@ namespace BelvoTec.Tests
             };
             try
             {
+                // the tile loads the member's newest claims
                 OpenClaims();
-                Assert.Contains("No claims found.", Screen);
-
-                // nothing stored yet: the pull brings every claim of the member
-                Do("pull claimsSwipeRefreshLayout");
-                Assert.Equal(14, Rows.Length);
+                Assert.Equal(10, Rows.Length);
 
                 State.Claims.Add(claim);
                 Do("pull claimsSwipeRefreshLayout");
-                Assert.Equal(15, Rows.Length);
+                Assert.Equal(11, Rows.Length);
                 Assert.Equal("[0] Morningside Radiology | Kabelo | 2025/12/01 | Claimed: R 1,800.00 | Paid: R 1,800.00", Rows[0]);
             }
             finally

@@ -54,6 +54,17 @@ namespace BelvoTec.Tests
 
         static Intent LastOutside() => Phone.OutsideIntents.Last();
 
+        // Work the feed does on pool threads (paging, reload on push) is not the phone's to wait for: poll the screen.
+        static void Until(Func<bool> shown)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!shown() && watch.ElapsedMilliseconds < 15000)
+            {
+                System.Threading.Thread.Sleep(50);
+            }
+            Phone.WaitIdle();
+        }
+
         [Fact]
         public void FeedTileOpensTheFeedAndScrollingToTheEndPagesBackToTheOldestItem()
         {
@@ -61,10 +72,11 @@ namespace BelvoTec.Tests
             Assert.Equal("Feed", Phone.Current.Title);
             Assert.Contains("How was your last visit to your doctor?", Screen);
 
-            Do("scroll feedListView 5", "wait");
+            Do("scroll feedListView 5");
 
-            var list = (ListView)Phone.Find("feedListView");
             int serverItems = Fixture.Server.State.FeedItems.Count(f => f.MemberNumber == Member);
+            Until(() => ((ListView)Phone.Find("feedListView")).Adapter.Count == serverItems);
+            var list = (ListView)Phone.Find("feedListView");
             Assert.Equal(serverItems, list.Adapter.Count);
             Assert.Contains("2025/03/20 | Your claim from Dr A Naidoo on 12/03/2025", Screen);
             Assert.DoesNotContain("Error calling web.", Phone.Toasts);
@@ -168,7 +180,8 @@ namespace BelvoTec.Tests
             OpenFeed();
             FeedItemData first = AddFeedItem("payment", "Payment made", "Push test: payment " + Guid.NewGuid().ToString("N").Substring(0, 8));
 
-            Do("push memberNumber=" + Member, "wait");
+            Do("push memberNumber=" + Member);
+            Until(() => Screen.Contains(first.ItemDescription));
 
             Assert.Equal(0, Row(first.ItemDescription));
             Assert.Empty(Phone.Notifications);

@@ -1077,7 +1077,15 @@ namespace Android.StandIn
 
         public static void Tap(string idName)
         {
-            View view = Find(idName) ?? WithText(idName) ?? Need<View>(idName);
+            View view = Find(idName);
+            if (view == null && (view = WithText(idName)) != null)
+            {
+                // A touch on a text the app made in code goes to the nearest view that handles clicks, as on a device.
+                View shown = view;
+                Act(() => { for (View v = shown; v != null && !v.PerformClick(); v = v.Parent as View) { } });
+                return;
+            }
+            view = view ?? Need<View>(idName);
             Act(() => view.PerformClick());
         }
 

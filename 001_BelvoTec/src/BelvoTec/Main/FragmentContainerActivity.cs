@@ -1,7 +1,10 @@
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
+using Android.Widget;
 using Android.Runtime;
+using Database.SQLite.Mobile.DataAccess;
+using Web.Service.Mobile.WebSync;
 
 namespace BelvoTec
 {
@@ -10,6 +13,7 @@ namespace BelvoTec
     public class FragmentContainerActivity : HipActivity
     {
         Fragment fragment;
+        ProgressDialog progressDialog;
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -21,9 +25,44 @@ namespace BelvoTec
             fragment = GetFragment(Intent.GetStringExtra("Destination"));
             fragment.Arguments = Intent.Extras;
 
+            // The claims list shows the stored claims: load the member's newest first, as the other claims routes do
+            if (fragment is ClaimsFragment)
+            {
+                HipApplication hipApplication = (HipApplication)Application.Context.ApplicationContext;
+                SolnozaRepository.DeleteClaims();
+                SolnozaRepository.DeletePayments();
+                SyncClaim.LoadClaims(Intent.GetStringExtra("Entity"), -1, "NEW", 0, ClaimsProgress, hipApplication.UserName, hipApplication.Password);
+            }
+            else
+                ShowFragment();
+        }
+
+        void ShowFragment()
+        {
             FragmentTransaction transaction = FragmentManager.BeginTransaction();
             transaction.Replace(Resource.Id.fragmentContainer, fragment);
             transaction.Commit();
+        }
+
+        void ClaimsProgress(string status, string message, object returnedObject)
+        {
+            RunOnUiThread(() =>
+            {
+                if (status == "START")
+                {
+                    progressDialog = new ProgressDialog(this);
+                    progressDialog.SetMessage("Loading claims...");
+                    progressDialog.SetCancelable(false);
+                    progressDialog.Show();
+                }
+                else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
+                {
+                    progressDialog?.Dismiss();
+                    if (status != "SUCCESS")
+                        Toast.MakeText(this, message, ToastLength.Long).Show();
+                    ShowFragment();
+                }
+            });
         }
 
         Fragment GetFragment(string destination)

@@ -81,7 +81,7 @@ namespace Web.Service.Mobile.WebSync
                 var request = (HttpWebRequest)WebRequest.Create(Web.Service.Mobile.WebSync.WebProperties.HipServiceURL);
                 request.PreAuthenticate = true;
                 var myUri = new Uri(Web.Service.Mobile.WebSync.WebProperties.HipServiceURL);
-                var myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(myUri, "Basic");
+                var myNetworkCredential = new NetworkCredential();
 
                 myNetworkCredential.UserName = username;
                 myNetworkCredential.Password = password;
@@ -208,7 +208,7 @@ namespace Web.Service.Mobile.WebSync
                 var request = (HttpWebRequest)WebRequest.Create(Web.Service.Mobile.WebSync.WebProperties.HipServiceURL);
                 request.PreAuthenticate = true;
                 var myUri = new Uri(Web.Service.Mobile.WebSync.WebProperties.HipServiceURL);
-                var myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(myUri, "Basic");
+                var myNetworkCredential = new NetworkCredential();
 
                 myNetworkCredential.UserName = username;
                 myNetworkCredential.Password = password;

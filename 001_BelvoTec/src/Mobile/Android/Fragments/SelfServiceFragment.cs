@@ -364,8 +364,8 @@ namespace BelvoTec
 
                     Intent memberCardActivity = new Intent(Activity, typeof(MemberCardActivity));
                     memberCardActivity.PutExtra("MemberNumber", this.entity);
-                    memberCardActivity.PutExtra("reqEntity", this.reqEntity);
-                    memberCardActivity.PutExtra("reqEntityType", this.reqEntityType);
+                    memberCardActivity.PutExtra("ReqEntity", this.reqEntity);
+                    memberCardActivity.PutExtra("ReqEntityType", this.reqEntityType);
                     StartActivity(memberCardActivity);
                 }
             }

@@ -415,7 +415,6 @@ namespace Web.Service.Mobile.WebSync
 		}
 		public static string UpdateClaimsWithMsgs(String memberNumber, Int64 dependantNumber, string username, string password)
 		{
-			MemberNumber = memberNumber;
 			Int64 claimNumberStart = 0;
 			Int64 treatmentStart = 0;
 			if (dependantNumber == -1)

@@ -30,6 +30,9 @@ namespace BelvoTec.Tests
         {
             Fixture = fixture;
             Phone.Reset();
+            // Sign-in keeps the stored feed and asks only for newer items; tests that take their items off the
+            // server again would leave it ahead of the server, so each test starts with none stored.
+            Database.SQLite.Mobile.DataAccess.MedaidRepository.DeleteFeedItems();
             Phone.StartMainLauncher();
             Phone.WaitIdle();
         }

@@ -43,7 +43,6 @@ namespace BelvoTec.Tests
         [Fact]
         public void FeedTileCountsTheItemsNewSinceTheLastSignIn()
         {
-            MedaidRepository.DeleteFeedItems();
             SignIn();
             Assert.Contains("[0] Feed\n", Screen.Replace("\r", ""));
 
@@ -63,7 +62,6 @@ namespace BelvoTec.Tests
             finally
             {
                 Fixture.Server.State.FeedItems.Remove(item);
-                MedaidRepository.DeleteFeedItems();
             }
         }
 

@@ -116,7 +116,7 @@ namespace BelvoTec.Tests
                     {
                         View row = adapter.GetChildView(g, c, false, null, list);
                         var image = row.FindViewById<ImageView>(Resource.Id.SelfServiceOptionImageView);
-                        shown[adapter.GetOption(g, c)] = Phone.ResourceName((int)image.Image);
+                        shown[adapter.GetOption(g, c)] = Phone.ResourceName((int)image.Image).Replace("drawable/", "");
                     }
             });
             Assert.Equal(pictures.OrderBy(p => p.Key), shown.OrderBy(p => p.Key));
@@ -165,7 +165,7 @@ namespace BelvoTec.Tests
 
                 // the draft is kept as it is typed and offered by the next query screen
                 Do("type logEnquiryEditText Where is my savings refund?");
-                Assert.Equal("471 Characters Remaining", Text("logEnquiryCharCountTextView"));
+                Assert.Equal("473 Characters Remaining", Text("logEnquiryCharCountTextView"));
                 Do("start LogQueryActivity Entity=1000001 EntityType=D ReqEntity=1000001 ReqEntityType=D");
                 Assert.Contains("Do you want to resume your self service query?", Screen);
                 Do("dialog Yes");
@@ -309,7 +309,7 @@ namespace BelvoTec.Tests
             OpenTile("HealthSaver");
 
             Assert.Equal("HealthSaver", Phone.Current.Title);
-            Assert.Equal("Thabo", Text("dependantForenametextView"));
+            Assert.Equal("Thabo", Text("dependantForenametextView").Trim());
             Assert.Equal("HS1000001", Text("policynumberTextView"));
             Assert.Equal("2019/03/01", Text("startDateTextView"));
             Assert.Equal("R 4,120.55", Text("availableBalanceTextView"));

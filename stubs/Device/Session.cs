@@ -63,6 +63,12 @@ namespace Device
                 case "start": Phone.Start(w[1], Pairs(w.Skip(2))); break;
                 default: Console.WriteLine("? commands: screen, type ID TEXT, tap ID|TEXT, item ID N, scroll ID N, pull ID, child ID G C, longitem ID N, fling ID, dialog WORD|N, back, menu ID, pick FILE, location LAT LON, push KEY=VALUE..., notification N, start CLASS [KEY=VALUE...], wait, quit"); return true;
             }
+            // The splash screen loads the member on a thread of its own, which the phone cannot see: wait it out.
+            for (int i = 0; i < 300 && Phone.Current is BelvoTec.SplashScreenActivity; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                Phone.WaitIdle();
+            }
             return true;
         }
 

@@ -192,28 +192,22 @@ namespace BelvoTec.Tests
             return found;
         }
 
+        // The notice stays on the server and in the app: taking it away would let the server give its ItemId to a later
+        // item, which the app, asking only for items above the highest it has seen, would then never fetch.
         [Fact]
         public void FeedNoticeOpensTheContactEditorForItsDependant()
         {
             HipServer.FeedItemData notice = State.AddFeedItem("1000001", "notif_warn", "Contact details", "Please check Lerato's contact details.");
             notice.DismissAction = "home_tel_capture";
             notice.LinkedValue = 1;
-            try
-            {
-                SignInToTiles();
-                Do("item grid 0");
-                Assert.Contains("[0] Contact details", Screen);
-                Do("item feedListView 0");
 
-                Assert.IsType<EditContactDetailsActivity>(Phone.Current);
-                Assert.Equal("lerato.mokoena@example.com", Text("emailAddressTextView"));
-            }
-            finally
-            {
-                State.FeedItems.Remove(notice);
-                foreach (FeedItem local in SolnozaRepository.GetFeed().Where(f => f.ItemId == notice.ItemId).ToList())
-                    MedaidRepository.DeleteFeedItem(local);
-            }
+            SignInToTiles();
+            Do("item grid 0");
+            Assert.Contains("[0] Contact details", Screen);
+            Do("item feedListView 0");
+
+            Assert.IsType<EditContactDetailsActivity>(Phone.Current);
+            Assert.Equal("lerato.mokoena@example.com", Text("emailAddressTextView"));
         }
 
         // Feed items written on the phone all keep ItemId 0 (SaveFeedItem inserts them as they are), so only one can be

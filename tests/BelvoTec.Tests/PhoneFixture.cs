@@ -52,10 +52,6 @@ namespace BelvoTec.Tests
             var watch = System.Diagnostics.Stopwatch.StartNew();
             while ((!Phone.WaitIdle(30000) || Phone.Current is SplashScreenActivity) && watch.ElapsedMilliseconds < 30000)
                 System.Threading.Thread.Sleep(100);
-            // The splash loads the member off the UI thread: wait until it has moved on.
-            for (int i = 0; i < 300 && Phone.Current is SplashScreenActivity; i++)
-                System.Threading.Thread.Sleep(100);
-            Phone.WaitIdle();
         }
     }
 }

@@ -46,7 +46,9 @@ namespace BelvoTec.Tests
             SignIn();
             Assert.Contains("[0] Feed\n", Screen.Replace("\r", ""));
 
-            HipServer.FeedItemData item = Fixture.Server.State.AddFeedItem("1000001", "app", "Assessment due", "Your yearly assessment is due.");
+            HipServer.FeedItemData item;
+            lock (Fixture.Server.State)
+                item = Fixture.Server.State.AddFeedItem("1000001", "app", "Assessment due", "Your yearly assessment is due.");
             try
             {
                 Restart();
@@ -61,7 +63,8 @@ namespace BelvoTec.Tests
             }
             finally
             {
-                Fixture.Server.State.FeedItems.Remove(item);
+                lock (Fixture.Server.State)
+                    Fixture.Server.State.FeedItems.Remove(item);
             }
         }
 

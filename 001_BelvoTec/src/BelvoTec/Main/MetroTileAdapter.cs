@@ -65,7 +65,7 @@ namespace BelvoTec
 
         int GetFeedUnReadCount()
         {
-            return MedaidRepository.GetFeedUnReadCount(memberNumber, entityType);
+            return Badge.GetBadgeCount(BadgeType.Feed, memberNumber, entityType);
         }
 
         public MetroTile GetMetroTile(int position)

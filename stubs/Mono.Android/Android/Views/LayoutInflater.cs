@@ -235,12 +235,6 @@ namespace Android.Views
                             hinted.Hint = ResolveString(value);
                         }
                         break;
-                    case "inputType":
-                        if (view is TextView typed)
-                        {
-                            typed.Password = value.Contains("Password") && !value.Contains("visiblePassword");
-                        }
-                        break;
                     case "maxLength":
                         if (view is TextView limited)
                         {

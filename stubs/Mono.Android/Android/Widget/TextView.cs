@@ -61,8 +61,7 @@ namespace Android.Widget
         public object TextColor { get; private set; }
         public Android.Graphics.PaintFlags PaintFlags { get; set; }
 
-        // From the layout: android:inputType="textPassword" (shown masked) and android:maxLength.
-        internal bool Password { get; set; }
+        // From the layout: android:maxLength.
         internal int MaxLength { get; set; }
 
         public void SetText(string text, BufferType type)
@@ -116,7 +115,7 @@ namespace Android.Widget
             }
         }
 
-        public override string DescribeText { get { return Password ? new string('*', text.Length) : text; } }
+        public override string DescribeText { get { return text; } }
 
         protected override void DescribeState(List<string> state)
         {

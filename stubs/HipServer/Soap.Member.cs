@@ -139,7 +139,8 @@ namespace HipServer
             {
                 x.Open("Dependant")
                     .El("DependantNo", d.DependantNo)
-                    .El("DependantNumber", m.MemberNumber + "-" + d.DependantNo.ToString("00"))
+                    // the main member's entity number is the member number, which the login answers as EntityNumber
+                    .El("DependantNumber", d.DependantNo == 0 ? m.MemberNumber : m.MemberNumber + "-" + d.DependantNo.ToString("00"))
                     .El("DependantType", d.DependantType)
                     .El("IdType", d.IdType)
                     .El("IdNumber", d.IdNumber)

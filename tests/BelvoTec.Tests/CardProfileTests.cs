@@ -45,6 +45,15 @@ namespace BelvoTec.Tests
 
         static string Text(string id) => ((TextView)Phone.Find(id)).Text;
 
+        // The save runs on a thread of its own: waits (bounded) until its answer has shown.
+        static void Until(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < 20000)
+                Thread.Sleep(50);
+            Phone.WaitIdle();
+        }
+
         [Fact]
         public void CardFrontShowsTheMemberOptionAndDependants()
         {
@@ -146,7 +155,7 @@ namespace BelvoTec.Tests
                 Assert.IsType<EditContactDetailsActivity>(Phone.Current);
                 Do("type cellPhoneTextView 0825550177", "type emailAddressTextView kabelo@example.com",
                     "type physicalAddressLine1TextView 3 Oxford Road", "menu save_contact_details");
-                Phone.WaitIdle();
+                Until(() => Phone.Current is DependantActivity);
                 Assert.Contains("Your contact details have been updated.", Phone.Toasts);
                 Assert.IsType<DependantActivity>(Phone.Current);
                 Assert.Equal("kabelo@example.com", Text("dependantEmailTextView"));
@@ -177,7 +186,7 @@ namespace BelvoTec.Tests
             Assert.Equal(ViewStates.Gone, FindAny("invalidCellPhoneTitleTextView").Visibility);
 
             Do("type emailAddressTextView lerato.at.example", "menu save_contact_details");
-            Phone.WaitIdle();
+            Until(() => Phone.Toasts.Contains("The email address is not valid."));
             Assert.Contains("The email address is not valid.", Phone.Toasts);
             Assert.IsType<EditContactDetailsActivity>(Phone.Current);
             Assert.Equal("lerato.mokoena@example.com", State.FindMember("1000001").Dependant(1).Email);

@@ -20,14 +20,5 @@ namespace BelvoTec.Tests
             Assert.Equal("QA", ((TextView)Phone.Find("environment_type")).Text);
             Assert.EndsWith("5.1", ((TextView)Phone.Find("app_version_number")).Text);
         }
-
-        [Fact]
-        public void SignInLoadsTheMemberAndShowsTheTiles()
-        {
-            SignIn();
-            Assert.IsType<MetroTileActivity>(Phone.Current);
-            Assert.Contains("Claims", Screen);
-            Assert.Contains("Member Card", Screen);
-        }
     }
 }

@@ -16,15 +16,7 @@ namespace BelvoTec.Tests
         static string LastToast => Phone.Toasts.LastOrDefault();
 
         // Sign-in loads the member on a worker thread with no progress dialog: wait for the screen it ends on.
-        static void WaitFor<T>()
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!(Phone.Current is T) && watch.ElapsedMilliseconds < 30000)
-            {
-                System.Threading.Thread.Sleep(50);
-            }
-            Phone.WaitIdle();
-        }
+        static void WaitFor<T>() => Until(() => Phone.Current is T, 30000);
 
         static void Register(string member, string dependant, string user, string channelItem, string destination)
         {

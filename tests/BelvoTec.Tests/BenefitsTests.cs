@@ -14,16 +14,12 @@ namespace BelvoTec.Tests
     {
         public BenefitsTests(PhoneFixture fixture) : base(fixture) { }
 
-        HipServer.State State => Fixture.Server.State;
         HipServer.MemberData Member => State.FindMember("1000001");
 
         // Signs in, waits for the tiles (the splash loads the member on a thread of its own) and opens the Benefits tile.
         void OpenBenefitsMenu()
         {
             SignIn();
-            var watch = Stopwatch.StartNew();
-            while (!(Phone.Current is MetroTileActivity) && watch.ElapsedMilliseconds < 30000)
-                Thread.Sleep(50);
             Do("item grid 2");
             Assert.IsType<FragmentContainerActivity>(Phone.Current);
         }

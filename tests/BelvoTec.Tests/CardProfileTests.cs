@@ -17,15 +17,11 @@ namespace BelvoTec.Tests
     {
         public CardProfileTests(PhoneFixture fixture) : base(fixture) { }
 
-        HipServer.State State => Fixture.Server.State;
 
         // Signs in and waits for the tiles (the splash loads the member on a thread of its own).
         void SignInToTiles()
         {
             SignIn();
-            var watch = Stopwatch.StartNew();
-            while (!(Phone.Current is MetroTileActivity) && watch.ElapsedMilliseconds < 30000)
-                Thread.Sleep(50);
             Assert.IsType<MetroTileActivity>(Phone.Current);
         }
 
@@ -45,14 +41,6 @@ namespace BelvoTec.Tests
 
         static string Text(string id) => ((TextView)Phone.Find(id)).Text;
 
-        // The save runs on a thread of its own: waits (bounded) until its answer has shown.
-        static void Until(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < 20000)
-                Thread.Sleep(50);
-            Phone.WaitIdle();
-        }
 
         [Fact]
         public void CardFrontShowsTheMemberOptionAndDependants()

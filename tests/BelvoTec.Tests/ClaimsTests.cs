@@ -16,15 +16,7 @@ namespace BelvoTec.Tests
     {
         public ClaimsTests(PhoneFixture fixture) : base(fixture) { }
 
-        HipServer.State State => Fixture.Server.State;
 
-        static void Until(Func<bool> condition, int timeoutMs = 10000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
-                Thread.Sleep(50);
-            Phone.WaitIdle();
-        }
 
         // The rows of the claims list as the screen shows them.
         static string[] Rows => Screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("[") && l.Contains("| Claimed:")).ToArray();

@@ -54,16 +54,6 @@ namespace BelvoTec.Tests
 
         static Intent LastOutside() => Phone.OutsideIntents.Last();
 
-        // Work the feed does on pool threads (paging, reload on push) is not the phone's to wait for: poll the screen.
-        static void Until(Func<bool> shown)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!shown() && watch.ElapsedMilliseconds < 15000)
-            {
-                System.Threading.Thread.Sleep(50);
-            }
-            Phone.WaitIdle();
-        }
 
         [Fact]
         public void FeedTileOpensTheFeedAndScrollingToTheEndPagesBackToTheOldestItem()

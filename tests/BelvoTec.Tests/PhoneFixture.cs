@@ -45,6 +45,17 @@ namespace BelvoTec.Tests
 
         protected static string Screen => Phone.Screen();
 
+        protected HipServer.State State => Fixture.Server.State;
+
+        // Work the app does on threads of its own is not the phone's to wait for: polls (bounded) until it has shown.
+        protected static void Until(Func<bool> condition, int timeoutMs = 20000)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
+                System.Threading.Thread.Sleep(50);
+            Phone.WaitIdle();
+        }
+
         protected static void SignIn(string user = "member1", string password = "Passw0rd!")
         {
             Do("type username " + user, "type password " + password, "tap login_button");

@@ -14,12 +14,6 @@ namespace BelvoTec.Tests
     {
         public ProviderSearchTests(PhoneFixture fixture) : base(fixture) { }
 
-        static void Until(Func<bool> condition, int timeoutMs = 15000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
-                Thread.Sleep(50);
-        }
 
         // Signs in, waits for the tiles (the splash loads the member on its own thread) and opens the Provider search tile.
         static void OpenProviderSearch()

@@ -18,15 +18,11 @@ namespace BelvoTec.Tests
     {
         public SelfServiceTests(PhoneFixture fixture) : base(fixture) { }
 
-        HipServer.State State => Fixture.Server.State;
 
         // Signs in and waits for the tiles (the splash loads the member on a thread of its own).
         void SignInToTiles(string user = "member1")
         {
             SignIn(user);
-            var watch = Stopwatch.StartNew();
-            while (!(Phone.Current is MetroTileActivity) && watch.ElapsedMilliseconds < 30000)
-                Thread.Sleep(50);
             Assert.IsType<MetroTileActivity>(Phone.Current);
         }
 

@@ -44,15 +44,7 @@ namespace BelvoTec.Tests
             list.AddRange(saved);
         }
 
-        HipServer.State State => Fixture.Server.State;
 
-        static void Until(Func<bool> condition, int timeoutMs = 10000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
-                Thread.Sleep(50);
-            Phone.WaitIdle();
-        }
 
         static string Text(string id) => ((TextView)Phone.Find(id)).Text;
 

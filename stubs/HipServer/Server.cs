@@ -420,9 +420,9 @@ namespace HipServer
                 case "GetTermsAndConditionsRequest": return TermsRequest(r);
                 case "ReviewTermsAndCondRequest": return Record(r, "Terms and conditions accepted.");
                 // self service (Soap.SelfService.cs)
-                case "MemberCardRequest": return Record(r, "Your membership card has been sent to your email address.");
-                case "GenerateLetterRequest": return Record(r, "Your membership certificate has been sent to your email address.");
-                case "SendLetterRequest": return Record(r, "Your tax certificate has been sent to your email address.");
+                case "MemberCardRequest": return SendToMember(r, r.V("MemberNumber"), "membership card");
+                case "GenerateLetterRequest":
+                case "SendLetterRequest": return SendToMember(r, r.V("EntityNumber"), LetterName(r.V("LetterType")));
                 case "LogEnquiryRequest": return LogEnquiry(r);
                 case "ChangeContactDetailsRequest": return ChangeContactDetails(r);
                 case "HelloDoctorCallBackRequest": return Record(r, "A Hello Doctor practitioner will call you back shortly.");

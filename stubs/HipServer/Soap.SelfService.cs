@@ -231,5 +231,26 @@ namespace HipServer
                 "A refund of R" + amount.ToString("0.00", CultureInfo.InvariantCulture) + " from your savings for claim " + line.ClaimNumber + " will be paid within 5 working days.");
             return Success(r, "Your refund request has been submitted.", x => WriteSavings(x, savings));
         }
+
+        /// <summary>A card or letter request for a member of the data: kept, and answered naming what is sent.</summary>
+        private string SendToMember(SoapRequest r, string memberNumber, string what)
+        {
+            string denied;
+            if (MemberOf(r, memberNumber, out denied) == null)
+            {
+                return denied;
+            }
+            return Record(r, "Your " + what + " has been sent to your email address.");
+        }
+
+        private static string LetterName(string letterType)
+        {
+            switch (letterType)
+            {
+                case "MEM_CERT": return "membership certificate";
+                case "MEM_TAX": return "tax certificate";
+                default: return letterType + " letter";
+            }
+        }
     }
 }

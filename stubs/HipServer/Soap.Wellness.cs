@@ -179,23 +179,33 @@ namespace HipServer
             MemberData m;
             DependantData d;
             string denied;
-            if (!CheckAssessment(r, out m, out d, out denied))
-            {
-                return denied;
-            }
-            AssessmentData a = FindAssessment(m, d, r.Long("WellnessAssessmentNo"));
+            AssessmentData a = FindAssessment(r, false, out m, out d, out denied);
             if (a == null)
             {
-                return Denied(r, "Assessment " + r.V("WellnessAssessmentNo") + " was not found.");
+                return denied;
             }
             AssessmentTypeData t = AssessmentType(a.AssessmentType);
             int page = (int)r.Long("SectionPage", 1);
             return AssessmentPage(r, a, t, page <= 0 ? 1 : page, "Assessment loaded.");
         }
 
-        private AssessmentData FindAssessment(MemberData m, DependantData d, long number)
+        /// <summary>The dependant's assessment the request names (only a not yet submitted one when open), else null and the refusal.</summary>
+        private AssessmentData FindAssessment(SoapRequest r, bool open, out MemberData m, out DependantData d, out string denied)
         {
-            return state.Assessments.FirstOrDefault(a => a.WellnessAssessmentNo == number && a.MemberNumber == m.MemberNumber && a.DependantNo == d.DependantNo);
+            if (!CheckAssessment(r, out m, out d, out denied))
+            {
+                return null;
+            }
+            long number = r.Long("WellnessAssessmentNo");
+            MemberData member = m;
+            DependantData dependant = d;
+            AssessmentData found = state.Assessments.FirstOrDefault(a => a.WellnessAssessmentNo == number && a.MemberNumber == member.MemberNumber && a.DependantNo == dependant.DependantNo);
+            if (found == null || (open && found.Submitted))
+            {
+                denied = Denied(r, "Assessment " + r.V("WellnessAssessmentNo") + (open ? " is not open." : " was not found."));
+                return null;
+            }
+            return found;
         }
 
         /// <summary>One page of questions with the saved answers, then the value lists of the page's LOV domains.</summary>
@@ -252,14 +262,10 @@ namespace HipServer
             MemberData m;
             DependantData d;
             string denied;
-            if (!CheckAssessment(r, out m, out d, out denied))
+            AssessmentData a = FindAssessment(r, true, out m, out d, out denied);
+            if (a == null)
             {
                 return denied;
-            }
-            AssessmentData a = FindAssessment(m, d, r.Long("WellnessAssessmentNo"));
-            if (a == null || a.Submitted)
-            {
-                return Denied(r, "Assessment " + r.V("WellnessAssessmentNo") + " is not open.");
             }
             AssessmentTypeData t = AssessmentType(a.AssessmentType);
             var questions = t.Pages.SelectMany(p => p.Questions).ToList();
@@ -320,14 +326,10 @@ namespace HipServer
             MemberData m;
             DependantData d;
             string denied;
-            if (!CheckAssessment(r, out m, out d, out denied))
+            AssessmentData a = FindAssessment(r, true, out m, out d, out denied);
+            if (a == null)
             {
                 return denied;
-            }
-            AssessmentData a = FindAssessment(m, d, r.Long("WellnessAssessmentNo"));
-            if (a == null || a.Submitted)
-            {
-                return Denied(r, "Assessment " + r.V("WellnessAssessmentNo") + " is not open.");
             }
             AssessmentTypeData t = AssessmentType(a.AssessmentType);
             var questions = t.Pages.SelectMany(p => p.Questions).Where(q => q.QuestionType != "HEADER").ToList();
@@ -396,14 +398,10 @@ namespace HipServer
             MemberData m;
             DependantData d;
             string denied;
-            if (!CheckAssessment(r, out m, out d, out denied))
-            {
-                return denied;
-            }
-            AssessmentData a = FindAssessment(m, d, r.Long("WellnessAssessmentNo"));
+            AssessmentData a = FindAssessment(r, false, out m, out d, out denied);
             if (a == null)
             {
-                return Denied(r, "Assessment " + r.V("WellnessAssessmentNo") + " was not found.");
+                return denied;
             }
             AssessmentTypeData t = AssessmentType(a.AssessmentType);
             return Success(r, "Assessment review.", x =>

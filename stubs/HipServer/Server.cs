@@ -416,9 +416,6 @@ namespace HipServer
                 case "FeedRequest": return FeedRequest(r);
                 case "DocumentUrlRequest": return DocumentUrlRequest(r);
                 case "DocumentLibraryRequest": return DocumentLibraryRequest(r);
-                case "BrokerDocumentRequest": return BrokerDocumentRequest(r);
-                case "GetTermsAndConditionsRequest": return TermsRequest(r);
-                case "ReviewTermsAndCondRequest": return Record(r, "Terms and conditions accepted.");
                 // self service (Soap.SelfService.cs)
                 case "MemberCardRequest": return SendToMember(r, r.V("MemberNumber"), "membership card");
                 case "GenerateLetterRequest":
@@ -429,7 +426,6 @@ namespace HipServer
                 case "BrandMedUrlRequest": return UrlRequest(r, "brandmed");
                 case "MediPostUrlRequest": return UrlRequest(r, "medipost");
                 case "SykedUrlRequest": return UrlRequest(r, "syked");
-                case "Wellness360UrlRequest": return UrlRequest(r, "wellness360");
                 case "ChronicConditionsRequest": return ChronicConditions(r);
                 case "ChronicWorkflowRequest": return ChronicWorkflow(r);
                 case "RefundableClaimsRequest": return RefundableClaims(r);
@@ -437,11 +433,8 @@ namespace HipServer
                 // provider search, lookups, tariff (Soap.Providers.cs)
                 case "ProviderSearchRequest": return ProviderSearch(r);
                 case "LocalitiesRequest": return Localities(r);
-                case "AreaNamesRequest": return AreaNames(r);
                 case "SuburbNamesRequest": return SuburbNames(r);
-                case "EntityNameRequest": return EntityName(r);
-                case "TariffCalcultorRequest":
-                case "TariffCalculatorRequest": return TariffCalculator(r);
+                case "TariffCalcultorRequest": return TariffCalculator(r);
                 // wellness (Soap.Wellness.cs)
                 case "WellnessAssessmentRequest": return AssessmentHistory(r);
                 case "NewWellnessAssessmentRequest": return NewAssessment(r);

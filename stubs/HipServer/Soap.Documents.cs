@@ -1,5 +1,5 @@
 // Stand-in of the medical aid's backend: feed (UPDATE/HISTORY), document URLs and the document bytes behind them,
-// document library, terms and conditions, broker documents, and the multipart document upload.
+// document library and the multipart document upload.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,21 +75,6 @@ namespace HipServer
                 }
                 x.Close("LibraryItems");
             });
-        }
-
-        private string TermsRequest(SoapRequest r)
-        {
-            DocumentData d = state.Documents.FirstOrDefault(doc => (doc.File ?? "").IndexOf("terms", StringComparison.OrdinalIgnoreCase) >= 0);
-            if (d == null)
-            {
-                return Denied(r, "No terms and conditions are available.");
-            }
-            return Success(r, "Terms and conditions.", x => x.El("DocumentNumber", d.DocumentNumber).El("DocumentType", "TERMS"));
-        }
-
-        private string BrokerDocumentRequest(SoapRequest r)
-        {
-            return Success(r, "No broker documents are available.");
         }
 
         private Reply DocumentUpload(Call call)
@@ -191,7 +176,6 @@ namespace HipServer
                 case "medipost": title = "MediPost online pharmacy"; break;
                 case "brandmed": title = "BrandMed online consultation"; break;
                 case "syked": title = "Syked emotional wellbeing"; break;
-                case "wellness360": title = "Wellness 360"; break;
                 default: return Reply.Text(404, "text/plain", "Not found: " + call.Path);
             }
             string html = "<!DOCTYPE html><html><head><title>" + title + "</title></head><body><h1>" + title + "</h1><p>Member " +

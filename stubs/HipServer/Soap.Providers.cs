@@ -166,21 +166,6 @@ namespace HipServer
             });
         }
 
-        private string AreaNames(SoapRequest r)
-        {
-            string search = r.V("SearchString") ?? "";
-            List<string> list = state.Localities.Select(l => l.AreaName).Distinct().Where(a => Matches(a, search)).ToList();
-            return Success(r, list.Count + " areas.", x =>
-            {
-                x.Open("AreaNames");
-                foreach (var a in list)
-                {
-                    x.El("AreaName", a);
-                }
-                x.Close("AreaNames");
-            });
-        }
-
         private string SuburbNames(SoapRequest r)
         {
             string area = r.V("AreaName") ?? "";
@@ -196,23 +181,6 @@ namespace HipServer
                 }
                 x.Close("SuburbNames");
             });
-        }
-
-        private string EntityName(SoapRequest r)
-        {
-            string number = r.V("EntityNumber") ?? "";
-            string name = state.Providers.FirstOrDefault(p => p.ProviderNumber.ToString() == number || p.BHFNumber == number)?.Name;
-            if (name == null)
-            {
-                MemberData m = state.FindMember(number);
-                DependantData main = m?.Dependants.FirstOrDefault(d => d.DependantType == "H");
-                name = main == null ? null : main.FirstName + " " + main.Surname;
-            }
-            if (name == null)
-            {
-                return Denied(r, "Entity " + number + " was not found.");
-            }
-            return Success(r, "Entity found.", x => x.El("Name", name));
         }
 
         private string TariffCalculator(SoapRequest r)

@@ -386,7 +386,9 @@ namespace Web.Service.Mobile.WebSync
 
             new System.Threading.Thread(() =>
             {
-                if (HipService.CallService(soapString, "ChangeContactDetailsRequest", progress, username, password) == "SUCCESS")
+                // SUCCESS is told once the change is saved here: the screens it closes show the dependant again from the database
+                string successMessage = null;
+                if (HipService.CallService(soapString, "ChangeContactDetailsRequest", (status, message, returnedObject) => { if (status == "SUCCESS") successMessage = message; else progress(status, message, returnedObject); }, username, password) == "SUCCESS")
                 {
                     if (oldDependant.EmailInvalid == "Y" && !AreEqual(oldDependant.Email, dependant.Email))
                     {
@@ -433,6 +435,7 @@ namespace Web.Service.Mobile.WebSync
                     }
 
                     MedaidRepository.SaveDependant(dependant);
+                    progress("SUCCESS", successMessage, null);
                 }
             }).Start();
 

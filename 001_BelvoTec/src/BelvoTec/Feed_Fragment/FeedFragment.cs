@@ -407,6 +407,8 @@ namespace BelvoTec
                         Intent nextScreen = new Intent(Activity, typeof(EditContactDetailsActivity));
                         nextScreen.PutExtra("MemberNumber", entity);
                         nextScreen.PutExtra("DependantNo", (int)feedItem.LinkedValue);
+                        nextScreen.PutExtra("reqEntity", this.reqEntity);
+                        nextScreen.PutExtra("reqEntityType", this.reqEntityType);
                         nextScreen.PutExtra("Activicty", "DependantActivity");
                         nextScreen.PutExtra("Fragment", "Feed");
                         StartActivity(nextScreen);

@@ -534,7 +534,7 @@ namespace BelvoTec
             {
                 string fileLocation = Path.Combine(ApplicationContext.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath, "HIPMemberDocuments");
 
-                SyncMember.LoadProfilePictures(dependants, fileLocation, new ShowProgress(DownloadProfilePicturesProgress), hipApplication.UserName);
+                SyncMember.LoadProfilePictures(dependants, fileLocation, new ShowProgress(DownloadProfilePicturesProgress), memberNumber, hipApplication.UserName, hipApplication.Password);
             }
             else
             {

@@ -32,33 +32,33 @@ namespace BelvoTec
 
             if (WebProperties.includeFeed)
             {
-                MetroTile feedTile = new MetroTile(context, "Feed", "metro_feed", "Feed", "Fragment", Resource.Color.hipBlue, BadgeType.Feed, "feed");
+                MetroTile feedTile = new MetroTile(context, "Feed", "notification_question", "Feed", "Fragment", Resource.Color.hipBlue, BadgeType.Feed, "feed");
                 feedTile.BadgeCount = GetFeedUnReadCount();
                 tiles.Add(feedTile);
             }
             if (WebProperties.includeMemberCard)
-                tiles.Add(new MetroTile(context, "Member Card", "metro_member_card", "MemberCard", "Activity", Resource.Color.hipDarkBlue, "member_card"));
+                tiles.Add(new MetroTile(context, "Member Card", "card_black", "MemberCard", "Activity", Resource.Color.hipDarkBlue, "member_card"));
             if (WebProperties.includeBenefits)
-                tiles.Add(new MetroTile(context, "Benefits", "metro_benefits", "Benefits", "Fragment", Resource.Color.medGreen, "benefits"));
+                tiles.Add(new MetroTile(context, "Benefits", "payment_black", "Benefits", "Fragment", Resource.Color.medGreen, "benefits"));
             if (WebProperties.includeClaim)
-                tiles.Add(new MetroTile(context, "Claims", "metro_claims", "Claims", "Fragment", Resource.Color.claims_color, "claims"));
+                tiles.Add(new MetroTile(context, "Claims", "claim_black", "Claims", "Fragment", Resource.Color.claims_color, "claims"));
             if (WebProperties.includeProviderSearch)
-                tiles.Add(new MetroTile(context, "Provider Search", "metro_provider_search", "ProviderSearch", "Fragment", Resource.Color.seagreen, "provider_search"));
+                tiles.Add(new MetroTile(context, "Provider Search", "ss_network_provider_search", "ProviderSearch", "Fragment", Resource.Color.seagreen, "provider_search"));
             if (WebProperties.includeProfile)
-                tiles.Add(new MetroTile(context, "Profile", "metro_profile", "Profile", "Fragment", Resource.Color.hipBlueAccentColor, "profile"));
+                tiles.Add(new MetroTile(context, "Profile", "ic_account_circle_dark_24dp_orange", "Profile", "Fragment", Resource.Color.hipBlueAccentColor, "profile"));
             if (WebProperties.includeSelfService)
-                tiles.Add(new MetroTile(context, "Self Service", "metro_self_service", "SelfService", "Fragment", Resource.Color.cerulean_blue, "self_service"));
+                tiles.Add(new MetroTile(context, "Self Service", "ss_chat_to_call_centre_agent", "SelfService", "Fragment", Resource.Color.cerulean_blue, "self_service"));
             if (WebProperties.includeDocumentLibrary)
-                tiles.Add(new MetroTile(context, "Document Library", "metro_document_library", "DocumentLibrary", "Activity", Resource.Color.hipDarker, "document_library"));
+                tiles.Add(new MetroTile(context, "Document Library", "document", "DocumentLibrary", "Activity", Resource.Color.hipDarker, "document_library"));
             if (WebProperties.includeHealthSaver)
-                tiles.Add(new MetroTile(context, "HealthSaver", "metro_health_saver", "HealthSaver", "Fragment", Resource.Color.medaidBlue, "health_saver"));
+                tiles.Add(new MetroTile(context, "HealthSaver", "ss_savings_refunds", "HealthSaver", "Fragment", Resource.Color.medaidBlue, "health_saver"));
             if (WebProperties.includeWellness)
-                tiles.Add(new MetroTile(context, "Wellness", "metro_wellness", "Wellness", "Fragment", Resource.Color.wellnessBackgroundColor, "wellness"));
+                tiles.Add(new MetroTile(context, "Wellness", "icon_bmi_rating", "Wellness", "Fragment", Resource.Color.wellnessBackgroundColor, "wellness"));
             if (WebProperties.includeContactUs)
-                tiles.Add(new MetroTile(context, "Contact Us", "metro_contact_us", "ContactUs", "Activity", Resource.Color.primary_blue, "contact_us"));
-            tiles.Add(new MetroTile(context, "Submit Claim", "metro_take_photo", "TakePhoto", "Activity", Resource.Color.hipDarkest, "take_photo"));
+                tiles.Add(new MetroTile(context, "Contact Us", "call_black", "ContactUs", "Activity", Resource.Color.primary_blue, "contact_us"));
+            tiles.Add(new MetroTile(context, "Submit Claim", "ss_submit_document", "TakePhoto", "Activity", Resource.Color.hipDarkest, "take_photo"));
             if (WebProperties.includeTariffCalc)
-                tiles.Add(new MetroTile(context, "Tariff Calculator", "metro_tariff_calculator", "TariffCalculator", "Fragment", Resource.Color.lightblue, "tariff_calculator"));
+                tiles.Add(new MetroTile(context, "Tariff Calculator", "ss_tariff_calculator", "TariffCalculator", "Fragment", Resource.Color.lightblue, "tariff_calculator"));
 
             return tiles;
         }

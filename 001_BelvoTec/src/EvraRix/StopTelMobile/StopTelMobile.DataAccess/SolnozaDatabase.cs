@@ -87,6 +87,8 @@ namespace Database.SQLite.Mobile.DataAccess
 				}
 				else
 				{
+					// ItemId is no auto-increment key: items made on the phone count down from -1, below the server's ids
+					feedItem.ItemId = Math.Min(0, ExecuteScalar<long>("select min(ItemId) from FeedItem")) - 1;
 					return Insert(feedItem);
 				}
 			}

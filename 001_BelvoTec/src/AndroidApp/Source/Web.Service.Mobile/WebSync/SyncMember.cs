@@ -1172,7 +1172,7 @@ namespace Web.Service.Mobile.WebSync
             }
         }
 
-        public static void LoadProfilePictures(IList<Dependant> dependants, String rootDirectoryPath, HipService.ShowProgress progress, String memberNumber)
+        public static void LoadProfilePictures(IList<Dependant> dependants, String rootDirectoryPath, HipService.ShowProgress progress, String memberNumber, String username, String password)
         {
             progress("START", "", null);
 
@@ -1196,6 +1196,8 @@ namespace Web.Service.Mobile.WebSync
                     //File Info
                     try
                     {
+                        // the picture's URL, asked for as the library's covers ask for theirs
+                        SyncDocumentEncryption.DocumentURLRequest(memberNumber, "D", dependant.ProfilePictureDocumentNumber.ToString(), (status, message, returnedObject) => { if (status != "START") DocumentEncryption.storedURL = returnedObject as string; }, username, password);
                         String inputUrl = DocumentEncryption.storedURL;
 
                         byte[] fileData = null;

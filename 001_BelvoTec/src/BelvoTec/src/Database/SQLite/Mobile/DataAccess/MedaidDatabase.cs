@@ -141,6 +141,11 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
+                // a search's skills replace those an earlier search saved for the same providers
+                foreach (long providerNumber in specialSkills.Select(i => i.ProviderNumber).Distinct())
+                {
+                    Execute("DELETE FROM SpecialSkills WHERE ProviderNumber = ?", providerNumber);
+                }
                 return InsertAll(specialSkills, true);
             }
         }

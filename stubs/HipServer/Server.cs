@@ -422,7 +422,7 @@ namespace HipServer
                 case "SendLetterRequest": return SendToMember(r, r.V("EntityNumber"), LetterName(r.V("LetterType")));
                 case "LogEnquiryRequest": return LogEnquiry(r);
                 case "ChangeContactDetailsRequest": return ChangeContactDetails(r);
-                case "HelloDoctorCallBackRequest": return Record(r, "A Hello Doctor practitioner will call you back shortly.");
+                case "HelloDoctorCallBackRequest": return HelloDoctorCallBack(r);
                 case "BrandMedUrlRequest": return UrlRequest(r, "brandmed");
                 case "MediPostUrlRequest": return UrlRequest(r, "medipost");
                 case "SykedUrlRequest": return UrlRequest(r, "syked");

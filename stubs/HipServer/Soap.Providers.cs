@@ -35,7 +35,7 @@ namespace HipServer
             {
                 string area = r.V("Area") ?? "";
                 string suburb = r.V("Suburb") ?? "";
-                providers = providers.Where(p => string.Equals(p.Area, area, StringComparison.OrdinalIgnoreCase)
+                providers = providers.Where(p => (area == "" || string.Equals(p.Area, area, StringComparison.OrdinalIgnoreCase))
                     && (suburb == "" || string.Equals(p.Suburb, suburb, StringComparison.OrdinalIgnoreCase)));
                 LocalityData place = state.Localities.FirstOrDefault(l => string.Equals(l.AreaName, area, StringComparison.OrdinalIgnoreCase)
                     && string.Equals(l.SuburbName ?? "", suburb, StringComparison.OrdinalIgnoreCase))

@@ -1,5 +1,5 @@
 // Stand-in of the medical aid's backend: self service — enquiries, contact details changes, partner site URLs
-// (MediPost, BrandMed, Syked, Wellness360), chronic registration (ICD search and workflow), savings refunds.
+// (MediPost, BrandMed, Syked, Wellness360), Hello Doctor call-backs, chronic registration (ICD search and workflow), savings refunds.
 // Every submission is kept in State.Submissions; changes show in later answers.
 using System;
 using System.Collections.Generic;
@@ -74,21 +74,39 @@ namespace HipServer
             return new Address { Line1 = v("Line1"), Line2 = v("Line2"), Line3 = v("Line3"), Line4 = v("Line4"), Postcode = v("Postcode") };
         }
 
+        /// <summary>
+        /// The signed-in member's dependant that a request names by MemberNumber and DependantNo.
+        /// Returns null and sets denied to the answer where the member or the dependant is not there.
+        /// </summary>
+        private DependantData DependantOf(SoapRequest r, out MemberData m, out string denied)
+        {
+            m = MemberOf(r, r.V("MemberNumber"), out denied);
+            DependantData d = m?.Dependant(r.Long("DependantNo"));
+            if (m != null && d == null)
+            {
+                denied = Denied(r, "Dependant " + r.V("DependantNo") + " was not found.");
+            }
+            return d;
+        }
+
+        private string HelloDoctorCallBack(SoapRequest r)
+        {
+            MemberData m;
+            string denied;
+            return DependantOf(r, out m, out denied) == null ? denied : Record(r, "A Hello Doctor practitioner will call you back shortly.");
+        }
+
         private string UrlRequest(SoapRequest r, string kind)
         {
+            MemberData m;
             string denied;
-            MemberData m = MemberOf(r, r.V("MemberNumber"), out denied);
-            if (m == null)
+            DependantData d = DependantOf(r, out m, out denied);
+            if (d == null)
             {
                 return denied;
             }
-            long dependantNo = r.Long("DependantNo");
-            if (m.Dependant(dependantNo) == null)
-            {
-                return Denied(r, "Dependant " + dependantNo + " was not found.");
-            }
             Keep(r);
-            string url = BaseUrl + "/web/" + kind + "?member=" + m.MemberNumber + "&dependant=" + dependantNo;
+            string url = BaseUrl + "/web/" + kind + "?member=" + m.MemberNumber + "&dependant=" + d.DependantNo;
             return Success(r, "URL created.", x => x.El("URL", url));
         }
 
@@ -112,16 +130,12 @@ namespace HipServer
 
         private string ChronicWorkflow(SoapRequest r)
         {
+            MemberData m;
             string denied;
-            MemberData m = MemberOf(r, r.V("MemberNumber"), out denied);
-            if (m == null)
-            {
-                return denied;
-            }
-            DependantData d = m.Dependant(r.Long("DependantNo"));
+            DependantData d = DependantOf(r, out m, out denied);
             if (d == null)
             {
-                return Denied(r, "Dependant " + r.V("DependantNo") + " was not found.");
+                return denied;
             }
             string[] codes = (r.V("DiagnosisList") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(c => c.Trim()).ToArray();
             if (codes.Length == 0)

@@ -408,6 +408,7 @@ namespace HipServer
             {
                 x.El("Member", a.MemberNumber).El("Dependant", a.DependantNo).El("WellnessAssessmentNo", a.WellnessAssessmentNo);
                 x.Open("WellnessAssessmentReviews");
+                int order = 0; // the app sorts the review by DisplayOrder alone: one running order across the pages
                 foreach (var p in t.Pages.OrderBy(p => p.SectionPage))
                 {
                     foreach (var q in p.Questions.Where(q => q.QuestionType != "HEADER").OrderBy(q => q.DisplayOrder))
@@ -431,7 +432,7 @@ namespace HipServer
                             .El("AnswerDescription", shown)
                             .El("Note", ans?.Notes)
                             .El("IsAnswered", string.IsNullOrEmpty(answer) ? "N" : "Y")
-                            .El("DisplayOrder", q.DisplayOrder)
+                            .El("DisplayOrder", ++order)
                             .El("RiskRating", risky ? "HIGH (3)" : "LOW (1)")
                             .El("IsNormal", risky ? "N" : "Y")
                             .El("IsInterventionRequired", risky ? "Y" : "N")

@@ -1077,8 +1077,8 @@ namespace Android.StandIn
 
         public static void Tap(string idName)
         {
-            View view = Find(idName);
-            if (view == null && (view = WithText(idName)) != null)
+            View view = Tappable(Find(idName), idName);
+            if (view == null && (view = Tappable(WithText(idName), idName)) != null)
             {
                 // A touch on a text the app made in code goes to the nearest view that handles clicks, as on a device.
                 View shown = view;
@@ -1087,6 +1087,16 @@ namespace Android.StandIn
             }
             view = view ?? Need<View>(idName);
             Act(() => view.PerformClick());
+        }
+
+        // As on Android, a disabled view takes no tap: the phone says so and runs nothing.
+        static View Tappable(View view, string idName)
+        {
+            if (view != null && !view.Enabled)
+            {
+                throw new InvalidOperationException(idName + " is disabled and takes no tap");
+            }
+            return view;
         }
 
         // The visible text view showing that text (or that first line), for views the app makes in code without a resource id.

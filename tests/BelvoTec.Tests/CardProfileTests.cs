@@ -116,6 +116,10 @@ namespace BelvoTec.Tests
         {
             SignInToTiles();
             Do("item grid 5");
+            // the profile opens once the dependants' pictures are downloaded from the server
+            Until(() => Phone.Current is FragmentContainerActivity);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(State.DocsFolder, State.FindDocument(9301).File)),
+                File.ReadAllBytes(MedaidRepository.GetHolderDependant("1000001").ProfilePictureFilePath));
             string screen = Screen;
             Assert.Contains("[0] Thabo | Mokoena | Main member", screen);
             Assert.Contains("[1] Lerato | Mokoena | Spouse (BORN 1985/07/22)", screen);
@@ -130,39 +134,45 @@ namespace BelvoTec.Tests
             Assert.Equal("What would you like to edit?", Phone.OpenDialog.Title);
         }
 
-        [Fact]
-        public void SavedContactDetailsAreShownAfterAFreshSignIn()
+        // Runs the body and then gives the dependant on the server back the contact details it had, and takes back the submissions.
+        void KeepingContactDetails(int dependantNo, Action body)
         {
-            HipServer.DependantData kabelo = State.FindMember("1000001").Dependant(2);
-            var was = (kabelo.ContactTelephone, kabelo.CellPhoneNo, kabelo.Email, kabelo.PostalAddress, kabelo.PhysicalAddress);
+            HipServer.DependantData dependant = State.FindMember("1000001").Dependant(dependantNo);
+            var was = (dependant.ContactTelephone, dependant.CellPhoneNo, dependant.Email, dependant.PostalAddress, dependant.PhysicalAddress);
             int submissions = State.Submissions.Count;
             try
             {
-                OpenDependant(2);
-                Do("tap editDependantButton", "dialog 1");
-                Assert.IsType<EditContactDetailsActivity>(Phone.Current);
-                Do("type cellPhoneTextView 0825550177", "type emailAddressTextView kabelo@example.com",
-                    "type physicalAddressLine1TextView 3 Oxford Road", "menu save_contact_details");
-                Until(() => Phone.Current is DependantActivity);
-                Assert.Contains("Your contact details have been updated.", Phone.Toasts);
-                Assert.IsType<DependantActivity>(Phone.Current);
-                Assert.Equal("kabelo@example.com", Text("dependantEmailTextView"));
-
-                Phone.Reset();
-                Phone.StartMainLauncher();
-                Phone.WaitIdle();
-                OpenDependant(2);
-                Assert.Equal("0825550177", Text("dependantCellPhoneTextView"));
-                Assert.Equal("kabelo@example.com", Text("dependantEmailTextView"));
-                Do("tap editDependantButton", "dialog 1");
-                Assert.Equal("3 Oxford Road", Text("physicalAddressLine1TextView"));
+                body();
             }
             finally
             {
-                (kabelo.ContactTelephone, kabelo.CellPhoneNo, kabelo.Email, kabelo.PostalAddress, kabelo.PhysicalAddress) = was;
+                (dependant.ContactTelephone, dependant.CellPhoneNo, dependant.Email, dependant.PostalAddress, dependant.PhysicalAddress) = was;
                 State.Submissions.RemoveRange(submissions, State.Submissions.Count - submissions);
             }
         }
+
+        [Fact]
+        public void SavedContactDetailsAreShownAfterAFreshSignIn() => KeepingContactDetails(2, () =>
+        {
+            OpenDependant(2);
+            Do("tap editDependantButton", "dialog 1");
+            Assert.IsType<EditContactDetailsActivity>(Phone.Current);
+            Do("type cellPhoneTextView 0825550177", "type emailAddressTextView kabelo@example.com",
+                "type physicalAddressLine1TextView 3 Oxford Road", "menu save_contact_details");
+            Until(() => Phone.Current is DependantActivity);
+            Assert.Contains("Your contact details have been updated.", Phone.Toasts);
+            Assert.IsType<DependantActivity>(Phone.Current);
+            Assert.Equal("kabelo@example.com", Text("dependantEmailTextView"));
+
+            Phone.Reset();
+            Phone.StartMainLauncher();
+            Phone.WaitIdle();
+            OpenDependant(2);
+            Assert.Equal("0825550177", Text("dependantCellPhoneTextView"));
+            Assert.Equal("kabelo@example.com", Text("dependantEmailTextView"));
+            Do("tap editDependantButton", "dialog 1");
+            Assert.Equal("3 Oxford Road", Text("physicalAddressLine1TextView"));
+        });
 
         [Fact]
         public void ContactDetailsMarkInvalidFieldsAndShowTheServersRefusal()
@@ -192,7 +202,7 @@ namespace BelvoTec.Tests
         // The notice stays on the server and in the app: taking it away would let the server give its ItemId to a later
         // item, which the app, asking only for items above the highest it has seen, would then never fetch.
         [Fact]
-        public void FeedNoticeOpensTheContactEditorForItsDependant()
+        public void FeedNoticeOpensTheContactEditorForItsDependantAndSavesIt() => KeepingContactDetails(1, () =>
         {
             HipServer.FeedItemData notice = State.AddFeedItem("1000001", "notif_warn", "Contact details", "Please check Lerato's contact details.");
             notice.DismissAction = "home_tel_capture";
@@ -205,30 +215,14 @@ namespace BelvoTec.Tests
 
             Assert.IsType<EditContactDetailsActivity>(Phone.Current);
             Assert.Equal("lerato.mokoena@example.com", Text("emailAddressTextView"));
-        }
-
-        // Feed items written on the phone all keep ItemId 0 (SaveFeedItem inserts them as they are), so only one can be
-        // stored at a time: each test that writes one takes it away again.
-        static void WithoutLocalFeedItems(Action body)
-        {
-            Action clear = () =>
-            {
-                foreach (FeedItem local in SolnozaRepository.GetFeed().Where(f => f.ItemId == 0).ToList())
-                    MedaidRepository.DeleteFeedItem(local);
-            };
-            clear();
-            try
-            {
-                body();
-            }
-            finally
-            {
-                clear();
-            }
-        }
+            Do("type contactTelephoneTextView 0115550133", "menu save_contact_details");
+            Until(() => Phone.Toasts.Contains("Your contact details have been updated."));
+            Assert.Contains("Your contact details have been updated.", Phone.Toasts);
+            Assert.Equal("0115550133", State.FindMember("1000001").Dependant(1).ContactTelephone);
+        });
 
         [Fact]
-        public void BankingDetailsAreSavedLocallyWithAFeedItem() => WithoutLocalFeedItems(() =>
+        public void BankingDetailsAreSavedLocallyWithAFeedItem()
         {
             OpenDependant(0);
             Do("tap editDependantButton", "dialog 0");
@@ -243,17 +237,18 @@ namespace BelvoTec.Tests
             Assert.Equal("FNB", holder.ContributionBank);
             Assert.Equal("62000000999", holder.ContributionAccount);
             Assert.Contains(SolnozaRepository.GetFeed(), f => f.ItemName == "Banking Details Change");
-        });
+        }
 
         [Fact]
-        public void MembershipCardRequestWritesAFeedItem() => WithoutLocalFeedItems(() =>
+        public void EachMembershipCardRequestWritesAFeedItemOfItsOwn()
         {
             SignInToTiles();
-            Do("start MembershipCardActivity FirstName=Thabo", "tap btnRequestMembershipCard");
+            // feed items written on the phone have no id from the server: the second must not take the first one's
+            Do("start MembershipCardActivity FirstName=Thabo", "tap btnRequestMembershipCard", "start MembershipCardActivity FirstName=Thabo", "tap btnRequestMembershipCard");
 
-            Assert.Contains("Request for new membership card sent.", Phone.Toasts);
+            Assert.Equal(2, Phone.Toasts.Count(t => t == "Request for new membership card sent."));
             Assert.IsType<MetroTileActivity>(Phone.Current);
-            Assert.Contains(SolnozaRepository.GetFeed(), f => f.ItemName == "Membership Card Requested" && f.ItemDescription == "New membership card requested for Thabo.");
-        });
+            Assert.Equal(2, SolnozaRepository.GetFeed().Count(f => f.ItemName == "Membership Card Requested" && f.ItemDescription == "New membership card requested for Thabo."));
+        }
     }
 }

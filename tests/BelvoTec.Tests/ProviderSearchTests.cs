@@ -96,6 +96,9 @@ namespace BelvoTec.Tests
         public void ProfileSearchesThePracticesAssociatedProvidersWhoseRowsOpenTheirProfiles()
         {
             SearchGeneralPractitionersFromHome();
+            // a second search that finds the provider again does not list its skills twice
+            Do("back", "tap ProviderSearchSubmitButton");
+            Until(() => Phone.Current is ProviderSearchActivity);
             Phone.Start("ProviderProfileActivity", new Dictionary<string, string>
             {
                 ["ProviderNumber"] = "1412345", ["ProviderName"] = "Rosebank Family Practice", ["Discipline"] = "General Practitioner",
@@ -104,7 +107,8 @@ namespace BelvoTec.Tests
             });
             Assert.IsType<ProviderProfileActivity>(Phone.Current);
             Assert.Contains("initialsTextView1 TextView \"R\"", Screen);
-            Assert.Contains("TRAVEL | Travel medicine", Screen);
+            Assert.Contains("[1] TRAVEL | Travel medicine", Screen);
+            Assert.DoesNotContain("[2]", Screen);
             Do("tap callButton");
             Assert.Equal("view tel:0115551401", Phone.Describe(Phone.OutsideIntents.Last()));
 
@@ -178,6 +182,11 @@ namespace BelvoTec.Tests
             Do("item area_auto_complete_text_view 0", "tap ProviderSearchSubmitButton");
             Assert.Equal("No Providers Found.", Phone.Toasts.Last());
             Assert.IsType<FragmentContainerActivity>(Phone.Current);
+
+            // a practice number needs no search type: it lists that practice's providers
+            Do("item ProviderSearchDisciplineSpinner 3", "item search_type_spinner2 0", "type DisciplinePracticeNumberEditText 1412345", "tap ProviderSearchSubmitButton");
+            Until(() => Phone.Current is ProviderSearchActivity);
+            Assert.Contains("[0] Rosebank Family Practice | ", Screen);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                return Table<Claims>().Where(i => (i.MemberNumber == memberNumber) && (i.DependantNo == dependantNumber) && (i.TreatmentStart == treatmentStart)).Select(i => i.ClaimNumber).Max();
+                return Table<Claims>().Where(i => (i.MemberNumber == memberNumber) && (i.DependantNo == dependantNumber) && (i.TreatmentStart == treatmentStart)).Select(i => i.ClaimNumber).DefaultIfEmpty().Max();
             }
         }
 
@@ -19,7 +19,7 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                return Table<Claims>().Where(i => i.MemberNumber == memberNumber).Select(i => i.TreatmentStart).Min();
+                return Table<Claims>().Where(i => i.MemberNumber == memberNumber).Select(i => i.TreatmentStart).DefaultIfEmpty().Min();
             }
         }
 
@@ -28,7 +28,7 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                return Table<Claims>().Where(i => (i.MemberNumber == memberNumber) && (i.TreatmentStart == treatmentStart)).Select(i => i.ClaimNumber).Min();
+                return Table<Claims>().Where(i => (i.MemberNumber == memberNumber) && (i.TreatmentStart == treatmentStart)).Select(i => i.ClaimNumber).DefaultIfEmpty().Min();
             }
         }
 
@@ -36,7 +36,7 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                return Table<Claims>().Where(i => (i.MemberNumber == memberNumber) && (i.DependantNo == DependantNumber)).Select(i => i.TreatmentStart).Min();
+                return Table<Claims>().Where(i => (i.MemberNumber == memberNumber) && (i.DependantNo == DependantNumber)).Select(i => i.TreatmentStart).DefaultIfEmpty().Min();
             }
         }
 
@@ -45,7 +45,7 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                return Table<Claims>().Where(i => (i.MemberNumber == memberNumber) && (i.DependantNo == DependantNumber) && (i.TreatmentStart == treatmentStart)).Select(i => i.ClaimNumber).Min();
+                return Table<Claims>().Where(i => (i.MemberNumber == memberNumber) && (i.DependantNo == DependantNumber) && (i.TreatmentStart == treatmentStart)).Select(i => i.ClaimNumber).DefaultIfEmpty().Min();
             }
         }
 

@@ -144,13 +144,13 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "Diagnoses":
-                        if (xmlReader.IsStartElement())
+                        if (xmlReader.IsStartElement() && !xmlReader.IsEmptyElement)
                         {
                             LoadAuthorsiationDiagnoses(xmlReader, "Diagnoses", authorisation.AuthNumber, authorisationDiagnoses);
                         }
                         break;
                     case "Procedures":
-                        if (xmlReader.IsStartElement())
+                        if (xmlReader.IsStartElement() && !xmlReader.IsEmptyElement)
                         {
                             LoadAuthorsiationProcedures(xmlReader, "Procedures", authorisation.AuthNumber, authorisationProcedures);
                         }

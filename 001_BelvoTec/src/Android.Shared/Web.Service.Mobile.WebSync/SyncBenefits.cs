@@ -100,24 +100,48 @@ namespace Web.Service.Mobile.WebSync
                 switch (xmlReader.Name)
                 {
                     case "DependantNo":
-                        xmlReader.Read();
-                        benefit.DependantNo = Convert.ToInt32(xmlReader.Value);
-                        xmlReader.Read();
+                        if (xmlReader.IsStartElement() && !xmlReader.IsEmptyElement)
+                        {
+                            xmlReader.Read();
+                            if (xmlReader.NodeType == XmlNodeType.Text)
+                            {
+                                benefit.DependantNo = Convert.ToInt32(xmlReader.Value);
+                                xmlReader.Read();
+                            }
+                        }
                         break;
                     case "BenefitName":
-                        xmlReader.Read();
-                        benefit.BenefitName = xmlReader.Value;
-                        xmlReader.Read();
+                        if (xmlReader.IsStartElement() && !xmlReader.IsEmptyElement)
+                        {
+                            xmlReader.Read();
+                            if (xmlReader.NodeType == XmlNodeType.Text)
+                            {
+                                benefit.BenefitName = xmlReader.Value;
+                                xmlReader.Read();
+                            }
+                        }
                         break;
                     case "BenefitDescription":
-                        xmlReader.Read();
-                        benefit.BenefitDescription = xmlReader.Value;
-                        xmlReader.Read();
+                        if (xmlReader.IsStartElement() && !xmlReader.IsEmptyElement)
+                        {
+                            xmlReader.Read();
+                            if (xmlReader.NodeType == XmlNodeType.Text)
+                            {
+                                benefit.BenefitDescription = xmlReader.Value;
+                                xmlReader.Read();
+                            }
+                        }
                         break;
                     case "BenefitOrder":
-                        xmlReader.Read();
-                        benefit.BenefitOrder = Convert.ToInt32(xmlReader.Value);
-                        xmlReader.Read();
+                        if (xmlReader.IsStartElement() && !xmlReader.IsEmptyElement)
+                        {
+                            xmlReader.Read();
+                            if (xmlReader.NodeType == XmlNodeType.Text)
+                            {
+                                benefit.BenefitOrder = Convert.ToInt32(xmlReader.Value);
+                                xmlReader.Read();
+                            }
+                        }
                         break;
                     default:
                         if (xmlReader.Name == closingTag)

@@ -318,14 +318,26 @@ namespace WebSync
                         xmlReader.Read();
                         break;
                     case "Answer":
-                        xmlReader.Read();
-                        WellnessAssessmentQuestion.Answer = xmlReader.Value;
-                        xmlReader.Read();
+                        if (!xmlReader.IsEmptyElement)
+                        {
+                            xmlReader.Read();
+                            WellnessAssessmentQuestion.Answer = xmlReader.Value;
+                            if (xmlReader.NodeType != XmlNodeType.EndElement)
+                            {
+                                xmlReader.Read();
+                            }
+                        }
                         break;
                     case "Notes":
-                        xmlReader.Read();
-                        WellnessAssessmentQuestion.Notes = xmlReader.Value;
-                        xmlReader.Read();
+                        if (!xmlReader.IsEmptyElement)
+                        {
+                            xmlReader.Read();
+                            WellnessAssessmentQuestion.Notes = xmlReader.Value;
+                            if (xmlReader.NodeType != XmlNodeType.EndElement)
+                            {
+                                xmlReader.Read();
+                            }
+                        }
                         break;
                     default:
                         if (xmlReader.Name == closingTag)
@@ -528,14 +540,26 @@ namespace WebSync
                         xmlReader.Read();
                         break;
                     case "AnswerDescription":
-                        xmlReader.Read();
-                        WellnessAssessmentReview.AnswerDescription = xmlReader.Value;
-                        xmlReader.Read();
+                        if (!xmlReader.IsEmptyElement)
+                        {
+                            xmlReader.Read();
+                            WellnessAssessmentReview.AnswerDescription = xmlReader.Value;
+                            if (xmlReader.NodeType != XmlNodeType.EndElement)
+                            {
+                                xmlReader.Read();
+                            }
+                        }
                         break;
                     case "Note":
-                        xmlReader.Read();
-                        WellnessAssessmentReview.Note = xmlReader.Value;
-                        xmlReader.Read();
+                        if (!xmlReader.IsEmptyElement)
+                        {
+                            xmlReader.Read();
+                            WellnessAssessmentReview.Note = xmlReader.Value;
+                            if (xmlReader.NodeType != XmlNodeType.EndElement)
+                            {
+                                xmlReader.Read();
+                            }
+                        }
                         break;
                     case "IsAnswered":
                         xmlReader.Read();

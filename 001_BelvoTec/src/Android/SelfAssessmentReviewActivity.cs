@@ -79,7 +79,7 @@ namespace BelvoTec
             }
             catch (Exception ex)
             {
-                SubmitButton.Enabled = true;
+                if (SubmitButton != null) SubmitButton.Enabled = true;
                 Toast.MakeText(this, "Error - Loading Data " + Errors.ErrorSelfAssessmentReviewActivityLoadView,
                     ToastLength.Long).Show();
                 if (WebProperties.AppCenterErrorTracking == true)

@@ -279,6 +279,8 @@ namespace BelvoTec
 			}
 			catch (Exception ex)
 			{
+				loadingMore = false;
+				RunOnUiThread(() => providerFooterProgressBar.Visibility = ViewStates.Gone);
 				RunOnUiThread(() => Toast.MakeText(this, "Error - Loading Data " + Errors.ErrorAssociatedProviderSearchActivityLoadMoreProviders, ToastLength.Long).Show());
 				if (WebProperties.AppCenterErrorTracking)
 				{

@@ -14,6 +14,7 @@ namespace WebSync
     public class SyncSavingsRequest
     {
 		static long MemberNumber;
+		static string FetchType;
 
         public SyncSavingsRequest()
         {
@@ -38,6 +39,7 @@ namespace WebSync
 		public static void LoadRefundableClaims(long memberNumber, string fetchType, long processLogStart, HipService.ShowProgress progress, string username, string password)
 		{ 
 			MemberNumber = memberNumber;
+			FetchType = fetchType;
 			String soapString = "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\">" +
 				"<soapenv:Header/>" +
 				"<soapenv:Body>" +
@@ -59,6 +61,7 @@ namespace WebSync
         public static void ProcessRefundableClaims(SavingRequest savingRequest, HipService.ShowProgress progress, string username, string password)
         {
             MemberNumber = savingRequest.MemberNumber;
+            FetchType = null;
             String soapString = "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\">" +
                 "<soapenv:Header/>" +
                 "<soapenv:Body>" +
@@ -92,8 +95,11 @@ namespace WebSync
                     case "ClaimLines":
                         if (xmlReader.IsStartElement() && !xmlReader.IsEmptyElement)
                         {
-                            //Remove all old savings requests for member
-                            MedaidRepository.DeleteAllSavingRequests(MemberNumber);
+                            //Remove all old savings requests for member unless fetching incrementally
+                            if (FetchType != "UPDATE" && FetchType != "HISTORY")
+                            {
+                                MedaidRepository.DeleteAllSavingRequests(MemberNumber);
+                            }
 
 							LoadSavingRequests(xmlReader, "ClaimLines", MemberNumber, savingRequests);
 							MedaidRepository.SaveSavingRequests(savingRequests);

@@ -112,7 +112,7 @@ namespace BelvoTec
 		    {
 		        Log.Error("Wellness Fragment :: On Create View", e.Message, e);
 		        Toast.MakeText(this.Activity, "Error - Loading Data " + Errors.ErrorWellnessFragmentLoadView, ToastLength.Long).Show();
-		        viewAssessmentHistoryButton.Enabled = true;
+		        if (viewAssessmentHistoryButton != null) viewAssessmentHistoryButton.Enabled = true;
 		        if (WebProperties.AppCenterErrorTracking == true)
 		        {
 		            AppCenterManager.TrackError(e, Errors.ErrorWellnessFragmentLoadView, "");
@@ -167,11 +167,11 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
-                if (progressDialog != null)
+                if (progressDialog != null && this.Activity != null)
                 {
                     this.Activity.RunOnUiThread(() => { progressDialog.Dismiss(); });
                 }
-                if (this != null)
+                if (this.Activity != null)
                 {
                     this.Activity.RunOnUiThread(() =>
                     {

@@ -185,6 +185,7 @@ namespace BelvoTec
                 }
 
                 ImageView riskRatingImageView = convertView.FindViewById<ImageView>(Resource.Id.resultRiskResurl);
+                riskRatingImageView.SetImageDrawable(null);
                 switch (item.RiskRating)
                 {
                     case "3":

@@ -26,6 +26,11 @@ namespace Android.Widget
         {
             Image = uri;
         }
+
+        public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable)
+        {
+            Image = drawable;
+        }
     }
 
     public class ImageButton : ImageView

@@ -273,7 +273,7 @@ namespace BelvoTec
                 string result = SyncClaim.UpdateClaimsWithMsgs(hipApplication.MemberNumber, dependantName.DependantNo,hipApplication.UserName, hipApplication.Password);
                 if (result != "DATA_LOADED" && result != "NO_DATA_LOADED")
                 {
-                    this.Activity.RunOnUiThread(() =>
+                    this.Activity?.RunOnUiThread(() =>
                     {
                         Toast.MakeText(this.Activity, WebProperties.ServerFailureMessage, ToastLength.Long).Show();
                     });
@@ -302,15 +302,16 @@ namespace BelvoTec
             catch (Exception e)
             {
                 Log.Error("Claims Activity :: Load new claims", e.Message, e);
-                this.Activity.RunOnUiThread(() =>
+                var activity = this.Activity;
+                activity?.RunOnUiThread(() =>
                 {
-                    Toast.MakeText(this.Activity, "Error - Loading Data " + codeBlock + Errors.ErrorOnLoadNewClaims, ToastLength.Long).Show();
+                    Toast.MakeText(activity, "Error - Loading Data " + codeBlock + Errors.ErrorOnLoadNewClaims, ToastLength.Long).Show();
+                    claimRefresher.Refreshing = false;
                 });
                 if (WebProperties.AppCenterErrorTracking == true)
                 {
                     AppCenterManager.TrackError(e, Errors.ErrorOnLoadNewClaims + " " + codeBlock, "");
                 }
-                claimRefresher.Refreshing = false;
             }
         }
 
@@ -346,47 +347,54 @@ namespace BelvoTec
         {
             string result = "";
 
-            result = SyncClaim.LoadHistoryClaimsWithMsgs(hipApplication.MemberNumber, dependantName.DependantNo, new ShowProgress(ShowProgress),hipApplication.UserName, hipApplication.Password);
-            firstLoadHistory = true;
-            if (result == "FAILURE")
+            try
             {
-                this.Activity.RunOnUiThread(() =>
+                result = SyncClaim.LoadHistoryClaimsWithMsgs(hipApplication.MemberNumber, dependantName.DependantNo, new ShowProgress(ShowProgress),hipApplication.UserName, hipApplication.Password);
+                firstLoadHistory = true;
+                if (result == "FAILURE")
                 {
-                    Toast.MakeText(this.Activity, WebProperties.ServerFailureMessage, ToastLength.Long).Show();
-                });
-            }
-            else if (result == "DATA_LOADED")
-            {
-                int index = claimsListView.FirstVisiblePosition;
-                View v = claimsListView.GetChildAt(0);
-                int top = (v == null) ? 0 : v.Top;
-
-                listViewIndex = index;
-                listViewTop = top;
-
-                if (this.IsVisible && this.Activity != null)
-                {
-                    this.Activity.RunOnUiThread(() =>
+                    this.Activity?.RunOnUiThread(() =>
                     {
-                        RefreshList();
-                    });
-
-                    this.Activity.RunOnUiThread(() =>
-                    {
-                        claimsListView.SetSelectionFromTop(listViewIndex, listViewTop);
+                        Toast.MakeText(this.Activity, WebProperties.ServerFailureMessage, ToastLength.Long).Show();
                     });
                 }
-            }
-            else if (result == "NO_DATA_LOADED")
-            {
-                moreHistory = false;
-                if (this.IsVisible)
+                else if (result == "DATA_LOADED")
                 {
-                    this.Activity.RunOnUiThread(() =>
+                    int index = claimsListView.FirstVisiblePosition;
+                    View v = claimsListView.GetChildAt(0);
+                    int top = (v == null) ? 0 : v.Top;
+
+                    listViewIndex = index;
+                    listViewTop = top;
+
+                    if (this.IsVisible && this.Activity != null)
                     {
-                        claimsListView.RemoveFooterView(claimsFooterView);
-                    });
+                        this.Activity.RunOnUiThread(() =>
+                        {
+                            RefreshList();
+                        });
+
+                        this.Activity.RunOnUiThread(() =>
+                        {
+                            claimsListView.SetSelectionFromTop(listViewIndex, listViewTop);
+                        });
+                    }
                 }
+                else if (result == "NO_DATA_LOADED")
+                {
+                    moreHistory = false;
+                    if (this.IsVisible)
+                    {
+                        this.Activity?.RunOnUiThread(() =>
+                        {
+                            claimsListView.RemoveFooterView(claimsFooterView);
+                        });
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Error("Claims Fragment :: Load History Claims ", e.Message, e);
             }
             loadingMore = false;
         }

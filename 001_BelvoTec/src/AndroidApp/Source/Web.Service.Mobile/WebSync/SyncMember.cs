@@ -1120,7 +1120,7 @@ namespace Web.Service.Mobile.WebSync
 					{
 						MedaidRepository.DeleteAuthorisationDiagnosis(authorisationDiagnoses[k]);
 					}
-					IList<AuthorisationProcedure> authorisationProcedures = MedaidRepository.GetAuthorisationProcedures();
+					IList<AuthorisationProcedure> authorisationProcedures = MedaidRepository.GetAuthorisationProcedures(authorisations[j].AuthNumber);
 					for (int k = 0; k < authorisationProcedures.Count; k++)
 					{
 						MedaidRepository.DeleteAuthorisationProcedure(authorisationProcedures[k]);

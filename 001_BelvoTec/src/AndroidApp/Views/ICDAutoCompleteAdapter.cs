@@ -25,6 +25,7 @@ namespace BelvoTec
             ICDAutoCompleteAdapter icdAutoCompleteAdapter;
             private ProgressBar progressBar;
             private Activity activity;
+            private Tuple<IList<Condition>, IList<string>> pending;
 
             public ICDFilter(string username, string password, ICDAutoCompleteAdapter icdAutoCompleteAdapter, ProgressBar progressBar, Activity activity)
             {
@@ -57,8 +58,7 @@ namespace BelvoTec
                             newConditionList.Add(conditions[i].ToString());
                         }
 
-                        icdAutoCompleteAdapter.resultConditions = conditions;
-                        icdAutoCompleteAdapter.resultItems = newConditionList;
+                        pending = Tuple.Create(conditions, newConditionList);
                         Java.Lang.Object[] newValues = new Java.Lang.Object[conditions.Count];
                         for (int i = 0; i < conditions.Count; i++)
                         {
@@ -70,8 +70,7 @@ namespace BelvoTec
                     }
                     else //no results
                     {
-                        icdAutoCompleteAdapter.resultConditions = new List<Condition>();
-                        icdAutoCompleteAdapter.resultItems = new List<string>();
+                        pending = Tuple.Create<IList<Condition>, IList<string>>(new List<Condition>(), new List<string>());
                         results.Values = new Java.Lang.Object[0];
                         results.Count = 0;
                     }
@@ -87,6 +86,12 @@ namespace BelvoTec
 
             protected override void PublishResults(ICharSequence constraint, FilterResults results)
             {
+                var published = pending;
+                if (published != null)
+                {
+                    icdAutoCompleteAdapter.resultConditions = published.Item1;
+                    icdAutoCompleteAdapter.resultItems = published.Item2;
+                }
                 if (results != null && results.Count > 0)
                 {
                     icdAutoCompleteAdapter.NotifyDataSetChanged();

@@ -588,6 +588,8 @@ namespace WebSync
                         xmlReader.Read();
                         break;
                     case "MiddleName":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         dependant.MiddleName = xmlReader.Value;
                         xmlReader.Read();
@@ -623,6 +625,8 @@ namespace WebSync
                         xmlReader.Read();
                         break;
                     case "TerminationDate":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         dependant.TerminationDate = Convert.ToInt32(xmlReader.Value);
                         xmlReader.Read();

@@ -183,6 +183,11 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
+                if (Activity == null)
+                {
+                    return;
+                }
+
                 // enable the list view
                 Activity.RunOnUiThread(() =>
                 {

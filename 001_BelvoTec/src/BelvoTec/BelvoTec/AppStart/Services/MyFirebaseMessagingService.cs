@@ -103,7 +103,7 @@ namespace HIPMemberAndroidShare
 
         public void constructNotificationBuilder(NotificationCompat.Builder notificationBuilder)
         {
-            PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.Immutable);
+            PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.Immutable | PendingIntentFlags.UpdateCurrent);
             NotificationCompat.InboxStyle inboxStyle = new NotificationCompat.InboxStyle();
             Android.Net.Uri notificationSound = RingtoneManager.GetDefaultUri(RingtoneType.Notification);
 

@@ -84,7 +84,7 @@ namespace DataAccess
         {
             lock (locker)
             {
-                return Delete(new Claims());
+                return Execute("DELETE FROM Claims");
             }
         }
 

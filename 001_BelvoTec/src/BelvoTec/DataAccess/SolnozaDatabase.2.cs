@@ -343,6 +343,7 @@ namespace DataAccess
             {
                 return Table<SavingRequest>().Where(i => i.MemberNumber == entity)
                         .Select(i => i.ClaimLineNumber)
+                        .DefaultIfEmpty()
                         .Max();
             }
         }

@@ -46,32 +46,32 @@ namespace WebSync
 				case "AccredType":
 					xmlReader.Read ();
 					accreditation.AccreditationType = xmlReader.Value;
-					xmlReader.Read ();
+					if (xmlReader.NodeType != XmlNodeType.EndElement) xmlReader.Read ();
 					break;
 				case "AccredDesc":
 					xmlReader.Read ();
 					accreditation.AccreditationDescription = xmlReader.Value;
-					xmlReader.Read ();
+					if (xmlReader.NodeType != XmlNodeType.EndElement) xmlReader.Read ();
 					break;
 				case "FromDate":
 					xmlReader.Read ();
-					accreditation.FromDate = Convert.ToInt32 (xmlReader.Value);
-					xmlReader.Read ();
+					if (xmlReader.Value.Length > 0) accreditation.FromDate = Convert.ToInt32 (xmlReader.Value);
+					if (xmlReader.NodeType != XmlNodeType.EndElement) xmlReader.Read ();
 					break;
 				case "ToDate":
 					xmlReader.Read ();
-					accreditation.ToDate = Convert.ToInt32 (xmlReader.Value);
-					xmlReader.Read ();
+					if (xmlReader.Value.Length > 0) accreditation.ToDate = Convert.ToInt32 (xmlReader.Value);
+					if (xmlReader.NodeType != XmlNodeType.EndElement) xmlReader.Read ();
 					break;
 				case "Reference":
 					xmlReader.Read ();
 					accreditation.Reference = xmlReader.Value;
-					xmlReader.Read ();
+					if (xmlReader.NodeType != XmlNodeType.EndElement) xmlReader.Read ();
 					break;
 				case "WarningMessage":
 					xmlReader.Read ();
 					accreditation.WarningMessage = xmlReader.Value;
-					xmlReader.Read ();
+					if (xmlReader.NodeType != XmlNodeType.EndElement) xmlReader.Read ();
 					break;
 				default:
 					if (xmlReader.Name == closingTag)

@@ -256,12 +256,13 @@ namespace BelvoTec
             {
                 // print stacktrace
                 Log.Error("Feed Fragment :: load new feed items", ex.Message, ex);
-                Toast.MakeText(Activity, "Error - Loading Data " + Errors.ErrorLoadNewFeedItems, ToastLength.Long).Show();
+                var activity = Activity;
+                activity?.RunOnUiThread(() => Toast.MakeText(activity, "Error - Loading Data " + Errors.ErrorLoadNewFeedItems, ToastLength.Long).Show());
 
                 if (WebProperties.AppCenterErrorTracking)
                     AppCenterManager.TrackError(ex, Errors.ErrorLoadNewFeedItems);
 
-                feedRefresher.Refreshing = false;
+                activity?.RunOnUiThread(() => feedRefresher.Refreshing = false);
             }
         }
 
@@ -713,6 +714,8 @@ namespace BelvoTec
        */
         public async void ShareDocumentLoadProgress(String status, String message, Object returnedObject)
         {
+            try
+            {
             if (Activity != null)
             {
                 if (status == "START") // start loading the page data
@@ -795,6 +798,18 @@ namespace BelvoTec
 
 
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Feed Fragment :: Share Document", ex.Message, ex);
+                var activity = Activity;
+                activity?.RunOnUiThread(() =>
+                {
+                    if (progressDialog != null)
+                        progressDialog.Dismiss();
+                    Toast.MakeText(activity, "Unable to open this file.", ToastLength.Long).Show();
+                });
             }
         }
 

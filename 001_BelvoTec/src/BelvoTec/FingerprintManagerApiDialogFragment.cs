@@ -72,10 +72,12 @@ namespace BelvoTec
         class AuthenticationCallback : FingerprintManagerCompat.AuthenticationCallback
         {
             readonly FingerprintManagerApiDialogFragment fragment;
+            readonly AndroidX.Core.OS.CancellationSignal signal;
 
             public AuthenticationCallback(FingerprintManagerApiDialogFragment fragment)
             {
                 this.fragment = fragment;
+                this.signal = fragment.cancellationSignal;
             }
 
             public override void OnAuthenticationSucceeded(FingerprintManagerCompat.AuthenticationResult result)
@@ -85,6 +87,10 @@ namespace BelvoTec
 
             public override void OnAuthenticationError(int errMsgId, ICharSequence errString)
             {
+                if (signal != null && signal.IsCanceled)
+                {
+                    return;
+                }
                 fragment.OnScanError(errString.ToString());
             }
 

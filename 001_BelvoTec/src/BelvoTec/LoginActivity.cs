@@ -644,7 +644,9 @@ namespace BelvoTec
             try
             {
                 intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=" + this.PackageName));
-
+                intent.AddFlags(ActivityFlags.NewTask);
+                StartActivity(intent);
+                return;
             }
             catch (ActivityNotFoundException)
             {

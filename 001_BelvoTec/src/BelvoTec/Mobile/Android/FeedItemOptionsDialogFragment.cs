@@ -26,6 +26,7 @@ namespace BelvoTec
         long feedItemId;
         FeedFragment feedFragment;
         AlertDialog dialog;
+        Android.App.Activity hostActivity;
         private ProgressDialog progressDialog;
         HipApplication hipApplication = (HipApplication)Android.App.Application.Context.ApplicationContext;
         public FeedItemOptionsDialogFragment(string entity, string entityType, string reqEntity, string reqEntityType, FeedItem feedItem, FeedFragment feedFragment)
@@ -54,6 +55,7 @@ namespace BelvoTec
         }
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            hostActivity = Activity;
             AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
             builder.SetTitle("What would you like to do?");
 
@@ -284,9 +286,10 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
+                Android.App.Activity activity = Activity ?? hostActivity;
                 if (progressDialog != null)
                 {
-                    Activity.RunOnUiThread(() =>
+                    activity.RunOnUiThread(() =>
                     {
                         progressDialog.Dismiss();
                     });
@@ -296,7 +299,7 @@ namespace BelvoTec
                 {
                     if (status.Equals("SUCCESS"))
                     {
-                        Activity.RunOnUiThread(() =>
+                        activity.RunOnUiThread(() =>
                         {
                             long docNumber = feedItem.DocumentNumber;
                             string filePath = Path.Combine(Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath, "HiPDocuments");
@@ -307,17 +310,17 @@ namespace BelvoTec
                     }
                     else
                     {
-                        Activity.RunOnUiThread(() =>
+                        activity.RunOnUiThread(() =>
                         {
-                            Toast.MakeText(Activity, message, ToastLength.Short).Show();
+                            Toast.MakeText(activity, message, ToastLength.Short).Show();
                         });
                     }
                 }
                 else
                 {
-                    Activity.RunOnUiThread(() =>
+                    activity.RunOnUiThread(() =>
                     {
-                        Toast.MakeText(Activity, message, ToastLength.Short).Show();
+                        Toast.MakeText(activity, message, ToastLength.Short).Show();
                     });
                 }
             }
@@ -348,9 +351,10 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
+                Android.App.Activity activity = Activity ?? hostActivity;
                 if (progressDialog != null)
                 {
-                    Activity.RunOnUiThread(() =>
+                    activity.RunOnUiThread(() =>
                     {
                         progressDialog.Dismiss();
                     });
@@ -360,7 +364,7 @@ namespace BelvoTec
                 {
                     if (status.Equals("SUCCESS"))
                     {
-                        Activity.RunOnUiThread(() =>
+                        activity.RunOnUiThread(() =>
                         {
                             long docNumber = feedItem.DocumentNumber;
                             string filePath = Path.Combine(Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath, WebProperties.InsurerName + "MemberAppDocuments");
@@ -371,17 +375,17 @@ namespace BelvoTec
                     }
                     else
                     {
-                        Activity.RunOnUiThread(() =>
+                        activity.RunOnUiThread(() =>
                         {
-                            Toast.MakeText(Activity, message, ToastLength.Short).Show();
+                            Toast.MakeText(activity, message, ToastLength.Short).Show();
                         });
                     }
                 }
                 else
                 {
-                    Activity.RunOnUiThread(() =>
+                    activity.RunOnUiThread(() =>
                     {
-                        Toast.MakeText(Activity, message, ToastLength.Short).Show();
+                        Toast.MakeText(activity, message, ToastLength.Short).Show();
                     });
                 }
             }

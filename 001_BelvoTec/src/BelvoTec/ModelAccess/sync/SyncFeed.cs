@@ -218,19 +218,25 @@ namespace WebSync
 					xmlReader.Read ();
 					break;
 				case "ItemType":
-					xmlReader.Read ();
-					feedItem.ItemType = xmlReader.Value;
-					xmlReader.Read ();
+					feedItem.ItemType = "";
+					if (!xmlReader.IsEmptyElement && xmlReader.Read () && xmlReader.NodeType != XmlNodeType.EndElement) {
+						feedItem.ItemType = xmlReader.Value;
+						xmlReader.Read ();
+					}
 					break;
 				case "ItemName":
-					xmlReader.Read ();
-					feedItem.ItemName = xmlReader.Value;
-					xmlReader.Read ();
+					feedItem.ItemName = "";
+					if (!xmlReader.IsEmptyElement && xmlReader.Read () && xmlReader.NodeType != XmlNodeType.EndElement) {
+						feedItem.ItemName = xmlReader.Value;
+						xmlReader.Read ();
+					}
 					break;
 				case "ItemDescription":
-					xmlReader.Read ();
-					feedItem.ItemDescription = xmlReader.Value;
-					xmlReader.Read ();
+					feedItem.ItemDescription = "";
+					if (!xmlReader.IsEmptyElement && xmlReader.Read () && xmlReader.NodeType != XmlNodeType.EndElement) {
+						feedItem.ItemDescription = xmlReader.Value;
+						xmlReader.Read ();
+					}
 					break;
 				case "CreateDateTime":
 					xmlReader.Read ();

@@ -466,14 +466,14 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
-                if (progressDialog != null)
+                if (progressDialog != null && Activity != null)
                 {
                     Activity.RunOnUiThread(() =>
                     {
                         progressDialog.Dismiss();
                     });
                 }
-                if (this != null)
+                if (Activity != null)
                 {
                     Activity.RunOnUiThread(() =>
                     {
@@ -540,14 +540,14 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
-                if (progressDialog != null)
+                if (progressDialog != null && Activity != null)
                 {
                     Activity.RunOnUiThread(() =>
                     {
                         progressDialog.Dismiss();
                     });
                 }
-                if (this != null)
+                if (Activity != null)
                 {
                     Activity.RunOnUiThread(() =>
                     {

@@ -247,6 +247,7 @@ namespace BelvoTec
 				else
 				{
 					Log.Info("LOCATION_PERMISSION_CHECK", "Permission was NOT granted.");
+					searchButton.Enabled = true;
 					Toast.MakeText(Activity, "Permission not granted - unable to continue", ToastLength.Long).Show();
 					return;
 				}
@@ -733,11 +734,13 @@ namespace BelvoTec
 						{
 							var intent = new Intent(Android.Provider.Settings.ActionLocationSourceSettings);
 							StartActivity(intent);
+							searchButton.Enabled = true;
 						}))
 						.SetNegativeButton("No"
 						, new EventHandler<DialogClickEventArgs>((sender, EventArgs) =>
 						{
 							//return back to search 
+							searchButton.Enabled = true;
 						}))
 						.SetMessage("This requires your GPS to be switched on. Switch on GPS and retry.")
 						.SetTitle("Turn on GPS")
@@ -776,6 +779,7 @@ namespace BelvoTec
 			Activity.RunOnUiThread(() =>
 			{
 				progressDialog.Dismiss();
+				searchButton.Enabled = true;
 			});
 		}
 
@@ -794,6 +798,7 @@ namespace BelvoTec
 			}
 			Activity.RunOnUiThread(() =>
 			{
+				searchButton.Enabled = true;
 				//popup unable to gps
 				AlertDialog popdialog = new AlertDialog.Builder(Activity)
 						.SetPositiveButton("OK"

@@ -24,7 +24,7 @@ namespace Web.Service.Mobile.WebSync {
                                     "";
             if (RequestedAmount != 0)
             {
-                soapRequestStr += "<RequestedAmount>" + RequestedAmount.ToString() + "</RequestedAmount>";
+                soapRequestStr += "<RequestedAmount>" + RequestedAmount.ToString(System.Globalization.CultureInfo.InvariantCulture) + "</RequestedAmount>";
             }
             soapRequestStr += "</TariffCalcultorRequest>" +
                               "</soapenv:Body></soapenv:Envelope>";

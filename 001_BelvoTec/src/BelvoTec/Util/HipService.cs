@@ -1848,7 +1848,7 @@ namespace Web.Service.Mobile.WebSync
                         {
                             result = "FAILURE";
                             resultMessage = WebProperties.NoConnnectionMessage;
-
+                            progress(result, resultMessage, null);
                         }
                         else {
 

@@ -235,6 +235,7 @@ namespace WebSync
             progress("START", "", null);
             new Thread(() =>
             {
+                bool anyFailed = false;
                 foreach (var document in documents)
                 {
                     string directoryPath = rootDirectoryPath + "/" + document.DocumentNumber;
@@ -283,6 +284,7 @@ namespace WebSync
 
                     WebClient webClient = new WebClient();
                     bool DocUpdated = false;
+                    ManualResetEvent downloadDone = new ManualResetEvent(false);
                     webClient.DownloadDataCompleted += delegate (object sender, DownloadDataCompletedEventArgs e)
                     {
                         byte[] fileInBytes = null;
@@ -293,14 +295,23 @@ namespace WebSync
                             {
                                 File.WriteAllBytes(fileName, fileInBytes);
                             }
+                            else
+                            {
+                                anyFailed = true;
+                            }
                             Console.WriteLine("SyncDocument - Complete");
                         }
                         catch (Exception error)
                         {
+                            anyFailed = true;
                             if (WebProperties.hockeyAppEventTracking)
                             {
                                 HockeyAppManager.EventTracking(DateTime.Now, "SyncDocument", username, "", error, null);
                             }
+                        }
+                        finally
+                        {
+                            downloadDone.Set();
                         }
                     };
 
@@ -360,6 +371,7 @@ namespace WebSync
 
                         Console.WriteLine("SyncDocument - url:" + WebProperties.DocDownloadURL() + requestStr);
                         webClient.DownloadDataAsync(new System.Uri(WebProperties.DocDownloadURL() + requestStr + ":" + controlHash));
+                        downloadDone.WaitOne();
                     }
                     catch (WebException exception)
                     {
@@ -385,7 +397,14 @@ namespace WebSync
                         }
                     }
                 }
-                progress("SUCCESS", "Files downloaded", null);
+                if (anyFailed)
+                {
+                    progress("FAILURE", "Error downloading.", null);
+                }
+                else
+                {
+                    progress("SUCCESS", "Files downloaded", null);
+                }
             }).Start();
         }
 
@@ -407,6 +426,11 @@ namespace WebSync
                     Console.WriteLine("SyncDocument - WebClient created");
                     webClient.DownloadDataCompleted += delegate (object sender, DownloadDataCompletedEventArgs e)
                     {
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            progress("FAILURE", "Error downloading.", null);
+                            return;
+                        }
                         byte[] fileInBytes = ((DownloadDataCompletedEventArgs)e).Result;
                         if (fileInBytes != null && fileInBytes.Length != 0)
                         {

@@ -200,6 +200,11 @@ namespace Web.Service.Mobile.WebSync
                         AppCenterManager.TrackError(ex, Errors.ErrorLoadDocument);
                     }
                 }
+                catch (Exception ex) when (ex is ArgumentNullException || ex is UriFormatException)
+                {
+                    Console.WriteLine("SyncDocument - Invalid URL:" + ex.Message);
+                    progress("FAILURE", "Error downloading.", null);
+                }
             }
         }
 
@@ -246,6 +251,7 @@ namespace Web.Service.Mobile.WebSync
                                     Console.WriteLine("SyncDocument", "Error writing file:" + ex.Message);
                                     Console.WriteLine("SyncDocument", ex.StackTrace);
                                     progress("FAILURE", "Error downloading.", null);
+                                    return;
                                 }
                                 Hashtable data = new Hashtable();
                                 data.Add("filename", fileName);
@@ -334,7 +340,8 @@ namespace Web.Service.Mobile.WebSync
             WebClient client = new WebClient();
             client.DownloadDataCompleted += (sender, e) =>
             {
-                byte[] result = e.Result;
+                byte[] result = (e.Error == null && !e.Cancelled) ? e.Result : null;
+                if (result == null) return;
                 File.WriteAllBytes(destFileName, result);
                 Console.WriteLine("LoadDocumentFromURLTest - Complete");
             };

@@ -100,6 +100,7 @@ namespace Web.Service.Mobile.WebSync
                     if (!WebUtilities.IsConnectedToInternet())
                     {
                         progress("FAILURE", "No internet connection. Cannot complete request.", null);
+                        return;
                     }
                     else
                     {
@@ -161,6 +162,7 @@ namespace Web.Service.Mobile.WebSync
                 if (!WebUtilities.IsConnectedToInternet())
                 {
                     progress("FAILURE", "No internet connection. Cannot complete request.", null);
+                    return;
                 }
                 else
                 {
@@ -198,6 +200,8 @@ namespace Web.Service.Mobile.WebSync
                         {
                             AppCenterManager.TrackError(ex, Errors.ErrorLoadDocument2);
                         }
+                        progress("FAILURE", "Cannot complete request.", null);
+                        return;
                     }
                 }
                 progress("SUCCESS", "Files downloaded", null);

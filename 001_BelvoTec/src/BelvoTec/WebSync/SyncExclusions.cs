@@ -49,6 +49,10 @@ namespace Web.Service.Mobile.WebSync
                             MedaidRepository.DeleteUnderwritingExclusions(member);
                             MedaidRepository.SaveUnderwritingExclusions(underwritingExclusions);
                         }
+                        else if (xmlReader.IsStartElement())
+                        {
+                            MedaidRepository.DeleteUnderwritingExclusions(member);
+                        }
                         break;
                 }
             }

@@ -264,11 +264,15 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "Answer":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         WellnessAssessmentQuestion.Answer = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "Notes":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         WellnessAssessmentQuestion.Notes = xmlReader.Value;
                         xmlReader.Read();
@@ -457,6 +461,8 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "Note":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         WellnessAssessmentReview.Note = xmlReader.Value;
                         xmlReader.Read();

@@ -51,7 +51,17 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "Description":
+                        if (xmlReader.IsEmptyElement)
+                        {
+                            outstandingRequirement.Description = string.Empty;
+                            break;
+                        }
                         xmlReader.Read();
+                        if (xmlReader.NodeType == XmlNodeType.EndElement)
+                        {
+                            outstandingRequirement.Description = string.Empty;
+                            break;
+                        }
                         outstandingRequirement.Description = xmlReader.Value;
                         xmlReader.Read();
                         break;

@@ -39,9 +39,15 @@ namespace Web.Service.Mobile.WebSync
                         }
                         break;
                     case "EntityType":
+                        if (xmlReader.IsEmptyElement)
+                        {
+                            payment.EntityType = string.Empty;
+                            break;
+                        }
                         xmlReader.Read();
                         payment.EntityType = xmlReader.Value;
-                        xmlReader.Read();
+                        if (xmlReader.NodeType != XmlNodeType.EndElement)
+                            xmlReader.Read();
                         break;
                     case "PaymentAmount":
                         xmlReader.Read();

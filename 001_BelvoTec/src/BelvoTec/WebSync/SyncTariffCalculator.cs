@@ -29,7 +29,7 @@ namespace WebSync
                   "<DisciplineCode>" + SecurityElement.Escape(DisciplineCode) + "</DisciplineCode>";
             if (RequestedAmount != 0)
             {
-                soapRequestStr += "<RequestedAmount>" + RequestedAmount + "</RequestedAmount>";
+                soapRequestStr += "<RequestedAmount>" + RequestedAmount.ToString(CultureInfo.InvariantCulture) + "</RequestedAmount>";
             }
             soapRequestStr += "</TariffCalcultorRequest>" +
                 "</soapenv:Body>" +

@@ -71,7 +71,7 @@ namespace WebSync
                 case "text/html":
                     return "html";
                 case "image/png":
-                    return "image/png";
+                    return "png";
                 case "application/excel":
                     return "xls";
                 case "application/msword":

@@ -11,7 +11,7 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                return Table<SavingRequest>().Where(p => p.MemberNumber == entity).Select(i => i.ClaimLineNumber).Max();
+                return Table<SavingRequest>().Where(p => p.MemberNumber == entity).Select(i => i.ClaimLineNumber).DefaultIfEmpty().Max();
             }
         }
 

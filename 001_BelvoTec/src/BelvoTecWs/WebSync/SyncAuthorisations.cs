@@ -137,9 +137,12 @@ namespace WebSync
 										break;
 
 								case "Status":
-										xmlReader.Read ();
-										authorisation.Status = xmlReader.Value;
-										xmlReader.Read ();
+										if (!xmlReader.IsEmptyElement) {
+												xmlReader.Read ();
+												authorisation.Status = xmlReader.Value;
+												if (xmlReader.NodeType != XmlNodeType.EndElement)
+														xmlReader.Read ();
+										}
 										break;
 
 								case "Diagnoses":

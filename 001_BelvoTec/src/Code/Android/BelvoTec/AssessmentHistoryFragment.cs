@@ -117,6 +117,8 @@ namespace BelvoTec {
             WellnessAssessments = SolnozaRepository.GetWellnessAssessments(selectedDep);
             assessmentListAdaptor = new AssessmentHistoryListAdapter(this.Activity, WellnessAssessments);
             assessmentListView.Adapter = assessmentListAdaptor;
+            SelectedWellnessAssessment = null;
+            DownloadButton.Enabled = false;
         }
 
         private void AssessmentListView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
@@ -156,10 +158,13 @@ namespace BelvoTec {
             HipApplication application = (HipApplication)Application.Context.ApplicationContext;
             SyncDocumentEncryption.DocumentURLRequest(entity, "D", docNumber.ToString(), (status, message, url) =>
             {
+                var activity = Activity;
+                if (activity == null)
+                    return;
                 if (status == "SUCCESS" && url != null)
-                    Activity.RunOnUiThread(() => SyncDocument.LoadDocument(docNumber, root, "application/pdf", GetFileExtension("application/pdf"), DocumentLoadProgress, (string)url));
+                    activity.RunOnUiThread(() => SyncDocument.LoadDocument(docNumber, root, "application/pdf", GetFileExtension("application/pdf"), DocumentLoadProgress, (string)url));
                 else if (status != "START")
-                    Activity.RunOnUiThread(() => { DownloadButton.Enabled = true; Toast.MakeText(Activity, message, ToastLength.Long).Show(); });
+                    activity.RunOnUiThread(() => { DownloadButton.Enabled = true; Toast.MakeText(activity, message, ToastLength.Long).Show(); });
             }, application.UserName, application.Password);
 #pragma warning restore CS0612
         }

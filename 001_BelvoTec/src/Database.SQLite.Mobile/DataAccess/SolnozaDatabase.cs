@@ -361,7 +361,8 @@ namespace Database.SQLite.Mobile.DataAccess
                 }
                 else
                 {
-                    return Insert(enquiry);
+                    Insert(enquiry);
+                    return enquiry.Id;
                 }
             }
         }
@@ -435,7 +436,8 @@ namespace Database.SQLite.Mobile.DataAccess
                 }
                 else
                 {
-                    return Insert(wellnessResult);
+                    Insert(wellnessResult);
+                    return wellnessResult.Id;
                 }
             }
         }
@@ -567,7 +569,8 @@ namespace Database.SQLite.Mobile.DataAccess
                 }
                 else
                 {
-                    return Insert(Assessment);
+                    Insert(Assessment);
+                    return Assessment.Id;
                 }
             }
         }

@@ -59,7 +59,7 @@ namespace DataAccess {
 
         public int DeleteAllDownloadedDocuments() {
             lock (locker) {
-                return base.Delete(new DownloadedDocument());
+                return base.Execute("DELETE FROM DownloadedDocument");
             }
         }
 
@@ -95,7 +95,7 @@ namespace DataAccess {
 
         public int DeleteAllLogQueryStates() {
             lock (locker) {
-                return base.Delete(new LogQueryState());
+                return base.Execute("DELETE FROM LogQueryState");
             }
         }
 
@@ -239,8 +239,7 @@ namespace DataAccess {
                 lock (locker) {
                     return base.Query<Member>("select *   "+
                                               "  from Member "+
-                                              " where PayerNumber = 0 "+
-                                              "   and Status = 'P' "+
+                                              " where Status = 'P' "+
                                               "   and IsNTU != 'Y' "+
                                               "   and (MemberNumber like ?||'%' or "+
                                               "        IDNumber like ?||'%' or "+

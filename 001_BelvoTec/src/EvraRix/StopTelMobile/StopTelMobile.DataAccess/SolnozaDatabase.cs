@@ -89,7 +89,8 @@ namespace Database.SQLite.Mobile.DataAccess
 				{
 					// ItemId is no auto-increment key: items made on the phone count down from -1, below the server's ids
 					feedItem.ItemId = Math.Min(0, ExecuteScalar<long>("select min(ItemId) from FeedItem")) - 1;
-					return Insert(feedItem);
+					Insert(feedItem);
+					return (feedItem.ItemId);
 				}
 			}
 		}
@@ -128,7 +129,7 @@ namespace Database.SQLite.Mobile.DataAccess
 		{
 			lock (locker)
 			{
-				return Delete(new DownloadedDocument());
+				return Execute("DELETE FROM DownloadedDocument");
 			}
 		}
 		public int DeleteDownloadedDocument(DownloadedDocument downloadedDocument)
@@ -172,7 +173,7 @@ namespace Database.SQLite.Mobile.DataAccess
 		{
 			lock (locker)
 			{
-				return Delete(new LogQueryState());
+				return Execute("DELETE FROM LogQueryState");
 			}
 		}
 		public int DeleteLogQueryState(LogQueryState logQueryState)
@@ -350,8 +351,7 @@ namespace Database.SQLite.Mobile.DataAccess
                 {
                     return Query<Member>("select *" +
                                         "  from Member" +
-                                        " where PayerNumber = 0" +
-                                        "   and Status = 'P'" +
+                                        " where Status = 'P'" +
                                         "   and IsNTU != 'Y'" +
                                         "   and (MemberNumber like ?||'%' or" +
                                         "        IDNumber like ?||'%' or " +

@@ -321,6 +321,10 @@ namespace BelvoTec
                 {
                     Activity.RunOnUiThread(() => { progressDialog.Dismiss(); });
                 }
+                if (!status.Equals("SUCCESS"))
+                {
+                    Activity.RunOnUiThread(() => { Toast.MakeText(Activity, message, ToastLength.Long).Show(); });
+                }
                 Intent i = new Intent(Activity, typeof(UnderwritingExclusionsActivity));
                 i.PutExtra("MemberNumber", entity);
                 i.PutExtra("DependantNo", dependant.DependantNo);
@@ -364,6 +368,10 @@ namespace BelvoTec
                 if (progressDialog != null)
                 {
                     Activity.RunOnUiThread(() => { progressDialog.Dismiss(); });
+                }
+                if (!status.Equals("SUCCESS"))
+                {
+                    Activity.RunOnUiThread(() => { Toast.MakeText(Activity, message, ToastLength.Long).Show(); });
                 }
                 Intent i = new Intent(Activity, typeof(ClaimsActivity));
                 i.PutExtra("MemberNumber", entity);

@@ -71,6 +71,10 @@ namespace BelvoTec
         private void YesButton_Click(object sender, EventArgs e)
         {
             string EnteredNumber = CellphoneEditText.Text.Trim();
+            if (selectedDependant == null)
+            {
+                return;
+            }
             YesButton.Enabled = false;
             if (!string.IsNullOrEmpty(EnteredNumber))
             {
@@ -175,9 +179,10 @@ namespace BelvoTec
         public void UpdateNumber(string NewNumber)
         {
             Dependant originalDependant = selectedDependant.ShallowCopy();
-            selectedDependant.CellPhone = NewNumber;
+            Dependant updatedDependant = selectedDependant.ShallowCopy();
+            updatedDependant.CellPhone = NewNumber;
             HipApplication hipApplication = (HipApplication)Application.Context.ApplicationContext;
-            SyncSelfService.ChangeDependantContactDetails(selectedDependant, originalDependant, memberNumber, "D", ShowProgress, hipApplication.UserName, hipApplication.Password);
+            SyncSelfService.ChangeDependantContactDetails(updatedDependant, originalDependant, memberNumber, "D", ShowProgress, hipApplication.UserName, hipApplication.Password);
         }
         public void ShowProgress(string status, string message, object returnedObject)
         {

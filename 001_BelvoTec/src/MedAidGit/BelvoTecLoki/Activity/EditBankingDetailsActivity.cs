@@ -88,7 +88,7 @@ namespace BelvoTec
 			else
 				spinnerPosition = contributionsBankAdapter.GetPosition(holderDependant.ContributionBank);				
 			
-			contributionsBankSpinner.SetSelection(spinnerPosition);
+			contributionsBankSpinner.SetSelection(Math.Max(0, spinnerPosition));
 						
 			if(holderDependant.ContributionAccountType==null || holderDependant.ContributionAccountType.Length==0)
 				spinnerPosition = 0;

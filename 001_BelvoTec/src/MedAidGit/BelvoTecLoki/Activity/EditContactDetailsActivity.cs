@@ -187,7 +187,8 @@ namespace BelvoTec
 		
 		public void SaveContactDetails()
 		{
-            oldDependant = dependant.ShallowCopy();
+            if (oldDependant == null)
+                oldDependant = dependant.ShallowCopy();
 			
 			dependant.ContactTelephone				= contactTelephoneTextView.Text;
 			dependant.CellPhone						= cellPhoneTextView.Text;

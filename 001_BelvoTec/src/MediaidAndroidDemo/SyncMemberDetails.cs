@@ -59,9 +59,7 @@ namespace WebSync
 				HttpWebRequest HipRequest = (HttpWebRequest)WebRequest.Create (WebProperties.HipServiceURL);
 				HipRequest.PreAuthenticate = true;
 				Uri uri = new Uri(WebProperties.HipServiceURL);
-				NetworkCredential credential = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic"); 
-				credential.UserName=username;
-				credential.Password=password;
+				NetworkCredential credential = new NetworkCredential(username, password);
 				HipRequest.Credentials = credential;
 				HipRequest.ContentType = "text/xml;charset=\"utf-8\"";
 				HipRequest.Accept      = "text/xml";
@@ -162,9 +160,7 @@ namespace WebSync
 				HttpWebRequest HipRequest = (HttpWebRequest)WebRequest.Create (WebProperties.HipServiceURL);
 				HipRequest.PreAuthenticate = true;
 				Uri uri = new Uri(WebProperties.HipServiceURL);
-				NetworkCredential credential = CredentialCache.DefaultCredentials.GetCredential(uri, "Basic"); 
-				credential.UserName=username;
-				credential.Password=password;
+				NetworkCredential credential = new NetworkCredential(username, password);
 				HipRequest.Credentials = credential;
 				HipRequest.ContentType = "text/xml;charset=\"utf-8\"";
 				HipRequest.Accept      = "text/xml";

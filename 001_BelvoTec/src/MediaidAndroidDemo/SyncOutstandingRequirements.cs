@@ -45,6 +45,10 @@ namespace WebSync
 					xmlReader.Read ();
 					break;
 				case "Description":
+					if (xmlReader.IsEmptyElement) {
+						outstandingRequirement.Description = string.Empty;
+						break;
+					}
 					xmlReader.Read ();
 					outstandingRequirement.Description = xmlReader.Value;
 					xmlReader.Read ();

@@ -6,6 +6,7 @@ namespace Web.Service.Mobile.WebSync
 {
 	public class SyncHealthSaver
 	{
+        [ThreadStatic]
         private static HealthSaverDetail healthSaverDetail;
 
         public SyncHealthSaver()
@@ -14,8 +15,6 @@ namespace Web.Service.Mobile.WebSync
 
         public static void HealthSaverDetailRequest(String memberNumber, HipService.ShowProgress progress, HealthSaverDetail healthSaver, String username, String password)
         {
-            healthSaverDetail = healthSaver;
-
             String soapString = "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\"><soapenv:Header/>" +
                                     "<soapenv:Body><GetHealthsaverDetailsRequest xmlns=\"http://branedex.co.za/hip/app\" Version=\"" + WebProperties.WsdlVersion + "\">" +
                                     WebUtilities.GetRequestHeader() +
@@ -24,6 +23,7 @@ namespace Web.Service.Mobile.WebSync
             HipService.ParseXml parser = new HipService.ParseXml(ParseMemberHealthSaverResponse);
             new System.Threading.Thread(new System.Threading.ThreadStart(() =>
             {
+                healthSaverDetail = healthSaver;
                 HipService.CallService(soapString, "GetHealthsaverDetailsRequest", progress, parser, username, password);
             })).Start();
         }
@@ -62,9 +62,12 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                     }
                 } else if (xmlReader.Name == "StartDate") {
-                    xmlReader.Read();
-                    healthSaverDetail.StartDateTime = xmlReader.Value;
-                    xmlReader.Read();
+                    if (xmlReader.IsStartElement() && xmlReader.IsEmptyElement == false)
+                    {
+                        xmlReader.Read();
+                        healthSaverDetail.StartDateTime = xmlReader.Value;
+                        xmlReader.Read();
+                    }
                 }
             }
 

@@ -30,6 +30,12 @@ namespace BelvoTec
 		public override Dialog OnCreateDialog(Bundle savedInstanceState)
 		{
 
+			if (wellnessAssessment == null)
+			{
+				Dismiss();
+				return base.OnCreateDialog(savedInstanceState);
+			}
+
 			try
 			{
 				var confirmationDialog = new AlertDialog.Builder(Activity);
@@ -75,7 +81,7 @@ namespace BelvoTec
 				if(WebProperties.AppCenterErrorTracking)
 					AppCenterManager.TrackError(ex, Errors.ErrorAssessmentDetailsDialog);
 				Activity.Finish();
-				return null;
+				return base.OnCreateDialog(savedInstanceState);
 			}
 		}
 

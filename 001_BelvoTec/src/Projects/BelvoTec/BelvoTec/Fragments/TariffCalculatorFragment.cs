@@ -200,6 +200,8 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
+                if (Activity == null)
+                    return;
                 Activity.RunOnUiThread(() => {
                     calculateButton.Enabled = true;
                 });

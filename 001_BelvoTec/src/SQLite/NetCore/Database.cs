@@ -199,9 +199,10 @@ namespace Database.SQLite.Mobile.DataAccess
         {
             lock (locker)
             {
-                if (Convert.ToInt64(searchDistance.Value) != 0)
+                int updated = Execute("UPDATE SearchDistance SET Value = ? WHERE Description = ?", searchDistance.Value, searchDistance.Description);
+                if (updated != 0)
                 {
-                    return Update(searchDistance);
+                    return updated;
                 }
                 else
                 {

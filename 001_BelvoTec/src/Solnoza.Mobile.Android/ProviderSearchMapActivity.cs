@@ -12,6 +12,7 @@ using System.Globalization;
 using Database.SQLite.Mobile.DataAccess;
 using Web.Service.Mobile.WebSync;
 using Android.Views;
+using Android.Runtime;
 
 namespace BelvoTec
 {
@@ -199,7 +200,7 @@ namespace BelvoTec
 					for (var i = 0; i < results.Count; i++) {
 						Log.Debug ("SuburbNamesFilter", "item:" + i + " " + results [i]);
 					}
-					suburbNamesAutoCompleteAdapter.resultItems = results;
+
 
 					var nsObjects = new Java.Lang.Object [results.Count];
 
@@ -216,6 +217,13 @@ namespace BelvoTec
 
 			protected override void PublishResults (Java.Lang.ICharSequence constraint, FilterResults results)
 			{
+				if (results != null && results.Values != null) {
+					var items = new List<string> ();
+					foreach (var value in results.Values.ToArray<Java.Lang.Object> ()) {
+						items.Add (value.ToString ());
+					}
+					suburbNamesAutoCompleteAdapter.resultItems = items;
+				}
 				if (results != null && results.Count > 0) {
 					suburbNamesAutoCompleteAdapter.NotifyDataSetChanged ();
 				} else {

@@ -72,11 +72,14 @@ namespace BelvoTec
 
 	public class TaxCertificateFragment : DialogFragment  {
 
+		private View dialogView;
+
 		public override Dialog OnCreateDialog (Bundle savedInstanceState) {
 
 			base.OnCreate (savedInstanceState);
 			AlertDialog.Builder builder = new AlertDialog.Builder (Activity);
-			var view = Activity.LayoutInflater.Inflate (Resource.Layout.TaxCertificateFragment, null);
+			dialogView = null;
+			var view = dialogView = OnCreateView (Activity.LayoutInflater, null, savedInstanceState);
 
 			builder.SetView (view);
 
@@ -97,6 +100,11 @@ namespace BelvoTec
 
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
+
+			// the dialog already holds its content view
+			if (dialogView != null) {
+				return null;
+			}
 
 			Log.Debug ("Tax Certificate Fragment", "**** OnCreateView() ****"); 
 

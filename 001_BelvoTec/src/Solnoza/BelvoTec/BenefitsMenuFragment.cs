@@ -274,6 +274,10 @@ namespace BelvoTec
             }
             else if (status == "SUCCESS" || status == "DENIED" || status == "FAILURE")
             {
+                if (Activity == null)
+                {
+                    return;
+                }
                 Activity.RunOnUiThread(() =>
                     {
                         benefitsMenuExpandableListView.Enabled = true;

@@ -101,6 +101,11 @@ namespace BelvoTec
                     TheTextView.Visibility = ViewStates.Invisible;
                     TheImageView.Visibility = ViewStates.Invisible;
                 }
+                else
+                {
+                    TheTextView.Visibility = ViewStates.Visible;
+                    TheImageView.Visibility = ViewStates.Visible;
+                }
 
                 return this.view;
             }

@@ -72,6 +72,7 @@ namespace BelvoTec
             private AreaNamesAutoCompleteAdapter areaNamesAutoCompleteAdapter;
             private ProgressBar progressBar;
             private Activity activity;
+            private volatile Tuple<IList<Locality>, IList<string>> pendingResults;
             public AreaNamesFilter(string username, string password, AreaNamesAutoCompleteAdapter areaNamesAutoCompleteAdapter, ProgressBar progressBar, Activity activity)
             {
                 this.username = username;
@@ -114,8 +115,7 @@ namespace BelvoTec
                             Log.Debug("AreaNamesFilter", "item:" + i + " area:" + localities[i].Area + " suburb:" + localities[i].Suburb);
                             localityNameList.Add(localities[i].ToString());
                         }
-                        areaNamesAutoCompleteAdapter.resultLocalities = localities;
-                        areaNamesAutoCompleteAdapter.resultItems = localityNameList;
+                        pendingResults = Tuple.Create(localities, localityNameList);
                         var formatedResults = new Java.Lang.Object[localities.Count];
                         for (int i = 0; i < localities.Count; i++)
                         {
@@ -126,8 +126,7 @@ namespace BelvoTec
                     }
                     else
                     {
-                        areaNamesAutoCompleteAdapter.resultLocalities = new List<Locality>();
-                        areaNamesAutoCompleteAdapter.resultItems = new List<string>();
+                        pendingResults = Tuple.Create<IList<Locality>, IList<string>>(new List<Locality>(), new List<string>());
                         filterResults.Values = (Java.Lang.Object)new Java.Lang.Object[0];
                         filterResults.Count = 0;
                     }
@@ -142,6 +141,12 @@ namespace BelvoTec
 
             protected override void PublishResults(Java.Lang.ICharSequence constraint, Filter.FilterResults results)
             {
+                var pending = pendingResults;
+                if (pending != null)
+                {
+                    areaNamesAutoCompleteAdapter.resultLocalities = pending.Item1;
+                    areaNamesAutoCompleteAdapter.resultItems = pending.Item2;
+                }
                 if (results != null && results.Count > 0)
                 {
                     areaNamesAutoCompleteAdapter.NotifyDataSetChanged();

@@ -79,7 +79,6 @@ namespace BelvoTec
                        
                     }
                     Log.Debug("DisciplineFilter", "result list count" + filteredList.Count.ToString());
-                    disciplineAutoCompleteAdapter.resultItems = filteredList;
                     
                     var formatedResults = new Java.Lang.Object[filteredList.Count];
                     for (int i = 0; i < filteredList.Count; i++)
@@ -94,6 +93,10 @@ namespace BelvoTec
 
             protected override void PublishResults(Java.Lang.ICharSequence constraint, Filter.FilterResults results)
             {
+                if (results != null && results.Values != null)
+                {
+                    disciplineAutoCompleteAdapter.resultItems = results.Values.ToArray<Java.Lang.Object>().Select(r => r.ToString()).ToList();
+                }
                 if (results != null && results.Count > 0)
                 {
                     disciplineAutoCompleteAdapter.NotifyDataSetChanged();

@@ -264,8 +264,13 @@ namespace BelvoTec
             }
             catch (Exception ecx)
             {
-                mapSearchButton.Enabled = true;
-                Toast.MakeText(this, "Error - Loading Data " + Errors.ErrorProviderSearchActivityLoadMoreProviders, ToastLength.Long).Show();
+                loadingMore = false;
+                RunOnUiThread(() =>
+                {
+                    mapSearchButton.Enabled = true;
+                    providerFooterProgressBar.Visibility = ViewStates.Gone;
+                    Toast.MakeText(this, "Error - Loading Data " + Errors.ErrorProviderSearchActivityLoadMoreProviders, ToastLength.Long).Show();
+                });
                 if (WebProperties.AppCenterErrorTracking)
                 {
                     AppCenterManager.TrackError(ecx, Errors.ErrorProviderSearchActivityLoadMoreProviders);

@@ -155,12 +155,10 @@ namespace BelvoTec
                     processRefundButtonLinearLayout.Enabled = true;
                 });
 
-                if (progressDialog != null)
-                {
-                    RunOnUiThread(() => {
+                RunOnUiThread(() => {
+                    if (progressDialog != null)
                         progressDialog.Dismiss();
-                    });
-                }
+                });
                 
                 if (status == "SUCCESS")
                 {

@@ -43,16 +43,10 @@ namespace Web.Service.Mobile.WebSync
                 switch (xmlReader.Name)
                 {
                     case "Description":
-                        xmlReader.Read();
-                        searchDistance.Description = xmlReader.Value;
-
-                        xmlReader.Read();
+                        searchDistance.Description = xmlReader.ReadString();
                         break;
                     case "Value":
-                        xmlReader.Read();
-                        searchDistance.Value = xmlReader.Value;
-
-                        xmlReader.Read();
+                        searchDistance.Value = xmlReader.ReadString();
                         break;
                     default:
                         if (xmlReader.Name == closingTag)

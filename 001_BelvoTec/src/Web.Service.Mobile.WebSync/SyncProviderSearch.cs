@@ -91,9 +91,9 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "Email":
-                        xmlReader.Read();
-                        providerGeoLocation.Email = xmlReader.Value;
-                        xmlReader.Read();
+                        if (!xmlReader.IsEmptyElement) xmlReader.Read();
+                        providerGeoLocation.Email = xmlReader.NodeType == XmlNodeType.Text ? xmlReader.Value : "";
+                        if (xmlReader.NodeType == XmlNodeType.Text) xmlReader.Read();
                         break;
                     case "Distance":
                         xmlReader.Read();

@@ -927,7 +927,7 @@ namespace Web.Service.Mobile.WebSync
             
             if (fetchType != null && fetchType == "MORE")
             {
-                soapString +=   "<FetchLastDistance>" + lastDistance + "</FetchLastDistance>" +
+                soapString +=   "<FetchLastDistance>" + lastDistance.ToString().Replace(',', '.') + "</FetchLastDistance>" +
                                 "<FetchLastProvider>" + EscapeXml(lastProvider) + "</FetchLastProvider>";
             }
 	                        
@@ -983,7 +983,7 @@ namespace Web.Service.Mobile.WebSync
             
             if (fetchType != null && fetchType == "MORE")
             {
-                soapString +=   "<FetchLastDistance>" + lastDistance + "</FetchLastDistance>" +
+                soapString +=   "<FetchLastDistance>" + lastDistance.ToString().Replace(',', '.') + "</FetchLastDistance>" +
                                 "<FetchLastProvider>" + EscapeXml(lastProvider) + "</FetchLastProvider>";
             }
 	                        
@@ -1047,7 +1047,7 @@ namespace Web.Service.Mobile.WebSync
             
             if (fetchType != null && fetchType == "MORE")
             {
-                soapString +=   "<FetchLastDistance>" + lastDistance + "</FetchLastDistance>" +
+                soapString +=   "<FetchLastDistance>" + lastDistance.ToString().Replace(',', '.') + "</FetchLastDistance>" +
                                 "<FetchLastProvider>" + EscapeXml(lastProvider) + "</FetchLastProvider>";
             }
 	                        
@@ -1113,7 +1113,7 @@ namespace Web.Service.Mobile.WebSync
             
             if (fetchType != null && fetchType == "MORE")
             {
-                soapString +=   "<FetchLastDistance>" + lastDistance + "</FetchLastDistance>" +
+                soapString +=   "<FetchLastDistance>" + lastDistance.ToString().Replace(',', '.') + "</FetchLastDistance>" +
                                 "<FetchLastProvider>" + EscapeXml(lastProvider) + "</FetchLastProvider>";
             }
 	                        

@@ -47,7 +47,11 @@ namespace WebSync
                 switch (xmlReader.Name)
                 {
                     case "MemberNumber":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
+                        if (xmlReader.NodeType == XmlNodeType.EndElement)
+                            break;
                         Assessment.MemberNumber = Convert.ToInt64(xmlReader.Value);
                         xmlReader.Read();
                         break;
@@ -62,6 +66,8 @@ namespace WebSync
                         xmlReader.Read();
                         break;
                     case "AssessmentName":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         Assessment.AssessmentName = xmlReader.Value;
                         xmlReader.Read();

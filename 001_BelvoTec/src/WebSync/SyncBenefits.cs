@@ -116,9 +116,12 @@ namespace WebSync
                         break;
 
                     case "BenefitDescription":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         benefit.BenefitDescription = xmlReader.Value;
-                        xmlReader.Read();
+                        if (xmlReader.NodeType != XmlNodeType.EndElement)
+                            xmlReader.Read();
                         break;
 
                     case "BenefitOrder":

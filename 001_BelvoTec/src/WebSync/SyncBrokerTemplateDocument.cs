@@ -136,7 +136,8 @@ namespace WebSync
         {
             bool done = false;
 
-            DataAccess.BrokerTemplateDocument brokerTemplateDocument = null;
+            DataAccess.BrokerTemplateDocument brokerTemplateDocument = new DataAccess.BrokerTemplateDocument();
+            brokerTemplateDocuments.Add(brokerTemplateDocument);
             while (!done && xmlReader.Read())
             {
                 switch (xmlReader.Name)

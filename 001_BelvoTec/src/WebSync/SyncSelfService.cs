@@ -522,7 +522,7 @@ namespace WebSync
                 "<SearchType>" + SecurityElement.Escape(searchType) + "</SearchType><FetchType>" + SecurityElement.Escape(fetchType) + "</FetchType><FetchCount>" + fetchCount + "</FetchCount>";
             if (fetchType != null && fetchType == "MORE")
             {
-                soapString = soapString + "<FetchLastDistance>" + lastDistance + "</FetchLastDistance><FetchLastProvider>" + SecurityElement.Escape(lastProvider) + "</FetchLastProvider>";
+                soapString = soapString + "<FetchLastDistance>" + lastDistance.ToString(System.Globalization.CultureInfo.InvariantCulture) + "</FetchLastDistance><FetchLastProvider>" + SecurityElement.Escape(lastProvider) + "</FetchLastProvider>";
             }
 
             if (latitude != 999 && longitude != 999)
@@ -561,7 +561,7 @@ namespace WebSync
                 "<SearchType>" + SecurityElement.Escape(searchType) + "</SearchType><FetchType>" + SecurityElement.Escape(fetchType) + "</FetchType><FetchCount>" + fetchCount + "</FetchCount>";
             if (fetchType != null && fetchType == "MORE")
             {
-                soapString = soapString + "<FetchLastDistance>" + lastDistance + "</FetchLastDistance><FetchLastProvider>" + SecurityElement.Escape(lastProvider) + "</FetchLastProvider>";
+                soapString = soapString + "<FetchLastDistance>" + lastDistance.ToString(System.Globalization.CultureInfo.InvariantCulture) + "</FetchLastDistance><FetchLastProvider>" + SecurityElement.Escape(lastProvider) + "</FetchLastProvider>";
             }
 
             if (latitude != 999 && longitude != 999)

@@ -99,6 +99,7 @@ namespace Web.Service.Mobile.WebSync
 
 		public static string LoadClaimsWithMsgs(String memberNumber, Int64 dependantNumber, Int64 claimNumberStart, Int64 treatmentStart, string fetchType, HipService.ShowProgress progress, string username, string password)
 		{
+			MemberNumber = memberNumber;
 			string result = null;
 			string soapString = @"<soapenv:Envelope xmlns:soapenv=""http://schemas.xmlsoap.org/soap/envelope/""><soapenv:Header/><soapenv:Body>" +
 								@"<ClaimsRequest xmlns=""http://branedex.co.za/hip/app"">" +
@@ -167,6 +168,7 @@ namespace Web.Service.Mobile.WebSync
 
 		public static string LoadClaimsHistoryWithMsgs(String memberNumber, Int64 dependantNumber, Int64 claimNumberStart, Int64 treatmentStart, string fetchType, HipService.ShowProgress progress, string username, string password)
 		{
+			MemberNumber = memberNumber;
 			string result = null;
 			string soapString = @"<soapenv:Envelope xmlns:soapenv=""http://schemas.xmlsoap.org/soap/envelope/""><soapenv:Header/><soapenv:Body>" +
 								@"<ClaimsRequest xmlns=""http://branedex.co.za/hip/app"">" +
@@ -441,6 +443,7 @@ namespace Web.Service.Mobile.WebSync
 
 		public static string LoadClaimsWithMsgs(String memberNumber, Int64 dependantNumber, Int64 claimNumberStart, Int64 treatmentStart, string fetchType, string username, string password)
 		{
+			MemberNumber = memberNumber;
 			string result = null;
 			string soapString = @"<soapenv:Envelope xmlns:soapenv=""http://schemas.xmlsoap.org/soap/envelope/""><soapenv:Header/><soapenv:Body>" +
 								@"<ClaimsRequest xmlns=""http://branedex.co.za/hip/app"">" +

@@ -42,31 +42,43 @@ namespace Web.Service.Mobile.WebSync
                 switch (xmlReader.Name)
                 {
                     case "AccredType":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         accreditation.AccreditationType = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "AccredDesc":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         accreditation.AccreditationDescription = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "FromDate":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         accreditation.FromDate = Convert.ToInt32(xmlReader.Value);
                         xmlReader.Read();
                         break;
                     case "ToDate":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         accreditation.ToDate = Convert.ToInt32(xmlReader.Value);
                         xmlReader.Read();
                         break;
                     case "Reference":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         accreditation.Reference = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "WarningMessage":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         accreditation.WarningMessage = xmlReader.Value;
                         xmlReader.Read();

@@ -42,6 +42,8 @@ namespace Web.Service.Mobile.WebSync
                 switch (xmlReader.Name)
                 {
                     case "MemberNumber":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         Assessment.MemberNumber = xmlReader.Value;
                         xmlReader.Read();
@@ -57,6 +59,8 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "AssessmentName":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         Assessment.AssessmentName = xmlReader.Value;
                         xmlReader.Read();

@@ -139,6 +139,8 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "Status":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         authorisation.Status = xmlReader.Value;
                         xmlReader.Read();

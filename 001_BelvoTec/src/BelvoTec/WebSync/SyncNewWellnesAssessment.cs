@@ -456,6 +456,8 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "AnswerDescription":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         WellnessAssessmentReview.AnswerDescription = xmlReader.Value;
                         xmlReader.Read();

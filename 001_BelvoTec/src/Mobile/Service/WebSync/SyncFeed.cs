@@ -239,6 +239,8 @@ namespace Web.Service.Mobile.WebSync
                         }
                     case "ItemType":
                         {
+                            if (xmlReader.IsEmptyElement)
+                                break;
                             xmlReader.Read();
                             feedItem.ItemType = xmlReader.Value;
                             xmlReader.Read();
@@ -246,6 +248,8 @@ namespace Web.Service.Mobile.WebSync
                         }
                     case "ItemName":
                         {
+                            if (xmlReader.IsEmptyElement)
+                                break;
                             xmlReader.Read();
                             feedItem.ItemName = xmlReader.Value;
                             xmlReader.Read();
@@ -253,6 +257,8 @@ namespace Web.Service.Mobile.WebSync
                         }
                     case "ItemDescription":
                         {
+                            if (xmlReader.IsEmptyElement)
+                                break;
                             xmlReader.Read();
                             feedItem.ItemDescription = xmlReader.Value;
                             xmlReader.Read();

@@ -78,6 +78,8 @@ namespace Web.Service.Mobile.WebSync
 						xmlReader.Read ();
 						break;
 					case "TerminationDate":
+						if (xmlReader.IsEmptyElement)
+							break;
 						xmlReader.Read ();
 						member.TerminationDate = System.Convert.ToInt32 (xmlReader.Value);
 						xmlReader.Read ();
@@ -250,6 +252,8 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "TerminationDate":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         member.TerminationDate = System.Convert.ToInt32(xmlReader.Value);
                         xmlReader.Read();
@@ -422,6 +426,8 @@ namespace Web.Service.Mobile.WebSync
 						xmlReader.Read ();
 						break;
 					case "TerminationDate":
+						if (xmlReader.IsEmptyElement)
+							break;
 						xmlReader.Read ();
 						member.TerminationDate = System.Convert.ToInt32 (xmlReader.Value);
 						xmlReader.Read ();
@@ -619,6 +625,8 @@ namespace Web.Service.Mobile.WebSync
 					xmlReader.Read ();
 					break;
 				case "MiddleName":
+					if (xmlReader.IsEmptyElement)
+						break;
 					xmlReader.Read ();
 					dependant.MiddleName = xmlReader.Value;
 					xmlReader.Read ();
@@ -659,6 +667,8 @@ namespace Web.Service.Mobile.WebSync
 					xmlReader.Read ();
 					break;
 				case "TerminationDate":
+					if (xmlReader.IsEmptyElement)
+						break;
 					xmlReader.Read ();
 					dependant.TerminationDate = System.Convert.ToInt32 (xmlReader.Value);
 					xmlReader.Read ();

@@ -154,7 +154,8 @@ namespace Web.Service.Mobile.WebSync
         static public void LoadBrokerTemplateDocuments(XmlReader xmlReader, IList<BrokerTemplateDocument> brokerTemplateDocuments, string closingTag)
         {
             bool Loop = true;
-            BrokerTemplateDocument brokerTemplateDocument = null;
+            BrokerTemplateDocument brokerTemplateDocument = new BrokerTemplateDocument();
+            brokerTemplateDocuments.Add(brokerTemplateDocument);
 
             while (Loop && xmlReader.Read())
             {

@@ -332,9 +332,7 @@ namespace WebSync
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
                 httpWebRequest.PreAuthenticate = true;
                 var uriHipService = new Uri(WebProperties.HipServiceURL);
-                var myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(uriHipService, "Basic");
-                myNetworkCredential.UserName = username;
-                myNetworkCredential.Password = password;
+                var myNetworkCredential = new NetworkCredential(username, password);
                 httpWebRequest.Credentials = myNetworkCredential;
                 httpWebRequest.ContentType = "text/xml;charset=\"utf-8\"";
                 httpWebRequest.Accept = "text/xml";
@@ -429,9 +427,7 @@ namespace WebSync
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
                 httpWebRequest.PreAuthenticate = true;
                 var uriHipService = new Uri(WebProperties.HipServiceURL);
-                var myNetworkCredential = CredentialCache.DefaultCredentials.GetCredential(uriHipService, "Basic");
-                myNetworkCredential.UserName = username;
-                myNetworkCredential.Password = password;
+                var myNetworkCredential = new NetworkCredential(username, password);
                 httpWebRequest.Credentials = myNetworkCredential;
                 httpWebRequest.ContentType = "text/xml;charset=\"utf-8\"";
                 httpWebRequest.Accept = "text/xml";

@@ -46,9 +46,7 @@ namespace WebSync
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
                 httpWebRequest.PreAuthenticate = true;
                 Uri baseUri = new Uri(WebProperties.HipServiceURL);
-                System.Net.NetworkCredential nc = CredentialCache.DefaultCredentials.GetCredential(baseUri, "Basic");
-                nc.UserName = username;
-                nc.Password = password;
+                System.Net.NetworkCredential nc = new NetworkCredential(username, password);
                 httpWebRequest.Credentials = nc;
                 httpWebRequest.ContentType = "text/xml;charset=\"utf-8\"";
                 httpWebRequest.Accept = "text/xml";

@@ -273,9 +273,7 @@ namespace WebSync
 				HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
 				httpRequest.PreAuthenticate = true;				
 				Uri serviceUri = new Uri (WebProperties.HipServiceURL);
-				NetworkCredential networkCredential = CredentialCache.DefaultCredentials.GetCredential(serviceUri, "Basic");
-				networkCredential.UserName = username;
-				networkCredential.Password = password;
+				NetworkCredential networkCredential = new NetworkCredential(username, password);
 				httpRequest.Credentials = networkCredential;
 				httpRequest.ContentType = "text/xml;charset=\"utf-8\"";
 				httpRequest.Accept = "text/xml";
@@ -402,9 +400,7 @@ namespace WebSync
                 HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(WebProperties.HipServiceURL);
                 httpRequest.PreAuthenticate = true;
                 Uri serviceUri = new Uri(WebProperties.HipServiceURL);
-                NetworkCredential networkCredential = CredentialCache.DefaultCredentials.GetCredential(serviceUri, "Basic");
-                networkCredential.UserName = username;
-                networkCredential.Password = password;
+                NetworkCredential networkCredential = new NetworkCredential(username, password);
                 httpRequest.Credentials = networkCredential;
                 httpRequest.ContentType = "text/xml;charset=\"utf-8\"";
                 httpRequest.Accept = "text/xml";

@@ -51,7 +51,10 @@ namespace BelvoTec.Tests
 
             Do("back", "item ProviderSearchDisciplineSpinner 3", "item search_type_spinner2 2", "item SearchDistanceSpinner 1", "tap ProviderSearchSubmitButton");
             Assert.Contains("Getting GPS location...", Screen);
-            Do("location -26.1076 28.0567");
+            // a cancelled GPS wait gives the search button back
+            Do("back");
+            Assert.True(Phone.Find("ProviderSearchSubmitButton").Enabled);
+            Do("tap ProviderSearchSubmitButton", "location -26.1076 28.0567");
             Until(() => Phone.Current is ProviderSearchActivity);
             // within 5 km of Sandton, nearest first
             Assert.Contains("[0] Sandown Medical Suites | 9 Alice Lane, Sandown, Sandton | 0.35KM", Screen);

@@ -381,6 +381,33 @@ namespace BelvoTec.Tests
         }
 
         [Fact]
+        public void HelloDoctorTriesARefusedNumberChangeAgainRatherThanAskingForACallBack()
+        {
+            HipServer.DependantData naledi = State.FindMember("1000003").Dependant(0);
+            string email = naledi.Email;
+            Restoring(() =>
+            {
+                try
+                {
+                    // the server refuses any contact change while the email on file is not valid
+                    naledi.Email = "naledi.example";
+                    OpenSelfService("member3");
+                    Option("Chat to a doctor");
+                    int before = State.Submissions.Count;
+
+                    Do("type editTextCellphone 0845558888", "tap yesButton", "wait", "tap yesButton", "wait");
+                    Assert.Equal("The email address is not valid.", Phone.Toasts.Last());
+                    Assert.Empty(SentSince(before));
+                    Assert.Equal("0845550303", naledi.CellPhoneNo);
+                }
+                finally
+                {
+                    naledi.Email = email;
+                }
+            });
+        }
+
+        [Fact]
         public void PurchaseMedicineOnlineOpensTheDependantsMediPostPage()
         {
             OpenSelfService();

@@ -141,9 +141,9 @@ namespace BelvoTec
                     SolnozaRepository.DeleteAuthorisationDiagnosesForMember();
                     SolnozaRepository.DeleteAuthorisationProceduresForMember();
 
-                    IList<Dependant> d = SolnozaRepository.GetDependants();
+                    IList<Dependant> dependants = SolnozaRepository.GetDependants();
 
-                    SyncAuthorisations.LoadAuthorisations(entity, d[0].DependantNo, ShowProgress, app.UserName, app.Password);
+                    SyncAuthorisations.LoadAuthorisations(entity, dependants[0].DependantNo, ShowProgress, app.UserName, app.Password);
                     return;
                 }
 
@@ -156,8 +156,8 @@ namespace BelvoTec
 
                     // Get Savings & Refunds
                    
-                    var t = SolnozaRepository.GetSavingsBalances(memberNumber);
-                    var savings = t.CurrentSavings / 100d;
+                    var savingsBalances = SolnozaRepository.GetSavingsBalances(memberNumber);
+                    var savings = savingsBalances.CurrentSavings / 100d;
                     if (savings > 0)
                     {
                             Thread thread = new Thread(() => SyncSavingsRequest.LoadRefundableClaims(entity, "NEW", 1, ShowProgress, app.UserName, app.Password));

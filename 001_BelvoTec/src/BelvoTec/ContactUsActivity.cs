@@ -173,41 +173,41 @@ namespace BelvoTec
                                 if (!string.IsNullOrEmpty(contactMethod.Value) &&(contactMethod.Value.ToLower().Contains("facebook") || contactMethod.Value.ToLower().Contains("twitter"))){
             
                                         // Visit Us
-                                        LinearLayout vll = new LinearLayout(this);
-                                        TextView vt = new TextView(this);
-                                        ImageView vi = new ImageView(this);
+                                        LinearLayout visitUsRow = new LinearLayout(this);
+                                        TextView visitUsTextView = new TextView(this);
+                                        ImageView visitUsIcon = new ImageView(this);
 
-                                        vll.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-                                        vll.SetPadding((int)Android.Util.TypedValue.ApplyDimension(ComplexUnitType.Dip, 10, Resources.DisplayMetrics), 2, 0, 2);
-                                        vll.SetBackgroundResource(Resource.Drawable.ShapeWhite);
-                                        vll.SetMinimumHeight(30);
-                                        vll.SetBackgroundColor(Resources.GetColor(Resource.Color.BrandTertiary));
+                                        visitUsRow.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
+                                        visitUsRow.SetPadding((int)Android.Util.TypedValue.ApplyDimension(ComplexUnitType.Dip, 10, Resources.DisplayMetrics), 2, 0, 2);
+                                        visitUsRow.SetBackgroundResource(Resource.Drawable.ShapeWhite);
+                                        visitUsRow.SetMinimumHeight(30);
+                                        visitUsRow.SetBackgroundColor(Resources.GetColor(Resource.Color.BrandTertiary));
 
-                                        vt.Id = id;
-                                        vt.LayoutParameters = llParam;
-                                        vt.TextSize = 14;
-                                        vt.Gravity = GravityFlags.CenterVertical;
-                                        vt.SetPadding(7, 0, 0, 0);
+                                        visitUsTextView.Id = id;
+                                        visitUsTextView.LayoutParameters = llParam;
+                                        visitUsTextView.TextSize = 14;
+                                        visitUsTextView.Gravity = GravityFlags.CenterVertical;
+                                        visitUsTextView.SetPadding(7, 0, 0, 0);
 
-                                        vi.Id = id;
-                                        vi.LayoutParameters = llParam;
-                                        vi.SetPadding(3, 0, 0, 0);
+                                        visitUsIcon.Id = id;
+                                        visitUsIcon.LayoutParameters = llParam;
+                                        visitUsIcon.SetPadding(3, 0, 0, 0);
 
                                         if (!string.IsNullOrEmpty(contactMethod.Value) && contactMethod.Value.ToLower().Contains("facebook")){
-                                            vi.SetImageResource(Resource.Drawable.icon_contact_facebook);
+                                            visitUsIcon.SetImageResource(Resource.Drawable.icon_contact_facebook);
                                             facebook = true;
                                         }
                                         else if (!string.IsNullOrEmpty(contactMethod.Value) && contactMethod.Value.ToLower().Contains("twitter")){
-                                            vi.SetImageResource(Resource.Drawable.icon_contact_twitter);
+                                            visitUsIcon.SetImageResource(Resource.Drawable.icon_contact_twitter);
                                             twitter = true;
                                         }
 
-                                        vll.AddView(vi);
-                                        vll.AddView(vt);
+                                        visitUsRow.AddView(visitUsIcon);
+                                        visitUsRow.AddView(visitUsTextView);
 
-                                        llVisitUsDetails.AddView(vll);
+                                        llVisitUsDetails.AddView(visitUsRow);
 
-                                        vll.Click += (object sender, EventArgs e) =>
+                                        visitUsRow.Click += (object sender, EventArgs e) =>
                                         {
                                             if (!string.IsNullOrEmpty(contactMethod.Value) && contactMethod.Value.ToLower().Contains("facebook")){
                                                 goWeb(contactMethod.Value);
@@ -218,10 +218,10 @@ namespace BelvoTec
                                         };
                                             
                                         if (!string.IsNullOrEmpty(contactMethod.Value) && contactMethod.Value.ToLower().Contains("facebook")){
-                                            vt.Text = "Visit Our Facebook Page";
+                                            visitUsTextView.Text = "Visit Our Facebook Page";
                                         }
                                         else if (!string.IsNullOrEmpty(contactMethod.Value) && contactMethod.Value.ToLower().Contains("twitter")){
-                                            vt.Text = "Visit Our Twitter Page";
+                                            visitUsTextView.Text = "Visit Our Twitter Page";
                                         }
                                 }
                             }

@@ -191,11 +191,11 @@ namespace BelvoTec
             try
             {
                 File file = new File(SelectedDocument.DocumentFilePath);
-                Android.Net.Uri fileProvice = FileProvider.GetUriForFile(this, this.GetString(Resource.String.fileprovider_authority), file);
+                Android.Net.Uri fileUri = FileProvider.GetUriForFile(this, this.GetString(Resource.String.fileprovider_authority), file);
 
                 Intent intent = new Intent();
                 intent.SetAction(Intent.ActionView);
-                intent.SetDataAndType(fileProvice, SelectedDocument.DocumentFileMimeType);
+                intent.SetDataAndType(fileUri, SelectedDocument.DocumentFileMimeType);
                 intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.GrantReadUriPermission | ActivityFlags.GrantWriteUriPermission);
 
                 IList<ResolveInfo> activities = this.PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly);

@@ -102,9 +102,9 @@ namespace BelvoTec
                     feedListView.SetSelectionFromTop(index, top);
                 }
 
-                LinearLayout view1 = view.FindViewById<LinearLayout>(Resource.Id.feed_fragment_top_linear_layout);
-                screenWidth = view1.Width;
-                screenHeight = view1.Height;
+                LinearLayout topLayout = view.FindViewById<LinearLayout>(Resource.Id.feed_fragment_top_linear_layout);
+                screenWidth = topLayout.Width;
+                screenHeight = topLayout.Height;
 
                 // footer listview
                 feedFooterView = inflater.Inflate(Resource.Layout.feed_footer, null);
@@ -117,7 +117,7 @@ namespace BelvoTec
                 feedFooterLinearLayout = feedListView.FindViewById<LinearLayout>(Resource.Id.feedFooterLinearLayout);
                 retryButton.Click += (a, b) => RetryLoadHistoryFeedItems();
 
-                Log.Debug("Feed Fragment", "Child count:" + view1.ChildCount.ToString());
+                Log.Debug("Feed Fragment", "Child count:" + topLayout.ChildCount.ToString());
 
                 // swipe refresher setup
                 feedRefresher = view.FindViewById<SwipeRefreshLayout>(Resource.Id.refresher);

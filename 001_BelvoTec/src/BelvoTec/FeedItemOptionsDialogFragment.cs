@@ -304,7 +304,7 @@ namespace BelvoTec
                             long docNumber = feedItem.DocumentNumber;
                             string filePath = Path.Combine(Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath, "HiPDocuments");
                             HipApplication hipApplication = (HipApplication)Android.App.Application.Context.ApplicationContext;
-                            DownloadedDocument dd = MedaidRepository.GetDownloadedDocByNumber(feedItem.DocumentNumber);
+                            DownloadedDocument downloadedDocument = MedaidRepository.GetDownloadedDocByNumber(feedItem.DocumentNumber);
                             SyncDocument.LoadDocument(docNumber, filePath, feedItem.DocumentMimeType, GetFileExtension(feedItem.DocumentMimeType), new HipService.ShowProgress(feedFragment.DocumentLoadProgress), (string)returnedObject);
                         });
                     }
@@ -369,7 +369,7 @@ namespace BelvoTec
                             long docNumber = feedItem.DocumentNumber;
                             string filePath = Path.Combine(Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath, WebProperties.InsurerName + "MemberAppDocuments");
                             HipApplication hipApplication = (HipApplication)Android.App.Application.Context.ApplicationContext;
-                            DownloadedDocument dd = MedaidRepository.GetDownloadedDocByNumber(feedItem.DocumentNumber);
+                            DownloadedDocument downloadedDocument = MedaidRepository.GetDownloadedDocByNumber(feedItem.DocumentNumber);
                             SyncDocument.LoadDocument(docNumber, filePath, feedItem.DocumentMimeType, GetFileExtension(feedItem.DocumentMimeType), new HipService.ShowProgress(feedFragment.ShareDocumentLoadProgress), (string)returnedObject);
                         });
                     }

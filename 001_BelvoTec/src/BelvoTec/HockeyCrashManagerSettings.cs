@@ -62,8 +62,8 @@ namespace BelvoTec
             var mApp = (HipApplication)Android.App.Application.Context.ApplicationContext;
             if (!string.IsNullOrEmpty(mApp.MemberNumber))
             {
-                var repository = Database.SQLite.Mobile.DataAccess.SolnozaRepository.GetMember(mApp.MemberNumber);
-                return repository.Email;
+                var member = Database.SQLite.Mobile.DataAccess.SolnozaRepository.GetMember(mApp.MemberNumber);
+                return member.Email;
             }
             return "login Screen";
 

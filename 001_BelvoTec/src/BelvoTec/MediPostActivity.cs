@@ -77,10 +77,10 @@ namespace BelvoTec
 						progressDialog.Show();
 
 						int dividerId = this.Resources.GetIdentifier("titleDivider", "id", "android");
-						var mCustomDialog = progressDialog.FindViewById(dividerId);
-						if (mCustomDialog != null)
+						var titleDivider = progressDialog.FindViewById(dividerId);
+						if (titleDivider != null)
 						{
-							mCustomDialog.SetBackgroundColor(this.Resources.GetColor(Resource.Color.medaidBlue));
+							titleDivider.SetBackgroundColor(this.Resources.GetColor(Resource.Color.medaidBlue));
 						}
 					});
                 }

@@ -46,9 +46,9 @@ namespace BelvoTec
 
                 MemberCardFrontFragment cardFront = new MemberCardFrontFragment();
                 cardFront.Arguments = b;
-                FragmentTransaction ftf = FragmentManager.BeginTransaction();
-                ftf.Add(Resource.Id.flContainer, cardFront, "front");
-                ftf.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Add(Resource.Id.flContainer, cardFront, "front");
+                transaction.Commit();
 
 
                 IList<string> randomInfo = new List<string>();
@@ -93,8 +93,8 @@ namespace BelvoTec
             {
                 if (this.currentFragment == "front")
                 {
-                    FragmentTransaction fts = FragmentManager.BeginTransaction();
-                    fts.SetCustomAnimations(Resource.Animator.card_flip_right_in, Resource.Animator.card_flip_right_out, Resource.Animator.card_flip_left_in, Resource.Animator.card_flip_left_out);
+                    FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                    transaction.SetCustomAnimations(Resource.Animator.card_flip_right_in, Resource.Animator.card_flip_right_out, Resource.Animator.card_flip_left_in, Resource.Animator.card_flip_left_out);
 
 
                     Bundle b = new Bundle();
@@ -103,16 +103,16 @@ namespace BelvoTec
                     b.PutString("ReqEntityType", this.reqEntityType);
                     MemberCardBackFragment cardBack = new MemberCardBackFragment();
                     cardBack.Arguments = b;
-                    fts.Remove(FragmentManager.FindFragmentByTag("front"));     // you can only remove what you've committed
-                    fts.Replace(Resource.Id.flContainer, cardBack, "back");
-                    fts.Commit();
+                    transaction.Remove(FragmentManager.FindFragmentByTag("front"));     // you can only remove what you've committed
+                    transaction.Replace(Resource.Id.flContainer, cardBack, "back");
+                    transaction.Commit();
 
                     this.currentFragment = "back";
                 }
                 else
                 {
-                    FragmentTransaction fts = FragmentManager.BeginTransaction();
-                    fts.SetCustomAnimations(Resource.Animator.card_flip_right_in, Resource.Animator.card_flip_right_out, Resource.Animator.card_flip_left_in, Resource.Animator.card_flip_left_out);
+                    FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                    transaction.SetCustomAnimations(Resource.Animator.card_flip_right_in, Resource.Animator.card_flip_right_out, Resource.Animator.card_flip_left_in, Resource.Animator.card_flip_left_out);
 
                     Bundle b = new Bundle();
                     b.PutString("MemberNumber", entity);
@@ -120,9 +120,9 @@ namespace BelvoTec
                     b.PutString("ReqEntityType", this.reqEntityType);
                     MemberCardFrontFragment cardFront = new MemberCardFrontFragment();
                     cardFront.Arguments = b;
-                    fts.Remove(FragmentManager.FindFragmentByTag("back"));     // you can only remove what you've committed
-                    fts.Replace(Resource.Id.flContainer, cardFront, "front");
-                    fts.Commit();
+                    transaction.Remove(FragmentManager.FindFragmentByTag("back"));     // you can only remove what you've committed
+                    transaction.Replace(Resource.Id.flContainer, cardFront, "front");
+                    transaction.Commit();
 
                     this.currentFragment = "front";
                 }

@@ -63,9 +63,9 @@ namespace BelvoTec
 
                 var disciplineCode = assessment.DisciplineCode.Split(',')[childPosition];
 
-                var type = SolnozaRepository.GetDiscipline(disciplineCode);
+                var discipline = SolnozaRepository.GetDiscipline(disciplineCode);
 
-                textViewTypeCode.SetText(type.Description, TextView.BufferType.Normal);
+                textViewTypeCode.SetText(discipline.Description, TextView.BufferType.Normal);
 
                 var deleteButton = view.FindViewById<ImageView>(Resource.Id.self_assessment_type_details_button_delete);
 

@@ -471,11 +471,11 @@ namespace BelvoTec
                                 wellnessQuestionSpinner.SetBackgroundResource(Resource.Drawable.spinneroutline);
                                 SpinnerQuestionMapping.Add(wellnessAssessmentQuestion.DisplayOrder, wellnessQuestionSpinner);
 
-                                IList<WellnessAssessmentDomainValue> path = SolnozaRepository.GetWellnessAssessmentDomainValues(wellnessAssessmentQuestion.Domain);
+                                IList<WellnessAssessmentDomainValue> domainValues = SolnozaRepository.GetWellnessAssessmentDomainValues(wellnessAssessmentQuestion.Domain);
                                 int selectionIndex = 0;
-                                if (path != null)
+                                if (domainValues != null)
                                 {
-                                    path = path.OrderBy(x => x.DisplayOrder).ToList();
+                                    domainValues = domainValues.OrderBy(x => x.DisplayOrder).ToList();
                                     List<string> data = new List<string>();
                                     IList<string> list = new List<string>();
                                     int index = 0;
@@ -486,7 +486,7 @@ namespace BelvoTec
                                         selectionIndex = index;
                                     }
                                     index++;
-                                    foreach (WellnessAssessmentDomainValue wellnessAssessmentDomainValue in path)
+                                    foreach (WellnessAssessmentDomainValue wellnessAssessmentDomainValue in domainValues)
                                     {
                                         list.Add(wellnessAssessmentDomainValue.Description);
                                         data.Add(wellnessAssessmentDomainValue.Value);

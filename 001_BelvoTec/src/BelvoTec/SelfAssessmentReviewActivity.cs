@@ -145,14 +145,14 @@ namespace BelvoTec
                             assessment.OpenWellnessAssessmentNo = 0;
                             SolnozaRepository.SaveAssessment(assessment);
 
-                            string M1 = (WebProperties.includeProviderSearch) ? 
+                            string submittedMessage = (WebProperties.includeProviderSearch) ? 
                                         "Self-Assessment Submitted Successfully, under Provider Assessments " +
                                         "select ‘Find Providers’ to search for a Wellness Service Provider in " +
                                         "an area of your choice, who can assist with completing this " +
                                         "assessment for you." : 
                                         "Self-Assessment Submitted Successfully.";
 
-                            SelfAssessmentHintDialog hintDialog = new SelfAssessmentHintDialog(this, "SelfAssessmentReviewActivity", M1);
+                            SelfAssessmentHintDialog hintDialog = new SelfAssessmentHintDialog(this, "SelfAssessmentReviewActivity", submittedMessage);
                             hintDialog.Show(FragmentManager, "selfAssessmentHintDialog");
                         }
                     });

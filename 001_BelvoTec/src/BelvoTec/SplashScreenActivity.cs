@@ -83,8 +83,8 @@ namespace BelvoTec
                         }
 
                         // send user to login activity incase data can not be loaded.
-                        Intent menu = new Intent(this, typeof(LoginActivity));
-                        StartActivity(menu);
+                        Intent loginIntent = new Intent(this, typeof(LoginActivity));
+                        StartActivity(loginIntent);
                     }
                 })).Start();
 
@@ -101,8 +101,8 @@ namespace BelvoTec
                 }
 
                 // send user to login activity incase data can not be loaded.
-                Intent menu = new Intent(this, typeof(LoginActivity));
-                StartActivity(menu);
+                Intent loginIntent = new Intent(this, typeof(LoginActivity));
+                StartActivity(loginIntent);
             }
 
         }
@@ -256,8 +256,8 @@ namespace BelvoTec
                             Toast.MakeText(this, message, ToastLength.Long).Show();
                         });
                         // send user to login activity incase there is an invalid credentials exception
-                        Intent menu = new Intent(this, typeof(LoginActivity));
-                        StartActivity(menu);
+                        Intent loginIntent = new Intent(this, typeof(LoginActivity));
+                        StartActivity(loginIntent);
                     }
                     else if (status == "SUCCESS")
                     {
@@ -308,8 +308,8 @@ namespace BelvoTec
                         Toast.MakeText(this, popupMessage, ToastLength.Long).Show();
                     });
                     // send user to login activity incase loading data fails due to internet
-                    Intent menu = new Intent(this, typeof(LoginActivity));
-                    StartActivity(menu);
+                    Intent loginIntent = new Intent(this, typeof(LoginActivity));
+                    StartActivity(loginIntent);
                 });
             }
         }

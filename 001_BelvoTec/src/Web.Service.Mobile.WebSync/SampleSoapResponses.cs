@@ -2,9 +2,9 @@ using System;
 
 namespace Web.Service.Mobile.WebSync
 {
-    public class DataClass
+    public class SampleSoapResponses
     {
-        public DataClass()
+        public SampleSoapResponses()
         {
         }
 

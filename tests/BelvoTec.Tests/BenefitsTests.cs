@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BelvoTec.Tests
 {
-    // Benefits tile: the benefits menu and the screens its options open (issue 6).
+    // Benefits tile: the benefits menu and the screens its options open.
     [Collection("phone")]
     public class BenefitsTests : AppTest
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace BelvoTec.Tests
 {
-    // Member card (front, back, a dependant's options), profile, contact and banking details, membership card (issue 7).
+    // Member card (front, back, a dependant's options), profile, contact and banking details, membership card.
     [Collection("phone")]
     public class CardProfileTests : AppTest
     {

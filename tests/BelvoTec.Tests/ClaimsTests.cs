@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BelvoTec.Tests
 {
-    // Claims tile: the claims list per dependant with its paging, a claim's detail and its statement (issue 5).
+    // Claims tile: the claims list per dependant with its paging, a claim's detail and its statement.
     [Collection("phone")]
     public class ClaimsTests : AppTest
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BelvoTec.Tests
 {
-    // Feed, its item actions, live refresh on push, document library, document by photo, tax certificate (issue 10).
+    // Feed, its item actions, live refresh on push, document library, document by photo, tax certificate.
     [Collection("phone")]
     public class FeedDocumentTests : AppTest
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BelvoTec.Tests
 {
-    // Provider search (search, results, map, profile and associated providers) and the tariff calculator (issue 8).
+    // Provider search (search, results, map, profile and associated providers) and the tariff calculator.
     [Collection("phone")]
     public class ProviderSearchTests : AppTest
     {

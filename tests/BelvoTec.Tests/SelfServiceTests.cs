@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BelvoTec.Tests
 {
-    // Self service menu and its requests, log a query, contact us, HealthSaver, Hello Doctor, MediPost, Brandmed, the formulary (issue 11).
+    // Self service menu and its requests, log a query, contact us, HealthSaver, Hello Doctor, MediPost, Brandmed, the formulary.
     [Collection("phone")]
     public class SelfServiceTests : AppTest
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BelvoTec.Tests
 {
-    // Wellness tile: results per dependant, available assessments, answering, review and submit, history, Syked (issue 9).
+    // Wellness tile: results per dependant, available assessments, answering, review and submit, history, Syked.
     [Collection("phone")]
     public class WellnessTests : AppTest, IDisposable
     {

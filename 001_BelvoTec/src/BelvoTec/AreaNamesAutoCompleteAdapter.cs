@@ -119,7 +119,7 @@ namespace BelvoTec
                         var formatedResults = new Java.Lang.Object[localities.Count];
                         for (int i = 0; i < localities.Count; i++)
                         {
-                            formatedResults[i] = (Java.Lang.Object)(new Java.Lang.String(localityNameList[i]));
+                            formatedResults[i] = new Java.Lang.String(localityNameList[i]);
                         }
                         filterResults.Values = formatedResults;
                         filterResults.Count = localities.Count;

@@ -83,7 +83,7 @@ namespace BelvoTec
                     var formatedResults = new Java.Lang.Object[filteredList.Count];
                     for (int i = 0; i < filteredList.Count; i++)
                     {
-                        formatedResults[i] = (Java.Lang.Object)(new Java.Lang.String(filteredList[i]));
+                        formatedResults[i] = new Java.Lang.String(filteredList[i]);
                     }
                     filterResults.Values = formatedResults;
                     filterResults.Count = formatedResults.Length;

@@ -113,7 +113,7 @@ namespace WebSync
                 byte[] fileInBytes = null;
                 try
                 {
-                    fileInBytes = ((DownloadDataCompletedEventArgs)e).Result;
+                    fileInBytes = e.Result;
                     if (fileInBytes == null || fileInBytes.Length == 0)
                     {
                         progress("FAILURE", "File not found.", null);
@@ -157,8 +157,8 @@ namespace WebSync
 
                 catch (WebException exception)
                 {
-                    Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
-                    Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                    Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
+                    Console.WriteLine("SyncDocument", exception.StackTrace);
                     if (WebProperties.hockeyAppEventTracking)
                     {
                         HockeyAppManager.EventTracking(DateTime.Now, "SyncDocument", "", "", exception, null);
@@ -171,8 +171,8 @@ namespace WebSync
                     {
                         progress("FAILURE", "Device out of space.", null);
                     }
-                    Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
-                    Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                    Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
+                    Console.WriteLine("SyncDocument", exception.StackTrace);
                     if (WebProperties.hockeyAppEventTracking)
                     {
                         HockeyAppManager.EventTracking(DateTime.Now, "SyncDocument", "", "", exception, null);
@@ -204,8 +204,8 @@ namespace WebSync
             }
             catch (WebException exception)
             {
-                Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
-                Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
+                Console.WriteLine("SyncDocument", exception.StackTrace);
                 progress("FAILURE", "Error downloading.", null);
 
                 if (WebProperties.hockeyAppEventTracking)
@@ -220,8 +220,8 @@ namespace WebSync
                 {
                     progress("FAILURE", "Device out of space.", null);
                 }
-                Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
-                Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
+                Console.WriteLine("SyncDocument", exception.StackTrace);
                 progress("FAILURE", "Error downloading.", null);
                 if (WebProperties.hockeyAppEventTracking)
                 {
@@ -290,7 +290,7 @@ namespace WebSync
                         byte[] fileInBytes = null;
                         try
                         {
-                            fileInBytes = ((DownloadDataCompletedEventArgs)e).Result;
+                            fileInBytes = e.Result;
                             if (fileInBytes != null && fileInBytes.Length > 0)
                             {
                                 File.WriteAllBytes(fileName, fileInBytes);
@@ -331,8 +331,8 @@ namespace WebSync
 
                         catch (WebException exception)
                         {
-                            Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
-                            Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                            Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
+                            Console.WriteLine("SyncDocument", exception.StackTrace);
                             if (WebProperties.hockeyAppEventTracking)
                             {
                                 HockeyAppManager.EventTracking(DateTime.Now, "SyncDocument", "", "", exception, null);
@@ -342,9 +342,9 @@ namespace WebSync
                         {
                             if (exception.HResult == 39 || exception.HResult == 112)
                             {
-                                Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
+                                Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
                             }
-                            Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                            Console.WriteLine("SyncDocument", exception.StackTrace);
                             if (WebProperties.hockeyAppEventTracking)
                             {
                                 HockeyAppManager.EventTracking(DateTime.Now, "SyncDocument", "", "", exception, null);
@@ -375,8 +375,8 @@ namespace WebSync
                     }
                     catch (WebException exception)
                     {
-                        Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
-                        Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                        Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
+                        Console.WriteLine("SyncDocument", exception.StackTrace);
 
                         if (WebProperties.hockeyAppEventTracking)
                         {
@@ -388,9 +388,9 @@ namespace WebSync
                     {
                         if (exception.HResult == 39 || exception.HResult == 112)
                         {
-                            Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
+                            Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
                         }
-                        Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                        Console.WriteLine("SyncDocument", exception.StackTrace);
                         if (WebProperties.hockeyAppEventTracking)
                         {
                             HockeyAppManager.EventTracking(DateTime.Now, "SyncDocument", "", "", exception, null);
@@ -431,7 +431,7 @@ namespace WebSync
                             progress("FAILURE", "Error downloading.", null);
                             return;
                         }
-                        byte[] fileInBytes = ((DownloadDataCompletedEventArgs)e).Result;
+                        byte[] fileInBytes = e.Result;
                         if (fileInBytes != null && fileInBytes.Length != 0)
                         {
                             try
@@ -444,8 +444,8 @@ namespace WebSync
                                 {
                                     progress("FAILURE", "Device out of space.", null);
                                 }
-                                Console.WriteLine("SyncDocument", "Error writing file:" + ((Exception)exception).Message);
-                                Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                                Console.WriteLine("SyncDocument", "Error writing file:" + exception.Message);
+                                Console.WriteLine("SyncDocument", exception.StackTrace);
                                 progress("FAILURE", "Error downloading.", null);
                                 return;
                             }
@@ -478,8 +478,8 @@ namespace WebSync
                     }
                     catch (WebException exception)
                     {
-                        Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
-                        Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                        Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
+                        Console.WriteLine("SyncDocument", exception.StackTrace);
                         if (WebProperties.hockeyAppEventTracking)
                         {
                             HockeyAppManager.EventTracking(DateTime.Now, "SyncDocument", "", "", exception, null);
@@ -492,8 +492,8 @@ namespace WebSync
                         {
                             progress("FAILURE", "Device out of space.", null);
                         }
-                        Console.WriteLine("SyncDocument - Error writing file:" + ((Exception)exception).Message);
-                        Console.WriteLine("SyncDocument", (string)((Exception)exception).StackTrace);
+                        Console.WriteLine("SyncDocument - Error writing file:" + exception.Message);
+                        Console.WriteLine("SyncDocument", exception.StackTrace);
                         if (WebProperties.hockeyAppEventTracking)
                         {
                             HockeyAppManager.EventTracking(DateTime.Now, "SyncDocument", "", "", exception, null);
@@ -529,7 +529,7 @@ namespace WebSync
 
             webClient.DownloadDataCompleted += delegate (object sender, DownloadDataCompletedEventArgs e)
             {
-                byte[] fileInBytes = ((DownloadDataCompletedEventArgs)e).Result;
+                byte[] fileInBytes = e.Result;
 
                 File.WriteAllBytes(destFileName, fileInBytes);
 

@@ -212,9 +212,10 @@ namespace Web.Service.Mobile.WebSync
             return null;
         }
         public static string ChatbotURL_UAT = "";
-        public static string ChatbotURL_QA = "https://services-test.member-cloud.example/sm/auth/oauth/token?grant_type=password&username={0}&password={1}";
+        // The password grant sends username and password in the request body, never in the URL
+        public static string ChatbotURL_QA = "https://services-test.member-cloud.example/sm/auth/oauth/token?grant_type=password";
 
-        public static string ChatbotURL_LIVE = "https://services.member-cloud.example/sm/auth/oauth/token?grant_type=password&username={0}&password={1}";
+        public static string ChatbotURL_LIVE = "https://services.member-cloud.example/sm/auth/oauth/token?grant_type=password";
         public static string ChatbotURL()
         {
             if (Environment == "UAT") return ChatbotURL_UAT;

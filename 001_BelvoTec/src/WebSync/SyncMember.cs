@@ -922,7 +922,7 @@ namespace WebSync
 
                     IList<AuthorisationProcedure> authProcs;
 
-                    authProcs = MedaidRepository.GetAuthorisationProcedures();
+                    authProcs = MedaidRepository.GetAuthorisationProcedures(auths[j].AuthNumber);
 
                     for (int k = 0; k < authProcs.Count; k++)
                         MedaidRepository.DeleteAuthorisationProcedure(authProcs[k]);

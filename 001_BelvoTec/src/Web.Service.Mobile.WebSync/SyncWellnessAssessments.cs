@@ -48,8 +48,8 @@ namespace Web.Service.Mobile.WebSync {
         public static string ParseAssessmentHistoryResponse(System.Xml.XmlReader xmlReader) {
             List<WellnessAssessment> wellnessAssessments = new List<WellnessAssessment>();
             xmlReader.Read();
-            MedaidRepository.DeleteWellnessAssessments();
             LoadWellnessAssessments(xmlReader, "WellnessAssessments", wellnessAssessments);
+            MedaidRepository.DeleteWellnessAssessments();
             MedaidRepository.SaveWellnessAssessments(wellnessAssessments);
 
             return null;

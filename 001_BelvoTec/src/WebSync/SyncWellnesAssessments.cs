@@ -63,9 +63,9 @@ namespace WebSync
 
             xmlReader.Read();
 
-            MedaidRepository.DeleteWellnessAssessments();
-
             LoadWellnessAssessments(xmlReader, "WellnessAssessments", WellnessAssessments);
+
+            MedaidRepository.DeleteWellnessAssessments();
 
             MedaidRepository.SaveWellnessAssessments(WellnessAssessments);
 

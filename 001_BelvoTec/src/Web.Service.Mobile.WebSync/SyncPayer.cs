@@ -32,16 +32,22 @@ namespace Web.Service.Mobile.WebSync
                         xmlReader.Read();
                         break;
                     case "Email":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.Email = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "Telephone":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.Telephone = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "CellPhoneNo":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.CellPhone = xmlReader.Value;
                         xmlReader.Read();
@@ -112,21 +118,29 @@ namespace Web.Service.Mobile.WebSync
                 switch (xmlReader.Name)
                 {
                     case "Line1":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.PhysicalAddressLine1 = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "Line2":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.PhysicalAddressLine2 = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "Line3":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.PhysicalAddressLine3 = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "Postcode":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.PhysicalAddressCode = xmlReader.Value;
                         xmlReader.Read();
@@ -148,21 +162,29 @@ namespace Web.Service.Mobile.WebSync
                 switch (xmlReader.Name)
                 {
                     case "Line1":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.PostalAddressLine1 = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "Line2":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.PostalAddressLine2 = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "Line3":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.PostalAddressLine3 = xmlReader.Value;
                         xmlReader.Read();
                         break;
                     case "Postcode":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         payer.PostalAddressCode = xmlReader.Value;
                         xmlReader.Read();

@@ -20,9 +20,9 @@ namespace DataAccess
         }
 
 
-        public EntityAlert ShallowCopy()
+        public EntityAlertType ShallowCopy()
         {
-            return (EntityAlert)this.MemberwiseClone();
+            return (EntityAlertType)this.MemberwiseClone();
         }
 
         [MaxLength(30)]

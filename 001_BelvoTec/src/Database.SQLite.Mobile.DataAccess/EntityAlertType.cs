@@ -16,9 +16,9 @@ namespace Database.SQLite.Mobile.DataAccess
             BrokerCount = brokerCount;
         }
 
-        public EntityAlert ShallowCopy()
+        public EntityAlertType ShallowCopy()
         {
-            return (EntityAlert)this.MemberwiseClone();
+            return (EntityAlertType)this.MemberwiseClone();
         }
 
         [MaxLength(30)]

@@ -14,9 +14,9 @@ namespace Database.SQLite.Mobile.DataAccess
             this.ItemNumber = itemNumber;
             this.ItemName = itemName;
         }
-        public Notif ShallowCopy()
+        public NotifItem ShallowCopy()
         {
-            return (Notif)this.MemberwiseClone();
+            return (NotifItem)this.MemberwiseClone();
         }
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }

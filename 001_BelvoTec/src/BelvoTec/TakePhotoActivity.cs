@@ -135,7 +135,6 @@ namespace BelvoTec
             {
                 Intent intent = new Intent();
                 intent.SetAction(Intent.ActionView);
-                IList<ResolveInfo> packageManager = PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly);
                 if ((int)Build.VERSION.SdkInt < 21)
                 {
                     targetPath = new Java.IO.File(App._file.AbsolutePath);
@@ -149,6 +148,7 @@ namespace BelvoTec
                     intent.SetDataAndType(photoURI, "image/*");
                     intent.SetFlags(ActivityFlags.GrantReadUriPermission | ActivityFlags.GrantWriteUriPermission | ActivityFlags.ClearTop);
                 }
+                IList<ResolveInfo> packageManager = PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly);
 
                 if (packageManager != null && packageManager.Count > 0)
                 {

@@ -92,66 +92,88 @@ namespace Web.Service.Mobile.WebSync {
                         break;
 
                     case "Units":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.Units = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "UnitsDescription":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.UnitsDescription = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "RiskRating":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.RiskRating = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "Message":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.Message = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "SubResultName1":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.SubResultName1 = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "SubResultValue1":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.SubResultValue1 = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "SubResultUnit1":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.SubResultUnit1 = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "SubResultName2":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.SubResultName2 = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "SubResultValue2":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.SubResultValue2 = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "SubResultUnit2":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.SubResultUnit2 = xmlReader.Value;
                         xmlReader.Read();
                         break;
 
                     case "History":
+                        if (xmlReader.IsEmptyElement)
+                            break;
                         xmlReader.Read();
                         wellnessResult.History = xmlReader.Value;
                         xmlReader.Read();
